@@ -1,0 +1,30 @@
+using System;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+using Portal.UI;
+using Portal.BLL;
+
+namespace Portal.Admin
+{
+	/// <summary>
+	///	EditForums_ManageMenuSmall 的摘要说明
+	/// </summary>
+	public class EditForums_ManageMenuSmall : AdminPoweruserPage
+	{
+
+        protected System.Web.UI.WebControls.SqlDataSource SqlDataSource1;
+        protected System.Web.UI.WebControls.GridView GridView1;
+
+		protected void Page_Load(object sender, System.EventArgs e)
+		{
+			// 在此处放置用户代码以初始化页面
+			if(this.Page.IsPostBack)
+			{
+				Helper.Refresh("v_forums");
+
+            }
+        }
+	}
+}

@@ -1,0 +1,13 @@
+namespace Portal.Admin
+{
+    public partial class NewsCategory
+    {
+        protected global::System.Web.UI.WebControls.TextBox catname;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+        protected global::System.Web.UI.WebControls.TextBox orderid;
+        protected global::System.Web.UI.WebControls.Button Button1;
+        protected global::System.Web.UI.WebControls.Button Button2;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.WebControls.ObjectDataSource ObjectDataSource1;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dotnet.Controls
+{
+    public partial class HtmlEdit
+    {
+        protected global::System.Web.UI.WebControls.TextBox content;
+        protected global::System.Web.UI.WebControls.Panel pnlmodule;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Portal
+{
+    public partial class UploadImgWithThum3
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Portal.Admin
+{
+    public partial class Module_Mgr_Photo
+    {
+        protected global::System.Web.UI.WebControls.Button btn_del;
+        protected global::System.Web.UI.WebControls.Button btnGen;
+        protected global::System.Web.UI.WebControls.DropDownList ddl_cat;
+        protected global::System.Web.UI.WebControls.ListView lv_lists;
+        protected global::System.Web.UI.WebControls.DataPager DataPager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource SqlDataSource1;
+    }
+}

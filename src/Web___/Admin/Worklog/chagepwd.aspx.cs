@@ -1,0 +1,53 @@
+using System;
+using System.Web.UI.WebControls;
+using Worklog;
+namespace Worklog
+{
+    public class chagepwd : System.Web.UI.Page
+    {
+        protected System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected System.Web.UI.HtmlControls.HtmlForm form1;
+        protected TextBox pwd;
+        protected Button btn_submit;
+        protected RequiredFieldValidator RequiredFieldValidator3;
+       
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void btn_submit_Click(object sender, EventArgs e)
+        {
+             string uid=Request.QueryString["uid"];
+             string key=Request.QueryString["code"];
+             string intpwd = pwd.Text;
+
+             if (Session["c"] != null)
+             {
+                 int t = int.Parse(Session["c"].ToString());
+                 if (t > 5)
+                 {
+                     Helper.Result(this, "你多次修改失败，系统暂停修改密码");
+                     return;
+                 }
+                 t++;
+                 Session["c"] = t;
+             }
+             else
+             {
+                 Session["c"] = 0;
+             }
+
+             bool b = UsersHelper.GetPwd(int.Parse(uid), key, intpwd);
+
+             if (b)
+             {
+                 Helper.Result(this, "修改成功");
+             }
+             else
+             {
+                 Helper.Result(this, "修改失败");                  
+             }
+        }
+   }
+}
