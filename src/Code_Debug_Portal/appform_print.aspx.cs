@@ -1,6 +1,5 @@
 namespace Portal.Portal
 {
-    using Zalvatro.Common;
     using System;
     using System.Data;
     using System.Drawing;
@@ -102,7 +101,7 @@ namespace Portal.Portal
                         ClientIDMode = ClientIDMode.Static
                     };
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();
@@ -143,7 +142,7 @@ namespace Portal.Portal
                         ID = ctrlid
                     };
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();
@@ -175,7 +174,7 @@ namespace Portal.Portal
                         RepeatDirection = RepeatDirection.Horizontal
                     };
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();
@@ -280,7 +279,7 @@ namespace Portal.Portal
                         ClientIDMode = ClientIDMode.Static
                     };
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();
@@ -310,7 +309,7 @@ namespace Portal.Portal
                         ID = ctrlid
                     };
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();
@@ -342,7 +341,7 @@ namespace Portal.Portal
                         RepeatDirection = RepeatDirection.Horizontal
                     };
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();
@@ -401,7 +400,7 @@ namespace Portal.Portal
                     str4 = str4 + "</tr>";
                     str = "<table class='grouption'>" + str3 + str4;
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
-                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Zalvatro.Common.Helper.GetCon());
+                    System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
                     command.CommandText = "select  itemid,  id, item from  survery_options where activeid=" + this.activeid + " and id=" + id;
                     connection.Open();

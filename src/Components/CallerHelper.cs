@@ -114,15 +114,15 @@ public class CallerHelper
 
     public static string TopImgNews()
     {
-        DataTable dt   = DBHelper.Instance.ExeDataSet("select top 1 catid,itemid,title,titleimg,intro from v_news where titleimg<>'' order by itemid desc").Tables[0];
+        DataTable dt   = DBHelper.Instance.ExeDataSet("select top 1 catid,itemid,moduleid,tabid,title,titleimg,intro from v_news where titleimg<>'' order by itemid desc").Tables[0];
         if (dt.Rows.Count > 0)
         {
             string retVal = " <dl class=\"clearfix codestick\">";
-            retVal += "<dt class=title><a href=Newsdetail.aspx>" + dt.Rows[0]["title"].ToString() + "</a></dt>";
+            retVal += "<dt class=title><a href=news_detail.aspx?tabid=" + dt.Rows[0]["tabid"] + "&mid=" + dt.Rows[0]["moduleid"] + "&newscatid=" + dt.Rows[0]["catid"] + "&itemid=" + dt.Rows[0]["itemid"] + ">" + dt.Rows[0]["title"].ToString() + "</a></dt>";
             retVal += "<dd class=image><img src='" + dt.Rows[0]["titleimg"].ToString() + "'  /></dd>";
             retVal +="<dd class=intro>";
             retVal += dt.Rows[0]["intro"].ToString();
-            retVal +="<a href=Newsdetail.aspx>详情&raquo;</a>";
+            retVal +="<a href=news_detail.aspx?tabid=" + dt.Rows[0]["tabid"] + "&mid=" + dt.Rows[0]["moduleid"] + "&newscatid=" + dt.Rows[0]["catid"] + "&itemid=" + dt.Rows[0]["itemid"] + ">详情&raquo;</a>";
             retVal += "</dd>";
             retVal += "</dl>";
             return retVal;
@@ -138,12 +138,12 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, title,moduleid ,tabid from  v_Announcements  order by  istop desc ");
+        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, title,moduleid ,tabid,catid from  v_Announcements  order by  istop desc ");
         string title = "";
         foreach (DataRow dr in set.Tables[0].Rows)
         {
             title = dr["title"].ToString();
-            sb.Append("<li><a href=Announce_detail.aspx?itemid=" + dr["itemid"].ToString() + "&mid=" + dr["moduleid"].ToString() + "&tabid=" + dr["tabid"].ToString() + " target=_blank>" + title + "</a></li>");
+            sb.Append("<li><a href=announce_detail.aspx?itemid=" + dr["itemid"].ToString() + "&mid=" + dr["moduleid"].ToString() + "&tabid=" + dr["tabid"].ToString() + "&announcecatid=" + dr["catid"].ToString() + " target=_blank>" + title + "</a></li>");
         }
         return sb.ToString();
 
@@ -192,7 +192,7 @@ public class CallerHelper
         if (dt.Rows.Count > 0)
         {
             string tmp = ""; string retVal;
-            tmp = "announce.aspx?itemid=" + dt.Rows[0]["itemid"].ToString() + "&moduleid=" + dt.Rows[0]["moduleid"].ToString() + "&tabid=" + dt.Rows[0]["tabid"].ToString() + "&announcecat=" + dt.Rows[0]["catid"].ToString();
+            tmp = "announce_detail.aspx?itemid=" + dt.Rows[0]["itemid"].ToString() + "&mid=" + dt.Rows[0]["moduleid"].ToString() + "&tabid=" + dt.Rows[0]["tabid"].ToString() + "&announcecatid=" + dt.Rows[0]["catid"].ToString();
             retVal = "  \r\n                            <li  class=topAnnounce><a href=" + tmp + " target=_blank  class=link12redbold>" + dt.Rows[0]["title"].ToString() + "</a></li>\r\n                           <li><span  >" + dt.Rows[0]["intro"].ToString() + "</span><a href=" + tmp + " target=_blank class=link12red>【更多】</a></li>";
             return retVal;
         }
@@ -1410,7 +1410,7 @@ public class CallerHelper
         }
         ds = DBHelper.Instance.ExeDataSet(sql);
         bool bTheme = string.IsNullOrEmpty(theme) ? false : true;
-        string formatUrl = "binn.ashx?tabid={0}&mid={1}&guid={2}&id={3}";
+        string formatUrl = "Binn.ashx?tabid={0}&mid={1}&guid={2}&id={3}";
         string myGuid = "";
         string formatLookUrl = "default.aspx?tabid={0}&treeid={1}";
         string myTabId = "";
@@ -1539,7 +1539,7 @@ public class CallerHelper
         string itemid = "";
         string displayDate = "";
 
-        string pluginTarget =  "binn.ashx?tabid={0}&mid={1}&guid={2}&id={3}";
+        string pluginTarget =  "Binn.ashx?tabid={0}&mid={1}&guid={2}&id={3}";
         string guid = "";
         string categoryTarget = "default.aspx?tabid={0}&treeid={1}";
 

@@ -10,7 +10,6 @@ using System.Data.SqlClient;
 using Portal.BLL;
 using Portal.Code;
 using System.DirectoryServices;
-using Zalvatro.RSS;
 using Zalvatro.Web.Portal;
 
 

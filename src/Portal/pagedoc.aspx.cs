@@ -208,7 +208,7 @@ namespace Portal.Portal
             string path = Server.MapPath("~/temp");
             string name = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-            string pdffilename = path + "\\" + name + ".pdf";
+            string pdffilename = path + "/" + name + ".pdf";
             // 原始PDF文件路径
             file_pdf.PostedFile.SaveAs(pdffilename);
 
@@ -216,7 +216,7 @@ namespace Portal.Portal
             // html输出路径 
             string path_publish = Server.MapPath("~/uploads");
             string date=DateTime.Today.ToString("yyyy-MM");
-            string name_publish = path_publish + @"\"+ date + @"\" + name + @"\";
+            string name_publish = path_publish + "/"+ date + "/" + name + "/";
             string url = @"../uploads/" + date + "/" + name + "/";
             //转换后路径与URL
             if (!System.IO.Directory.Exists(name_publish))

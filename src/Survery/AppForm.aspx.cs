@@ -73,7 +73,8 @@ namespace Portal.Survery
 
                 if (!Page.IsPostBack)
                 {
-
+                    lt_clientfun.Text = clientfun;
+                    lt_serverfun.Text = serverfun == "" ? "" : ExeCode(serverfun);
                 }
             }
 

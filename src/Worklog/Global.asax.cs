@@ -10,6 +10,7 @@ namespace Worklog
 
         protected void Application_Start(object sender, EventArgs e)
         {
+            RegisterRoutes(RouteTable.Routes);
         }
         /// <summary>
         ///  路由配置

@@ -118,11 +118,11 @@ using System.Web;
                 return string.Empty;
             switch (cell.CellType)
             {
-                case CellType.BLANK:
+                case CellType.Blank:
                     return string.Empty;
-                case CellType.STRING:
+                case CellType.String:
                     return cell.StringCellValue;
-                case CellType.FORMULA:
+                case CellType.Formula:
                     try
                     {
                         HSSFFormulaEvaluator e = new HSSFFormulaEvaluator(cell.Sheet.Workbook);
@@ -133,12 +133,12 @@ using System.Web;
                     {
                         return cell.NumericCellValue.ToString();
                     }
-                case CellType.BOOLEAN:
+                case CellType.Boolean:
                     return cell.BooleanCellValue.ToString();
-                case CellType.ERROR:
+                case CellType.Error:
                     return cell.ErrorCellValue.ToString();
-                case CellType.NUMERIC:
-                case CellType.UNKNOWN:
+                case CellType.Numeric:
+                case CellType.Unknown:
                 default:
                     return cell.ToString();
             }

@@ -1,6 +1,5 @@
 namespace Portal.Portal
 {
-    using Zalvatro.Common;
     using System;
     using System.Web.UI.WebControls;
 

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Dotnet.Controls;
-using Portal.UI;
 using Portal.BLL;
 using System.IO;
 
@@ -118,6 +117,10 @@ namespace Portal.Admin
                 if (txt_url.Text == "")
                 {
                     path = UpLoadFile();
+                    if (path == "")
+                    {
+                        return;
+                    }
                 }
                 DocHelper.InsertDoc(moduleId, userId, DateTime.Now.ToString(), this.docname.Text, length, ext, intro.Text, path, this.categoryname.Text, int.Parse(docorder.Text), 1, username, catid);
 				

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
-using Portal.UI;
 using Portal.BLL;
 
 namespace Portal.Admin

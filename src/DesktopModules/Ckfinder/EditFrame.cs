@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Dotnet.Controls;
-using Portal.UI;
 using Portal.BLL;
 
 namespace Portal.Admin

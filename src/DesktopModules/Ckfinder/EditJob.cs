@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 
 using Dotnet.Controls;
 using Portal.BLL;
-using Portal.UI;
 
 namespace Portal.Admin
 {

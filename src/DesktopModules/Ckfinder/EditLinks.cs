@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Portal.UI;
 using Portal.BLL;
 
 namespace Portal.Admin

@@ -17,7 +17,7 @@ namespace Portal.Admin
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-			if (Page.IsPostBack)
+			if (!Page.IsPostBack)
             {
                 CheckRight();
 

@@ -173,7 +173,7 @@ values(@moduleid,@uid,@username,@createdate,@jobtitle,@workplace,@dept,@showlong
             {
                 sql = "select * from Portal_Links where moduleid=" + moduleid + " and uid=" + uid + " order by vieworder asc, itemid desc";
             }
-            return Portal.BLL.Helper.GetCache("Links_" + moduleid, sql) as DataSet;
+            return Helper.GetCache("Links_" + moduleid, sql) as DataSet;
         }
         /// <summary>
         /// 得到指定LinkItem

@@ -29,7 +29,7 @@ namespace Portal.BLL
         {
             cacheKey = Cache_Msg_Category;
             string sql = @" select id, catname from portal_messagecat     order by orderid asc, id asc    ";
-            DataSet ds = Portal.BLL.Helper.GetCache(cacheKey, sql) as DataSet;
+            DataSet ds = Helper.GetCache(cacheKey, sql) as DataSet;
             return ds;
         }
 
@@ -108,7 +108,7 @@ namespace Portal.BLL
 
                 sql = "select  catid,itemid, title, username, adddate, reply,tel,email from portal_messages inner join portal_messagecat on portal_messages.catid=portal_messagecat.id where (( needaudit=0) or (needaudit=1 and ispass=1))  and  ( isdeleted=0 ) and  catid=" + catidValue + "  order by itemid desc ";
 
-                return Portal.BLL.Helper.GetCache(Cache_Msg_List + catid, sql) as DataSet;
+                return Helper.GetCache(Cache_Msg_List + catid, sql) as DataSet;
             }
         }
 

@@ -93,7 +93,7 @@ namespace Portal.Portal
             if (_classid > 0)
             {
                 this.hl_next.CssClass = "btn   btn-default";
-                this.hl_next.NavigateUrl = "Announce_detail.aspx?itemid=" + _classid + "&announcecatid=" + _prevNewsId + "&mid=" + _mid + "&tabid=" + _tabid + "";
+                this.hl_next.NavigateUrl = "announce_detail.aspx?itemid=" + _classid + "&announcecatid=" + _prevNewsId + "&mid=" + _mid + "&tabid=" + _tabid + "";
 
             }
             else
@@ -106,7 +106,7 @@ namespace Portal.Portal
             if (_nextid > 0)
             {
                 this.hl_prev.CssClass = "btn   btn-default";
-                this.hl_prev.NavigateUrl = "Announce_detail.aspx?itemid=" + _nextid + "&announcecatid=" + _prevNewsId + "&mid=" + _mid + "&tabid=" + _tabid + "";
+                this.hl_prev.NavigateUrl = "announce_detail.aspx?itemid=" + _nextid + "&announcecatid=" + _prevNewsId + "&mid=" + _mid + "&tabid=" + _tabid + "";
             }
             else
             {

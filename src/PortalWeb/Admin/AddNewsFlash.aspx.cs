@@ -86,7 +86,7 @@ namespace Portal.Admin
                     conn.Open();
                     cmd.ExecuteNonQuery();
                 }
-                Helper.Result(this, "操作成功", "Newslist.aspx");
+                Helper.Result(this, "操作成功", "Module_Mgr_News.aspx");
 
             }
         }

@@ -6,7 +6,7 @@ public class AdminAdminPage : System.Web.UI.MasterPage
 
     public AdminAdminPage()
     {
-        if (PortalHelper.isadmin)
+        if (!PortalHelper.isadmin)
         {
             HttpContext.Current.Response.Redirect("../accessdeny.aspx");
         }

@@ -77,7 +77,7 @@ namespace Zalvatro.Web.Modules
 
                 lt_bc.Text = NavHelper.BuildLevel2Nav(_tabid, _doccatid, "news");
                 //加载新增文档
-                Doc_Add.NavigateUrl = "~/admin/EditDocs.aspx?mid=" + _mid + "&doccatid=" + _doccatid + "&tabid=" + _tabid;
+                Doc_Add.NavigateUrl = "~/admin/EditDocs.aspx?mid=" + _mid + "&doccat=" + _doccatid + "&tabid=" + _tabid;
 
 
 

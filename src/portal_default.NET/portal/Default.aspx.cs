@@ -74,6 +74,7 @@ namespace Portal.Portal
                     }
                 }
             }
+            pnl.Controls.Add(LoadControl("~/modules/default/PageTreeHost.ascx"));
         }
 
  

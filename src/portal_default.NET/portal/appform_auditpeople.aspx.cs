@@ -84,7 +84,7 @@ namespace Portal.Portal
                     if (this.cb_sendmail.Checked)
                     {
                         string title = "审批通知:" + UserHelper.GetUserName + " 请求审批ID为" + itemid + "的《" + voteTitle + "》申请";
-                        string content2 = @"<div style='font-size:12px; font-family:微软雅黑'>要审批此表单，请单击" + PortalHelper.GetFullUrl("portal/appform_Auditing.aspx?id=" + itemid + "&treeid=" + treeid) + " <br><br> 要查看我的审批列表，请单击 " + PortalHelper.GetFullUrl("portal/appform_waitingaudit.aspx") + "</div>"; 
+                        string content2 = @"<div style='font-size:12px; font-family:微软雅黑'>要审批此表单，请单击" + PortalHelper.GetFullUrl("portal/appform_auditting.aspx?id=" + itemid + "&treeid=" + treeid) + " <br><br> 要查看我的审批列表，请单击 " + PortalHelper.GetFullUrl("portal/appform_waitingaudit.aspx") + "</div>"; 
                         Helper.Sendmail(email, title, content2);
                     }
                 }

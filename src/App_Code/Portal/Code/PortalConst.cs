@@ -6,8 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-namespace Portal.Code
-{
     public class PortalConst
     {
         public static string GetAuditStatus(object i)
@@ -42,4 +40,3 @@ namespace Portal.Code
         public static string DenyText = "无权访问";
 
     }
-}

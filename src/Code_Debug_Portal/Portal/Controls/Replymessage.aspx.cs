@@ -1,6 +1,5 @@
 namespace Zalvatro.Web.Portal
 {
-    using Zalvatro.Common;
     using System;
     using System.Data.SqlClient;
     using System.Web;
@@ -25,7 +24,7 @@ namespace Zalvatro.Web.Portal
             string str2 = base.Request.QueryString["itemid"];
             SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", text), new SqlParameter("@pid", str2), new SqlParameter("@username", this.username ?? string.Empty) };
             DBHelper.Instance.ExeNonquery(" insert into portal_messages (pid,username,replydate,contents) values(@pid,@username,'" + DateTime.Now.ToString() + "',@contents )", parameters);
-            Zalvatro.Common.Helper.Result(this, "操作成功");
+            Helper.Result(this, "操作成功");
         }
 
         protected void Button2_Click(object sender, EventArgs e)
@@ -35,7 +34,7 @@ namespace Zalvatro.Web.Portal
             SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", text ?? string.Empty), new SqlParameter("@pid", str2), new SqlParameter("@username", this.username ?? string.Empty) };
             DBHelper.Instance.ExeNonquery(" insert into portal_messages (pid,username,replydate,contents) values(@pid,@username,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',@contents)", parameters);
             DBHelper.Instance.ExeNonquery(" update portal_messages set ispass=1 where itemid=@itemid", new SqlParameter[] { new SqlParameter("@itemid", str2) });
-            Zalvatro.Common.Helper.Result(this, "操作成功");
+            Helper.Result(this, "操作成功");
         }
     }
 }

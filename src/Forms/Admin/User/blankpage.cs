@@ -21,7 +21,7 @@ namespace Portal.Admin
         {
             if (!Page.IsPostBack)
             {
-
+                Reback();
             }
         }
 

@@ -75,7 +75,7 @@ namespace Book.Admin
                     update.Visible = true;
                     del.Visible = true;
                     add.Visible = false;
-                    DataTable dt = Portal.BLL.UsersHelper.GetUserInfoById(uid);
+                    DataTable dt = UsersHelper.GetUserInfoById(uid);
                     if (dt.Rows.Count > 0)
                     {
                         DataRow dr = dt.Rows[0];
@@ -114,15 +114,15 @@ namespace Book.Admin
             ismgr = cb_ismgr.Checked ? "1" : "0";
             issec = cb_issec.Checked ? "1" : "0";
 
-            if (Portal.BLL.Helper.IsUseAd)
+            if (Helper.IsUseAd)
             {
-                Portal.BLL.Helper.Result(this, "AD模式下，请联系管理员到Windows Server上修改");
+                Helper.Result(this, "AD模式下，请联系管理员到Windows Server上修改");
                 
             }
             else
             {
                 UsersHelper.UpdateUser(uid, username.Text, password.Text, email.Text, txt_department.Text, txt_displayname.Text, tel.Text, fax.Text, office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text);
-                Portal.BLL.Helper.Result(this, "更新成功");
+                Helper.Result(this, "更新成功");
                 
             }
         }
@@ -142,12 +142,12 @@ namespace Book.Admin
                 "",txt_title.Text,txt_staffcode.Text,txt_intro.Text);
            if (issuccess > 0)
            {
-               Portal.BLL.Helper.Refresh("users_users_");
-               Portal.BLL.Helper.Result(this, "添加成功");
+               Helper.Refresh("users_users_");
+               Helper.Result(this, "添加成功");
            }
            else
            {
-               Portal.BLL.Helper.Result(this, "用户名存在");
+               Helper.Result(this, "用户名存在");
            }
 
         }
@@ -155,7 +155,7 @@ namespace Book.Admin
         protected void del_Click(object sender, EventArgs e)
         {
             UsersHelper.DeleteUser(uid);
-            Portal.BLL.Helper.Result(this, "更新成功");
+            Helper.Result(this, "更新成功");
         }
       
     }

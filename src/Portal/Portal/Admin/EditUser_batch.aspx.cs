@@ -43,7 +43,7 @@ namespace Vote.Admin
                 if (sqlstr.ToString() != "")
                 {
                     DBHelper.Instance.ExeNonquery(sqlstr.ToString(), new SqlParameter[] { new SqlParameter("@department", dept) });
-                    Portal.BLL.Helper.Result(this, "操作成功");
+                    Helper.Result(this, "操作成功");
                 }
             }
         }

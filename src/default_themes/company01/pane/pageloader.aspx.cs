@@ -15,7 +15,7 @@ namespace Portal.Portal
     /// <summary>
     /// 留言相关操作脚本
     /// </summary>
-    public class Msg_Mgr : global::Portal.Code.Basepage
+    public class Msg_Mgr : Basepage
     {
         protected Label lbl_pagetitle;
         protected System.Web.UI.WebControls.Repeater rpt_msg_nav;

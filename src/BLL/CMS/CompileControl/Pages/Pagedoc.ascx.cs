@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using System.Data.SqlClient;
 using Portal.BLL;
-using Portal.DAL;
 
 namespace Portal.Modules
 {
@@ -77,7 +76,7 @@ namespace Portal.Modules
                 var ds2 = e.Item.DataItem as DataRowView;
 
                 System.Web.UI.WebControls.Image imgurl = (Image)e.Item.FindControl("imgurl");
-                imgurl.ImageUrl = "~/images" + FileIcon.GetIcon(ds2["ext"].ToString());
+                imgurl.ImageUrl = "~/images" + FileIcon.GetIcon("." + ds2["ext"].ToString());
                 Label lblSize = (Label)e.Item.FindControl("lblSize");
                 lblSize.Text = ds2["size"].ToString();
                 Panel pnl_edit = e.Item.FindControl("pnl_edit") as Panel;

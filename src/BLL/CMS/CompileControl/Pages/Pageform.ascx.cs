@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using System.Data.SqlClient;
 using Portal.BLL;
-using Portal.DAL;
 
 namespace Portal.Modules
 {

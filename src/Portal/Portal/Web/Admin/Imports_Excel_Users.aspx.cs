@@ -131,7 +131,7 @@ namespace Vote.Admin
                         DBHelper.Instance.ExeNonquery(childSql, p);
                     }
                 }
-                Helper.Result(this, "导入成功", "Userlists.aspx");
+                Helper.Result(this, "导入成功", "Users_Lists.aspx");
             }
             else
             {

@@ -16,7 +16,7 @@ namespace Portal.Admin
 
             if (!Page.IsPostBack)
             {
-                ViewState["UrlReferrer"] = Request.UrlReferrer.ToString();
+                Reback();
             }
         }
         protected void Button1_Click(object sender, EventArgs e)

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Worklog.Global" Language="C#" %>
