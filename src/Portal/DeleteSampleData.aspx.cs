@@ -55,6 +55,7 @@ truncate table  dbo.users_getpwd
  
 ";
             DBHelper.Instance.ExeNonquery(strsql);
+            Helper.Refresh();
             try
             {
                 Directory.Delete(Server.MapPath("uploads"));

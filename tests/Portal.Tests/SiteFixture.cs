@@ -24,7 +24,22 @@ public class SiteFixture : IAsyncLifetime
 
     public WebFormsClient NewClient() => new WebFormsClient(BaseUrl);
 
-    public string MailLog() => File.ReadAllText(Path.Combine(Out, "mail.log"));
+    /// <summary>The mail the SMTP sink received, headers as sent and base64 bodies decoded.</summary>
+    public string MailLog()
+    {
+        var text = new System.Text.StringBuilder();
+        foreach (var message in File.ReadAllText(Path.Combine(Out, "mail.log")).Split("MESSAGE FOLLOWS"))
+        {
+            var lines = message.Split('\n').Select(l => l.Trim()).Select(l => l.StartsWith("b'") ? l[2..^1] : l).ToList();
+            int body = lines.IndexOf("");
+            bool base64 = lines.Contains("Content-Transfer-Encoding: base64");
+            text.AppendLine(string.Join("\n", lines.Take(body < 0 ? lines.Count : body)));
+            if (body >= 0)
+                text.AppendLine(base64 ? System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(lines.Skip(body + 1).TakeWhile(l => !l.StartsWith("----")))))
+                                       : string.Join("\n", lines.Skip(body + 1)));
+        }
+        return text.ToString();
+    }
 
     public async Task InitializeAsync()
     {
@@ -49,8 +64,15 @@ public class SiteFixture : IAsyncLifetime
 
         var install = NewClient();
         var page = await install.Get("install/default.aspx");
-        page = await install.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "portal"), ("uid", "sa"), ("pwd", "sa"));
+        // Writing web.config restarts the application: the installer's own response may be cut off.
+        try { page = await install.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "portal"), ("uid", "sa"), ("pwd", "sa")); }
+        catch (HttpRequestException) { }
         if (!File.Exists(Path.Combine(Site, "install", "lock.txt"))) throw new Exception("install failed: " + page.Html);
+        for (int i = 0; ; i++)
+        {
+            try { if ((await install.Get("login.aspx")).Status == HttpStatusCode.OK) break; }
+            catch (HttpRequestException) when (i < 10) { }
+        }
         Admin = await SignIn("admin", "123456");
     }
 

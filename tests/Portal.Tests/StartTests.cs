@@ -75,7 +75,7 @@ public class StartTests
         Assert.Contains("系统管理员", page.Html);
     }
 
-    static async Task<string> Poll(Func<string> read)
+    async Task<string> Poll(Func<string> read)
     {
         for (int i = 0; i < 50; i++)
         {
@@ -83,6 +83,6 @@ public class StartTests
             if (value != null) return value;
             await Task.Delay(200);
         }
-        throw new Exception("no mail arrived");
+        throw new Exception("no mail arrived: " + site.MailLog());
     }
 }

@@ -27,7 +27,7 @@ public class WebFormsClient
     {
         this.baseUrl = baseUrl;
         http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
-        { Timeout = TimeSpan.FromMinutes(5) };
+        { Timeout = TimeSpan.FromMinutes(3) };
     }
 
     public Task<WebPage> Get(string path) => Send(() => new HttpRequestMessage(HttpMethod.Get, Absolute(path, null)));

@@ -26,7 +26,7 @@ namespace Portal.Admin
                 return; 
             }
             mid = Request.QueryString["mid"];
-            hl_back.NavigateUrl = "pagetree.aspx?tabid=" + tabid + "&mid=" + mid;
+            hl_back.NavigateUrl = "PageTree.aspx?tabid=" + tabid + "&mid=" + mid;
                    
             
             if (!IsPostBack)

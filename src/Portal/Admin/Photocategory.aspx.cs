@@ -37,7 +37,7 @@ namespace Portal.Admin
         }
         protected void ObjectDataSource1_Updating(object sender, ObjectDataSourceMethodEventArgs e)
         {
-            e.InputParameters.Add("mid", moduleId);
+            e.InputParameters["mid"] = moduleId;
 
         }
         protected void Button2_Click(object sender, EventArgs e)

@@ -547,6 +547,7 @@ cachetime=@cachetime where id=@id;
                     new SqlParameter("@moduleid",(object)moduleId ?? DBNull.Value)
             };
             DBHelper.Instance.ExeNonquery(sql, ps);
+            HttpContext.Current.Cache.Remove("v_modules");
         }
 
 

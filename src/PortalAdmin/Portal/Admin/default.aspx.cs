@@ -40,8 +40,7 @@ namespace Portal.Admin
             else
             {
 
-                ((System.Web.Configuration.PagesSection)rootWebConfig.GetSectionGroup("system.web").Sections["pages"]).Theme = "default";
-                rootWebConfig.Save();
+                SetTheme("default");
                 Helper.Result(this, "操作成功", "../default.aspx");
             }
         }
@@ -59,11 +58,22 @@ namespace Portal.Admin
             else
             {
 
-                ((System.Web.Configuration.PagesSection)rootWebConfig.GetSectionGroup("system.web").Sections["pages"]).Theme = "blue";
-                rootWebConfig.Save();
+                SetTheme("blue");
                 Helper.Result(this, "操作成功", "../default.aspx");
 
             }
+        }
+
+        /// <summary>
+        /// 修改web.config的模板并重启程序
+        /// </summary>
+        private void SetTheme(string theme)
+        {
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(Server.MapPath("~/web.config"));
+            ((System.Xml.XmlElement)doc.SelectSingleNode("configuration/system.web/pages")).SetAttribute("theme", theme);
+            doc.Save(Server.MapPath("~/web.config"));
+            HttpRuntime.UnloadAppDomain();
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Portal.Modules
             DataTable dt = DBHelper.Instance.ExeDataSet("select * from portal_pages where tabid=" + tabid + " order by orderid asc, id asc").Tables[0];
             if (!IsPostBack)
             {
-                PageTreeHelper.CreateTreeViewRecursive(TreeView1, dt, 0, "default.aspx");
+                PageTreeHelper.CreateTreeViewRecursive(TreeView1, dt, 0, "~/portal/default.aspx");
             }
 
             int treeid;

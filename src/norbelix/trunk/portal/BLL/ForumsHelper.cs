@@ -161,7 +161,7 @@ namespace Portal.BLL
         /// </summary>
         public static void UpdateBigMenu(string menuname, string intro, int id, int orderid)
         {
-            string sql = @" update portal_forums_menubig set  menuname=@menuname, intro=@intro,  orderid=@orderid where id=@id";
+            string sql = @" update portal_forums_menubig set  menuname=@menuname, intro=@intro,  orderid=@orderid where bigid=@id";
             SqlParameter[] para = new SqlParameter[] {
                 new SqlParameter("@menuname", menuname),
                 new SqlParameter("@intro",intro),

@@ -1,0 +1,8 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Vote.Admin.Imports_Excel_Users" %>
+<!DOCTYPE html>
+<html><head><title>从Excel导入用户</title></head>
+<body><form id="form1" runat="server">
+<p>工作表“员工模板”，列：登录名、显示名、密码、员工号、部门、邮件、电话</p>
+<asp:FileUpload ID="fudExcel" runat="server" /> <asp:CheckBox ID="cb_deletemember" runat="server" Text="删除其他用户" />
+<asp:Button ID="Button1" runat="server" Text="导入" OnClick="btnUpload_Click" />
+</form></body></html>
