@@ -32,7 +32,7 @@ sealed class IfN : Node { public int S, E; public Node Then, Else; public bool L
 sealed class Ret : Node { public int S, E; }
 sealed class Jump : Node { public bool Break; }
 sealed class TryN : Node { public Node Body, Catch; }
-sealed class Item { public string Alias, Hint, Assign; public bool Star, ColRef; }
+sealed class Item { public string Alias, Hint, Assign; public bool Star; }
 sealed class Rs { public int N; public string[] Names, Decl, Tab, Orig; public List<object[]> Rows = new(); public long Changes; }
 
 sealed partial class Exec
@@ -352,7 +352,7 @@ sealed partial class Exec
                     if (r[j] is string sv && sv.Length * 2 > tt.Len) { tt = TType.NVar(-1); break; }
             bool ident = false;
             if (rs.Tab[j] != null && D.Tables.TryGetValue(rs.Tab[j], out var ti)) ident = ti.Identity != null && ti.Identity.Equals(rs.Orig[j], OIC);
-            string name = it == null ? rs.Names[j] : it.Alias ?? (it.ColRef || it.Star ? rs.Names[j] : "");
+            string name = it == null || it.Star ? rs.Names[j] : it.Alias ?? "";
             res.Cols.Add(new Col { Name = name, Type = tt, Identity = ident });
         }
         return res;
@@ -360,12 +360,12 @@ sealed partial class Exec
 
     static TType ByValues(List<object[]> rows, int j)
     {
-        bool i = false, f = false, s = false, b = false, big = false;
+        bool f = false, s = false, b = false, big = false;
         int len = 1;
         foreach (var r in rows)
             switch (r[j])
             {
-                case long l: i = true; if (l > int.MaxValue || l < int.MinValue) big = true; len = Math.Max(len, l.ToString().Length); break;
+                case long l: if (l > int.MaxValue || l < int.MinValue) big = true; len = Math.Max(len, l.ToString().Length); break;
                 case double: f = true; len = Math.Max(len, 24); break;
                 case string x: s = true; len = Math.Max(len, x.Length); break;
                 case byte[]: b = true; break;
@@ -409,7 +409,9 @@ sealed partial class Exec
             else if (b - a >= 2 && aliasTok(t[b - 1]) && (t[b - 2].K is K.Num or K.Str or K.Var or K.Glob or K.QId || t[b - 2].Op(")") || t[b - 2].K == K.Word && !Reserved.Contains(t[b - 2].V)))
             { it.Alias = t[b - 1].V; b--; }
             it.Star = t[b - 1].Op("*") && (b - a == 1 || b - a == 3 && t[a + 1].Op("."));
-            it.ColRef = IsChain(t, a, b);
+            int ca = a, cb = b;
+            while (cb - ca > 2 && t[ca].Op("(") && Match(t, ca) == cb - 1) { ca++; cb--; }
+            if (IsChain(t, ca, cb)) it.Alias ??= t[cb - 1].V;
             it.Hint = Hint(t, a, b, tabs);
             if (items.Count > 0) outT.Add(new Tok { K = K.Op, V = "," });
             outT.AddRange(t.GetRange(a, b - a));

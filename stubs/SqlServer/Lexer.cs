@@ -135,6 +135,7 @@ static class Lexer
             if (k.Op(";")) return j;
             if (k.Is("case")) { cases++; continue; }
             if (k.Is("end") && cases > 0) { cases--; continue; }
+            if (cases > 0) continue;
             if (k.Is("values")) seenValues = true;
             if (!IsStart(k)) continue;
             var prev = t[j - 1];
@@ -151,11 +152,9 @@ static class Lexer
                 if (first == "alter") continue;
                 return j;
             }
-            if (k.IsAny("begin", "commit", "rollback", "save") && first is "begin" or "commit" or "rollback" or "save") return j;
-            if (k.Is("end") && first == "begin") return j;
+            if (first is "grant" or "deny" or "revoke" && !k.IsAny("grant", "deny", "revoke")) continue;
             if (k.Is("exec") && first == "insert" && !seenValues) continue;
             if (k.IsAny("delete", "update", "insert") && (prev.IsAny("on", "for", "after", "instead", "of") || prev.Op(","))) continue;
-            if (k.IsAny("grant", "deny", "revoke")) return j;
             return j;
         }
         return end;

@@ -77,7 +77,7 @@ sealed class Session : IOut
                         Final(true);
                     }
                 }
-                if (w.M.Length > 0) Send(type == 0x12 ? (byte)4 : (byte)4);
+                if (w.M.Length > 0) Send(4);
             }
         }
         catch (IOException) { }

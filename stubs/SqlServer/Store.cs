@@ -64,7 +64,7 @@ sealed class Store
         db.C.Open();
         Exec(db.H, "PRAGMA journal_mode=WAL; PRAGMA synchronous=NORMAL; PRAGMA busy_timeout=10000;" +
             "CREATE TABLE IF NOT EXISTS __procs(name TEXT PRIMARY KEY COLLATE NOCASE, params TEXT, body TEXT);" +
-            "CREATE TEMP VIEW sysobjects AS SELECT name, rowid AS id, rowid AS object_id, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype," +
+            "CREATE TEMP VIEW sysobjects AS SELECT name COLLATE NOCASE AS name, rowid AS id, rowid AS object_id, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype," +
             " CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type, 1 AS uid, 0 AS parent_obj FROM main.sqlite_master" +
             " WHERE type IN ('table','view') AND name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name NOT LIKE '!_!_%' ESCAPE '!'" +
             " UNION ALL SELECT name, -rowid, -rowid, 'P', 'P', 1, 0 FROM main.__procs;");

@@ -101,6 +101,9 @@ sealed partial class Exec
             }
             if (sb.Length > 0) sb.Append(' ');
             sb.Append(o);
+            // SQL Server compares text case-insensitively; columns carry NOCASE, literals and variables get it here
+            if ((k.K == K.Str || k.K == K.Var) && i - 2 >= s && t[i - 1].K == K.Op && t[i - 1].V is "=" or "<>" or "!=" && t[i - 2].K is K.Str or K.Var)
+                sb.Append(" COLLATE NOCASE");
         }
         if (lim[0] != null) sb.Append(" LIMIT ").Append(lim[0]);
         return sb.ToString();

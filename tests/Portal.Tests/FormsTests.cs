@@ -103,8 +103,8 @@ public class FormsTests
         var del = await site.Admin.Get("portal/deletepagevote.aspx?id=" + id);
         Assert.Contains("操作成功", (await site.Admin.Post(del, "btn_del")).Html);
         list = await site.Admin.Post(await site.Admin.Get("portal/appform_all_list.aspx"), P + "btn_search", (P + "txt_orderno", orderno));
-        Assert.DoesNotContain(orderno, list.Html);
-        Assert.Contains("用车单", (await site.Admin.Get("admin/recyclecustomlist.aspx?t=customlist")).Html);
+        Assert.Contains("没有记录", list.Html);
+        Assert.Contains(orderno, (await site.Admin.Get("admin/recyclecustomlist.aspx?t=customlist")).Html);
     }
 
     async Task<(int treeid, string activeid, WebPage step2)> NewForm(string title)

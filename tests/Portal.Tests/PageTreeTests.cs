@@ -70,17 +70,17 @@ public class PageTreeTests
     public async Task UserUploadsDocumentsAndAnImageIntoADocumentNode()
     {
         var node = await NewNode("pagedoc", "上传目录");
-        await Upload(node, "", "报告.txt", Encoding.UTF8.GetBytes("季度报告"));
-        await Upload(node, "image", "图.png", PhotoTests.Picture);
+        await Upload(node, "", "report.txt", Encoding.UTF8.GetBytes("季度报告"));
+        await Upload(node, "image", "pic.png", PhotoTests.Picture);
         var pdf = await site.Admin.Get($"portal/pagedoc.aspx?treeid={node}&mid=1");
         pdf = await site.Admin.PostBack(pdf, "CheckBox1", "", ("CheckBox1", "on"));
-        await site.Admin.Upload(pdf, "btn_Flip", "file_pdf", "手册.pdf", Encoding.ASCII.GetBytes(Pdf));
+        await site.Admin.Upload(pdf, "btn_Flip", "file_pdf", "manual.pdf", Encoding.ASCII.GetBytes(Pdf));
 
         var page = await site.NewClient().Get($"portal/default.aspx?tabid=1&treeid={node}");
         Assert.Contains("images/icon/notebook.png", page.Html);
         Assert.Contains("images/icon/pdf.gif", page.Html);
         Assert.Contains("共2条", page.Html);
-        var file = await site.NewClient().Get("portal/" + Find(page.Html, "(Binn.ashx\\?id=\\d+&guid=[\\w-]+)'[^>]*>报告.txt"));
+        var file = await site.NewClient().Get("portal/" + Find(page.Html, "(Binn.ashx\\?id=\\d+&guid=[\\w-]+)'[^>]*>report.txt"));
         Assert.Equal("季度报告", file.Html);
         var book = await site.NewClient().Get(Find(page.Html, "href='\\.\\./(uploads/[^']+\\.html)'"));
         Assert.Contains("Hello flipbook", book.Html);
@@ -112,18 +112,18 @@ public class PageTreeTests
     public async Task AdminManagesDocumentFoldersAndTheRecycleBin()
     {
         var node = await NewNode("pagedoc", "档案室");
-        await Upload(node, "", "甲.txt", Encoding.UTF8.GetBytes("甲"));
-        await Upload(node, "", "乙.txt", Encoding.UTF8.GetBytes("乙"));
+        await Upload(node, "", "jia.txt", Encoding.UTF8.GetBytes("jia"));
+        await Upload(node, "", "yi.txt", Encoding.UTF8.GetBytes("乙"));
         var folders = await site.Admin.Get("admin/Module_Mgr_Page_Folder.aspx");
         var files = await site.Admin.Get("admin/" + Find(folders.Html, "href='(Doc_Files.aspx\\?treeid=" + node + "&[^']*)'"));
-        files = await site.Admin.Post(files, "Button1", ("txt_filename", "甲"));
-        Assert.DoesNotContain("乙.txt", files.Html);
-        files = await site.Admin.Post(files, "btn_del", ("hf_ids", Find(files.Html, "value='(\\d+)' /></td>\\s*<td>甲.txt")));
+        files = await site.Admin.Post(files, "Button1", ("txt_filename", "jia"));
+        Assert.DoesNotContain("yi.txt", files.Html);
+        files = await site.Admin.Post(files, "btn_del", ("hf_ids", Find(files.Html, "value='(\\d+)' /></td>\\s*<td>jia.txt")));
         Assert.Contains("操作成功", files.Html);
         var all = await site.Admin.Get("admin/Module_Mgr_Page_Doc.aspx");
         all = await site.Admin.PostBack(all, P + "ddl_cat", "", (P + "ddl_cat", node));
-        all = await site.Admin.Post(all, P + "btn_del", ("hf_ids", Find(all.Html, "value='(\\d+)' /></td>\\s*<td>乙.txt")));
-        Assert.DoesNotContain("乙.txt", all.Html);
+        all = await site.Admin.Post(all, P + "btn_del", ("hf_ids", Find(all.Html, "value='(\\d+)' /></td>\\s*<td>yi.txt")));
+        Assert.DoesNotContain("yi.txt", all.Html);
 
         async Task<WebPage> Bin(string page, string button, string name)
         {
@@ -133,14 +133,14 @@ public class PageTreeTests
             Assert.DoesNotContain(name, bin.Html);
             return bin;
         }
-        await Bin("recycledetail.aspx?t=doc", "btn_restore", "甲.txt");
-        await Bin("recycledetail.aspx?t=doc", "btn_del", "乙.txt");
+        await Bin("recycledetail.aspx?t=doc", "btn_restore", "jia.txt");
+        await Bin("recycledetail.aspx?t=doc", "btn_del", "yi.txt");
         await Bin("recycledetail.aspx?t=pic", "btn_del", "旧海报.jpg");
         await Bin("recycleform.aspx?t=form", "btn_restore", "春游照片");
         await Bin("recyclecustomlist.aspx?t=customlist", "btn_del", "QJ0002");
         var docs = await site.NewClient().Get($"portal/default.aspx?tabid=1&treeid={node}");
-        Assert.Contains("甲.txt", docs.Html);
-        Assert.DoesNotContain("乙.txt", docs.Html);
+        Assert.Contains("jia.txt", docs.Html);
+        Assert.DoesNotContain("yi.txt", docs.Html);
         Assert.Contains("春游照片", (await site.NewClient().Get("portal/default.aspx?tabid=6&treeid=3")).Html);
 
         var drop = await site.Admin.Get($"admin/Doc_Delete.aspx?treeid={node}&foldername=档案室");

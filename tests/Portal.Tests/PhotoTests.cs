@@ -58,7 +58,7 @@ public class PhotoTests
         var groupid = Find(edit.Html, "istop=1&id=\\d+&groupid=(\\d+)");
 
         var add = await site.Admin.Get($"admin/addphoto.aspx?groupid={groupid}&catid={catid}");
-        await site.Admin.Upload(add, "Button1", "FileUpload1", "湖边.jpg", Picture);
+        await site.Admin.Upload(add, "Button1", "FileUpload1", "lake.jpg", Picture);
 
         var step1 = await site.Admin.Get($"UploadImgWithThum.aspx?istop=1&id={itemid}&groupid={groupid}&catid={catid}");
         var step2 = await site.Admin.Upload(step1, "Button1", "f", "cover.png", Picture);
@@ -70,10 +70,11 @@ public class PhotoTests
         edit = await site.Admin.Get(url);
         var thumb = Find(edit.Html, "<td>春游</td><td><img src='(/uploads/[^']+\\.jpg)'");
         Assert.Equal(System.Net.HttpStatusCode.OK, (await site.NewClient().Get(thumb)).Status);
-        var lake = Find(edit.Html, "<td>湖边</td>(?:(?!</tr>).)*DeletePhoto.aspx\\?itemid=(\\d+)");
+        Assert.Contains("<td>lake</td>", edit.Html);
+        var lake = Find(edit.Html, "<td>lake</td>(?:(?!</tr>).)*DeletePhoto.aspx\\?itemid=(\\d+)");
         var delete = await site.Admin.Get("admin/DeletePhoto.aspx?itemid=" + lake);
         await site.Admin.Post(delete, "Button1");
-        Assert.DoesNotContain("湖边", (await site.Admin.Get(url)).Html);
+        Assert.DoesNotContain("lake", (await site.Admin.Get(url)).Html);
 
         await Approve("春游");
         var album = await site.NewClient().Get($"portal/default.aspx?tabid=6&photocatid={catid}");

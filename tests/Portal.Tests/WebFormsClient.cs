@@ -98,7 +98,7 @@ public class WebFormsClient
             list.Add((name, Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "")));
         }
         foreach (Match m in Regex.Matches(html, "<textarea\\b([^>]*)>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
-            if (Attr(m.Groups[1].Value, "name") is string name) list.Add((name, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            if (Attr(m.Groups[1].Value, "name") is string name) list.Add((name, WebUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "^\r?\n", ""))));
         foreach (Match m in Regex.Matches(html, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
         {
             var name = Attr(m.Groups[1].Value, "name");

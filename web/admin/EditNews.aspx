@@ -22,7 +22,7 @@
         <tr><td>来源</td><td><asp:TextBox ID="source" runat="server" /> 链接<asp:TextBox ID="sourcelink" runat="server" /></td></tr>
         <tr><td>作者</td><td><asp:TextBox ID="author" runat="server" /></td></tr>
         <tr><td>评论</td><td><asp:DropDownList ID="comment" runat="server"><asp:ListItem Value="0">不允许</asp:ListItem><asp:ListItem Value="1">允许</asp:ListItem></asp:DropDownList>
-            置顶<asp:DropDownList ID="toptype" runat="server"><asp:ListItem Value="0">普通</asp:ListItem><asp:ListItem Value="1">置顶</asp:ListItem></asp:DropDownList></td></tr>
+            置顶<asp:DropDownList ID="toptype" runat="server"><asp:ListItem Value="">普通</asp:ListItem><asp:ListItem Value="1">置顶</asp:ListItem></asp:DropDownList></td></tr>
     </table>
     </div>
     <asp:Button ID="submits" runat="server" Text="保存" OnClick="submits_Click" />

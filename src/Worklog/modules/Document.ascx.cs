@@ -75,7 +75,7 @@ namespace Zalvatro.Web.Modules
                 rpt_doc_nav.DataSource = DocHelper.GetDocCategory(_mid, -1);
                 rpt_doc_nav.DataBind();
 
-                lt_bc.Text = NavHelper.BuildLevel2Nav(_tabid, _doccatid, "news");
+                lt_bc.Text = NavHelper.BuildLevel2Nav(_tabid, _doccatid, "doc");
                 //加载新增文档
                 Doc_Add.NavigateUrl = "~/admin/EditDocs.aspx?mid=" + _mid + "&doccat=" + _doccatid + "&tabid=" + _tabid;
 

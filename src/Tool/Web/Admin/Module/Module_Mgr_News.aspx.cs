@@ -42,7 +42,7 @@ namespace Portal.Admin
                 {
                     DBHelper.Instance.ExeNonquery(childSql);
                     this.lv_lists.DataBind();
-                    Helper.Refresh("portal_news_");
+                    Helper.Refresh("cache_news_list_");
                     Helper.Result(this, "操作成功");
                 }
             }
