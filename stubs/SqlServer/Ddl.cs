@@ -1,5 +1,6 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite.
-// Schema statements (CREATE/ALTER/DROP TABLE, VIEW, INDEX, PROCEDURE, DATABASE), TRUNCATE, EXEC and bulk loads.
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: CREATE/ALTER/DROP (tables, views, indexes, procedures, databases), TRUNCATE, EXEC, bulk loads.
 using System.Text;
 using SQLitePCL;
 

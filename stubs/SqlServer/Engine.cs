@@ -1,6 +1,6 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite.
-// Runs T-SQL batches: parses the procedural parts (DECLARE, SET, IF/ELSE, WHILE, BEGIN/END, RETURN, EXEC)
-// and translates each statement into SQLite's dialect.
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: runs T-SQL batches (DECLARE, SET, IF/ELSE, WHILE, BEGIN/END, RETURN, SELECT, DML) on SQLite.
 using System.Text;
 using SQLitePCL;
 

@@ -1,5 +1,6 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite.
-// T-SQL tokenizer and statement splitter.
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: the T-SQL tokenizer and statement splitter.
 using System.Text;
 
 namespace SqlServerStandIn;

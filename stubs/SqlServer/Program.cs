@@ -1,6 +1,7 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, one file per database.
-// Written from the public MS-TDS specification: pre-login (no encryption), LOGIN7, SQL batches, RPC
-// (sp_executesql and stored procedures), attention, bulk load. Usage: SqlServer --port N --data DIR
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: the listener and the TDS session (pre-login without encryption, LOGIN7, SQL batch, RPC,
+// attention, bulk load). Usage: dotnet SqlServer.dll --port N --data DIR
 using System.Net;
 using System.Net.Sockets;
 using System.Text;

@@ -1,5 +1,6 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite.
-// The databases: one SQLite file per database in the data folder, with the T-SQL functions SQLite lacks.
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: the databases (one SQLite file each in the data folder) and the T-SQL functions SQLite lacks.
 using System.Globalization;
 using Microsoft.Data.Sqlite;
 using SQLitePCL;

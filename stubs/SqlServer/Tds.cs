@@ -1,5 +1,6 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite.
-// Written from the public MS-TDS specification: data types, TYPE_INFO and value encodings.
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: TDS data types, TYPE_INFO and value encodings.
 using System.Globalization;
 using System.Text;
 
@@ -85,7 +86,8 @@ sealed class TType
 
     static readonly DateTime Base1900 = new DateTime(1900, 1, 1);
     static readonly string[] DateFormats = { "yyyy-MM-dd HH:mm:ss.FFFFFFF", "yyyy-MM-dd'T'HH:mm:ss.FFFFFFF", "yyyy-MM-dd", "yyyy-MM-dd HH:mm", "yyyyMMdd" };
-    static readonly CultureInfo[] Cultures = { CultureInfo.InvariantCulture, CultureInfo.GetCultureInfo("zh-CN"), CultureInfo.GetCultureInfo("en-US"), CultureInfo.GetCultureInfo("en-GB") };
+    static readonly CultureInfo[] Cultures = new[] { "", "zh-CN", "en-US", "en-GB" }
+        .Select(n => { try { return CultureInfo.GetCultureInfo(n); } catch (CultureNotFoundException) { return null; } }).Where(c => c != null).ToArray();
 
     public static bool TryDate(string s, out DateTime dt)
     {

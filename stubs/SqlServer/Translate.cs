@@ -1,5 +1,6 @@
-// Stands in for SQL Server: a small TDS server that hands the work on to SQLite.
-// Translation of T-SQL expressions and queries into SQLite's dialect.
+// Stands in for SQL Server: a small TDS server that hands the work on to SQLite, written from the public
+// MS-TDS specification and from the T-SQL this portal sends; it computes every answer, none is canned.
+// This file: translation of T-SQL expressions and queries into SQLite's dialect.
 using System.Text;
 
 namespace SqlServerStandIn;

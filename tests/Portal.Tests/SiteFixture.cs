@@ -70,14 +70,20 @@ public class SiteFixture : IAsyncLifetime
 
         var install = NewClient();
         var page = await install.Get("install/default.aspx");
-        // Writing web.config restarts the application: the installer's own response may be cut off.
-        try { page = await install.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "portal"), ("uid", "sa"), ("pwd", "sa")); }
-        catch (HttpRequestException) { }
-        if (!File.Exists(Path.Combine(Site, "install", "lock.txt"))) throw new Exception("install failed: " + page.Html);
+        // Writing web.config restarts the application: the installer's own response may never come back,
+        // so the install is seen done by its lock file, and the site by its login page.
+        var post = install.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "portal"), ("uid", "sa"), ("pwd", "sa"));
+        var lockFile = Path.Combine(Site, "install", "lock.txt");
+        while (!File.Exists(lockFile))
+        {
+            if (post.IsCompleted && !File.Exists(lockFile)) throw new Exception("install failed: " + (post.IsFaulted ? post.Exception.ToString() : post.Result.Html));
+            await Task.Delay(500);
+        }
+        _ = post.ContinueWith(t => t.Exception);
         for (int i = 0; ; i++)
         {
-            try { if ((await install.Get("login.aspx")).Status == HttpStatusCode.OK) break; }
-            catch (HttpRequestException) when (i < 10) { }
+            try { if ((await new WebFormsClient(BaseUrl, 30).Get("login.aspx")).Status == HttpStatusCode.OK) break; }
+            catch (Exception) when (i < 10) { await Task.Delay(1000); }
         }
         Admin = await SignIn("admin", "123456");
     }

@@ -57,6 +57,7 @@ public class SiteStructureTests
 
         page = await site.Admin.PostBack(await site.Admin.Get("admin/Tabs.aspx"), Cp + "btn_restart", "");
         Assert.Equal(HttpStatusCode.OK, page.Status);
+        Assert.Matches("key=\"restartapp\" value=\"[^\"]+\"", File.ReadAllText(Path.Combine(site.Site, "web.config")));
         Assert.Contains("AddEditTab.aspx?tabid=", (await site.Admin.Get("admin/Tabs.aspx")).Html);
     }
 
@@ -117,20 +118,29 @@ public class SiteStructureTests
     [Fact]
     public async Task AdminRegistersAndEditsModuleType()
     {
+        const string Dv = Cp + "DetailsView1$";
         var page = await site.Admin.Get("admin/Moduledefinitions.aspx");
-        var boxes = Regex.Matches(page.Html, "name=\"(" + Regex.Escape(Cp) + "DetailsView1\\$[^\"]+)\" type=\"text\"").Select(m => m.Groups[1].Value).ToList();
-        page = await site.Admin.Post(page, Regex.Match(page.Html, "name=\"(" + Regex.Escape(Cp) + "DetailsView1\\$[^\"]+)\" value=\"[^\"]*\" type=\"submit\"|type=\"submit\" name=\"(" + Regex.Escape(Cp) + "DetailsView1\\$[^\"]+)\"").Groups.Values.Skip(1).First(g => g.Success).Value,
-            (boxes[0], "50"), (boxes[1], "测试模块类型"), (boxes[2], "Test.ascx"), (boxes[3], "说明"), (boxes[4], "30"));
+        page = await site.Admin.PostBack(page, Dv + "ctl06", "", (Dv + "ctl01", "50"), (Dv + "ctl02", "测试模块类型"),
+            (Dv + "ctl03", "Test.ascx"), (Dv + "ctl04", "说明"), (Dv + "ctl05", "30"));
         Assert.Contains("测试模块类型", (await site.Admin.Get("admin/Tablayout.aspx?tabid=1")).Html);
 
-        var row = Regex.Match(page.Html, "<tr[^>]*>((?:(?!</tr>).)*?测试模块类型.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
-        var edit = Regex.Match(row, "name=\"([^\"]+)\"").Groups[1].Value;
-        page = await site.Admin.Post(page, edit);
-        var name = Regex.Match(page.Html, "name=\"([^\"]+)\" type=\"text\" value=\"测试模块类型\"|value=\"测试模块类型\" name=\"([^\"]+)\"");
-        var update = Regex.Match(page.Html, "name=\"([^\"]+)\" value=\"(Update|更新)\"|value=\"(Update|更新)\" name=\"([^\"]+)\"");
-        page = await site.Admin.Post(page, update.Groups[1].Success ? update.Groups[1].Value : update.Groups[4].Value,
-            (name.Groups[1].Success ? name.Groups[1].Value : name.Groups[2].Value, "测试模块类型二"));
+        var row = Regex.Match(page.Html, "Edit\\$(\\d+)(?:(?!</tr>).)*?测试模块类型", RegexOptions.Singleline).Groups[1].Value;
+        page = await site.Admin.PostBack(page, Cp + "GridView1", "Edit$" + row);
+        var name = Regex.Match(page.Html, "value=\"测试模块类型\" name=\"([^\"]+)\"").Groups[1].Value;
+        var update = Regex.Match(page.Html, "name=\"([^\"]+)\" value=\"更新\"").Groups[1].Value;
+        await site.Admin.PostBack(page, update, "", (name, "测试模块类型二"));
         Assert.Contains("测试模块类型二", (await site.Admin.Get("admin/Tablayout.aspx?tabid=1")).Html);
+    }
+
+    /// <summary>The front end once the application has restarted (the proxy answers 502 meanwhile).</summary>
+    async Task<string> FrontAfterRestart()
+    {
+        for (int i = 0; ; i++)
+        {
+            var page = await site.NewClient().Get("portal/default.aspx");
+            if (page.Status != HttpStatusCode.BadGateway || i == 60) return page.Html;
+            await Task.Delay(1000);
+        }
     }
 
     [Fact]
@@ -138,11 +148,11 @@ public class SiteStructureTests
     {
         var page = await site.Admin.Get("admin/default.aspx");
         await site.Admin.Post(page, Cp + "btnblue");
-        Assert.Contains("#1b5fa8", (await site.NewClient().Get("portal/default.aspx")).Html);
+        Assert.Contains("#1b5fa8", await FrontAfterRestart());
 
         page = await site.Admin.Get("admin/default.aspx");
         await site.Admin.Post(page, Cp + "btnred");
-        Assert.Contains("#b22", (await site.NewClient().Get("portal/default.aspx")).Html);
+        Assert.Contains("#b22", await FrontAfterRestart());
     }
 
     [Fact]

@@ -23,11 +23,11 @@ public class WebFormsClient
     readonly HttpClient http;
     readonly string baseUrl;
 
-    public WebFormsClient(string baseUrl)
+    public WebFormsClient(string baseUrl, int timeoutSeconds = 180)
     {
         this.baseUrl = baseUrl;
         http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
-        { Timeout = TimeSpan.FromMinutes(3) };
+        { Timeout = TimeSpan.FromSeconds(timeoutSeconds) };
     }
 
     public Task<WebPage> Get(string path) => Send(() => new HttpRequestMessage(HttpMethod.Get, Absolute(path, null)));

@@ -1,6 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Portal.Admin.EditPhoto" MasterPageFile="~/admin/S.master" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3>新建相册</h3>
+    <a href='Photocategory.aspx?mid=<%= moduleId %>'>类别管理</a><br />
     标题：<asp:TextBox ID="txt_title" runat="server" /><br />
     描述：<asp:TextBox ID="txt_description" runat="server" /><br />
     链接：<asp:TextBox ID="txt_url" runat="server" /><br />

@@ -72,7 +72,6 @@ namespace Portal.Admin
 
             //修改配置文件的时间  让程序重启
             Helper.UpdateWebconfig("restartapp", DateTime.Now.ToString());
-            HttpRuntime.UnloadAppDomain();
 
         }
     }

@@ -5,7 +5,7 @@
         <b><%# Eval("title") %></b> <%# Eval("username") %>
         <div><%# Eval("intro") %></div>
         <asp:Panel ID="pnl_audit" runat="server"><%# Eval("ispass").ToString() == "1" ? "已审核" : "待审核" %></asp:Panel>
-        <asp:Panel ID="pn" runat="server">编辑</asp:Panel>
+        <asp:Panel ID="pn" runat="server" />
     </div></ItemTemplate>
 </asp:Repeater>
 <asp:Label ID="lbl_pagesize" runat="server" />
