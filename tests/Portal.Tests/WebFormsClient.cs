@@ -57,7 +57,9 @@ public class WebFormsClient
             {
                 var multi = new MultipartFormDataContent();
                 foreach (var v in values) multi.Add(new StringContent(v.Item1 == null ? "" : v.Item2, Encoding.UTF8), v.Item1);
-                multi.Add(new ByteArrayContent(file.Value.data), file.Value.field, file.Value.name);
+                var part = new ByteArrayContent(file.Value.data);
+                part.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                multi.Add(part, file.Value.field, file.Value.name);
                 content = multi;
             }
             return new HttpRequestMessage(HttpMethod.Post, url) { Content = content };
