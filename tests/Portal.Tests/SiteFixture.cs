@@ -85,7 +85,13 @@ public class SiteFixture : IAsyncLifetime
             try { if ((await new WebFormsClient(BaseUrl, 30).Get("login.aspx")).Status == HttpStatusCode.OK) break; }
             catch (Exception) when (i < 10) { await Task.Delay(1000); }
         }
-        Admin = await SignIn("admin", "123456");
+        // The old application may still answer for a moment, without the installed connection string.
+        for (int i = 0; ; i++)
+        {
+            Admin = await SignIn("admin", "123456");
+            if (!(await Admin.Get("MyProfile.aspx")).Url.Contains("login.aspx") || i == 30) break;
+            await Task.Delay(1000);
+        }
     }
 
     public async Task<WebFormsClient> SignIn(string user, string password)
