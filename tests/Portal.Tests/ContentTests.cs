@@ -89,7 +89,7 @@ public class ContentTests
         var cat = await NewRow("admin/AnnounceCat.aspx?mid=" + mid, "btn_submits", "txt_orderid", "测试通知类");
         var url = $"admin/EditAnnouncements.aspx?mid={mid}&announcecatid={cat}&tabid={tab}";
         await site.Admin.Post(await site.Admin.Get(url), Cp + "updateButton",
-            (Cp + "TitleField", "普通通知"), (Cp + "releasedepart", "技术部"), (Cp + "detail$content", "普通正文"));
+            (Cp + "TitleField", "普通通知"), (Cp + "releasedepart", "办公室"), (Cp + "detail$content", "普通正文"));
         await site.Admin.Post(await site.Admin.Get(url), Cp + "updateButton",
             (Cp + "TitleField", "置顶通知"), (Cp + "istop", "on"), (Cp + "detail$content", "置顶正文"));
 
@@ -100,7 +100,7 @@ public class ContentTests
         var id = ItemId(list, "普通通知");
         var detail = await visitor.Get(Link(list, "announce_detail.aspx[^\"]*itemid=" + id));
         Assert.Contains("普通正文", detail.Html);
-        Assert.Contains("技术部", detail.Html);
+        Assert.Contains("办公室", detail.Html);
 
         var edit = await site.Admin.Get(url + "&itemid=" + id);
         await site.Admin.Post(edit, Cp + "updateButton", (Cp + "TitleField", "改过的通知"));
