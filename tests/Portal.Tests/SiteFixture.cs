@@ -10,10 +10,6 @@ namespace Portal.Tests;
 [CollectionDefinition("site")]
 public class SiteCollection : ICollectionFixture<SiteFixture> { }
 
-/// <summary>A site of its own for the jobs that empty the sample data.</summary>
-[CollectionDefinition("scratch")]
-public class ScratchCollection : ICollectionFixture<SiteFixture> { }
-
 /// <summary>
 /// Starts the site with ./run on free local ports, on a fresh copy of out/site and an empty data folder,
 /// installs it through the installer page and signs in as admin.
