@@ -65,7 +65,7 @@ namespace Portal.Admin
         }
 
         /// <summary>
-        /// 修改web.config的模板，页面发送完后重启程序
+        /// 修改web.config的模板（配置文件改动后程序重启）
         /// </summary>
         private void SetTheme(string theme)
         {
@@ -73,7 +73,6 @@ namespace Portal.Admin
             doc.Load(Server.MapPath("~/web.config"));
             ((System.Xml.XmlElement)doc.SelectSingleNode("configuration/system.web/pages")).SetAttribute("theme", theme);
             doc.Save(Server.MapPath("~/web.config"));
-            System.Threading.Tasks.Task.Delay(1000).ContinueWith(t => HttpRuntime.UnloadAppDomain());
         }
     }
 }
