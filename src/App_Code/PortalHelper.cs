@@ -12,9 +12,20 @@ using Portal.BLL;
 public class PortalHelper
 {
     /// <summary>
-    /// 当前请求（查询字符串 tabid，或 mid 所在页）的权限
+    /// 当前请求（查询字符串 tabid，或 mid 所在页）的权限，每个请求只算一次
     /// </summary>
     public static PageSecurity GetPageSecurity()
+    {
+        PageSecurity ps = HttpContext.Current.Items["portalhelper_security"] as PageSecurity;
+        if (ps == null)
+        {
+            ps = new PageSecurity(GetTabId());
+            HttpContext.Current.Items["portalhelper_security"] = ps;
+        }
+        return ps;
+    }
+
+    private static int GetTabId()
     {
         HttpRequest req = HttpContext.Current.Request;
         int tabid, mid;
@@ -26,7 +37,7 @@ public class PortalHelper
                 int.TryParse(dv[0]["tabid"].ToString(), out tabid);
             }
         }
-        return new PageSecurity(tabid);
+        return tabid;
     }
 
     /// <summary>
