@@ -12,6 +12,7 @@ using System.Web.Caching;
 using System.Web.Configuration;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using System.Xml;
 
 /// <summary>
 /// 公共助手：提示、缓存、配置文件、邮件、分页、复选框列表、加密
@@ -154,17 +155,18 @@ public class Helper
 
     public static void UpdateWebconfig(string key, string value)
     {
-        Configuration config = WebConfigurationManager.OpenWebConfiguration("~/");
-        AppSettingsSection app = (AppSettingsSection)config.GetSection("appSettings");
-        if (app.Settings[key] == null)
+        string path = HttpContext.Current.Server.MapPath("~/web.config");
+        XmlDocument doc = new XmlDocument();
+        doc.Load(path);
+        XmlElement setting = (XmlElement)doc.SelectSingleNode("configuration/appSettings/add[@key='" + key + "']");
+        if (setting == null)
         {
-            app.Settings.Add(key, value);
+            setting = doc.CreateElement("add");
+            setting.SetAttribute("key", key);
+            doc.SelectSingleNode("configuration/appSettings").AppendChild(setting);
         }
-        else
-        {
-            app.Settings[key].Value = value;
-        }
-        config.Save();
+        setting.SetAttribute("value", value);
+        doc.Save(path);
     }
 
     public static bool IsSendmail

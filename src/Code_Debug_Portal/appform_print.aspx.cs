@@ -560,7 +560,7 @@ namespace Portal.Portal
                     System.Web.UI.Control control = this.content.FindControl("ctrl" + i);
                     if (control == null)
                     {
-                        break;
+                        continue;
                     }
                     if (control.ClientID == ("ctrl" + i))
                     {

@@ -45,7 +45,7 @@ public class ContentTests
         var page = await site.Admin.Get($"admin/AddNews.aspx?mid={mid}&newscatid={cat}&tabid={tab}");
         for (int i = 0; i < pages.Length - 1; i++)
             page = await site.Admin.Post(page, Cp + "insert", (Cp + "title", title), (Cp + "contents$content", pages[i]), (Cp + "titleimg", "/images/news.jpg"));
-        await site.Admin.Post(page, Cp + "submits", (Cp + "title", title), (Cp + "contents$content", pages[^1]));
+        await site.Admin.Post(page, Cp + "submits", (Cp + "title", title), (Cp + "contents$content", pages[^1]), (Cp + "intro", title + "摘要"));
     }
 
     static string ItemId(WebPage page, string title) =>
@@ -73,6 +73,7 @@ public class ContentTests
         Assert.Contains("后一篇正文", edit.Html);
         await site.Admin.Post(edit, Cp + "submits", (Cp + "title", "改过的新闻"));
         Assert.Contains("改过的新闻", (await visitor.Get(front)).Html);
+        Assert.Contains("后一篇新闻摘要", (await site.Admin.Get(edit.Url)).Html);
         await site.Admin.Post(edit, Cp + "deleteButton");
         Assert.DoesNotContain("改过的新闻", (await visitor.Get(front)).Html);
 
@@ -140,7 +141,8 @@ public class ContentTests
         var cat = await NewRow("admin/JobCat.aspx?mid=" + mid, "Button1", "txt_orderid", "测试职位类");
         foreach (var title in new[] { "测试工程师", "销售代表" })
             await site.Admin.Post(await site.Admin.Get($"admin/EditJob.aspx?mid={mid}&jobcat={cat}&tabid={tab}"), Cp + "updateButton",
-                (Cp + "jobtitle", title), (Cp + "workplace", "上海"), (Cp + "showlong", "2030-12-31"));
+                (Cp + "jobtitle", title), (Cp + "workplace", "上海"), (Cp + "showlong", "2030-12-31"), (Cp + "intro$content", title + "职责"),
+                (Cp + "txt_contactname", "人事王"), (Cp + "txt_email", "hr@localhost"), (Cp + "txt_tel", "021-8888"));
         var front = $"portal/default.aspx?tabid={tab}&jobcatid={cat}";
         Func<string, Task<WebPage>> editPage = async title => await site.Admin.Get(WebUtility.HtmlDecode(
             Regex.Match((await site.Admin.Get(front)).Html, title + ".*?\\.\\./(admin/EditJob.aspx[^\"]*)\"", RegexOptions.Singleline).Groups[1].Value));
@@ -148,7 +150,8 @@ public class ContentTests
         var page = await site.Admin.Post(await editPage("销售代表"), Cp + "toggleButton");
         Assert.Contains("操作成功", page.Html);
         var visitor = await site.NewClient().Get(front);
-        Assert.Contains("测试工程师", visitor.Html);
+        Assert.Contains("测试工程师职责", visitor.Html);
+        Assert.Contains("联系人：人事王 邮件：hr@localhost 电话：021-8888", visitor.Html);
         Assert.DoesNotContain("销售代表", visitor.Html);
 
         await site.Admin.Post(await editPage("测试工程师"), Cp + "deleteButton");
@@ -181,7 +184,8 @@ public class ContentTests
         await WriteNews(mid, cat, tab, "独特关键词新闻", "正文");
 
         var visitor = site.NewClient();
-        var page = await visitor.Post(await visitor.Get("portal/search.aspx"), Cp + "Button1", (Cp + "TextBox1", "独特关键词"));
+        var search = await visitor.Get(Link(await visitor.Get("portal/default.aspx"), "search.aspx"));
+        var page = await visitor.Post(search, Cp + "Button1", (Cp + "TextBox1", "独特关键词"));
         Assert.Contains("searchresult.aspx", page.Url);
         Assert.Contains("独特关键词新闻", page.Html);
 

@@ -47,10 +47,11 @@ public class FormsTests
         await site.Admin.Post(init, "Button1", ("txt_clientsfun", "\"服务端\" + (1 + 2)"));
         var form = await site.Admin.Get($"portal/appform.aspx?treeid={treeid}");
         Assert.Contains("服务端3", form.Html);
-        var refused = await site.Admin.Post(form, "Button1", ("ctrl1", "差旅费"));
+        var refused = await site.Admin.Post(form, "Button1", ("ctrl2", "差旅费"));
         Assert.Contains("必须选择", refused.Html);
         var (id, orderno) = await Submit(treeid, "差旅费");
         Assert.StartsWith("SQ" + DateTime.Today.ToString("yyyyMMdd"), orderno);
+        Assert.Contains(orderno, (await site.Admin.Get($"portal/default.aspx?tabid=1&treeid={treeid}")).Html);
         var print = await site.Admin.Get($"portal/appform_print.aspx?id={id}&treeid={treeid}");
         Assert.Contains("差旅费", print.Html);
         var detail = await site.Admin.Get($"portal/appformdetail.aspx?id={id}&treeid={treeid}");
@@ -107,10 +108,16 @@ public class FormsTests
         Assert.Contains(orderno, (await site.Admin.Get("admin/recyclecustomlist.aspx?t=customlist")).Html);
     }
 
+    /// <summary>A form node on the home tab, its form designed through the node's own link to the wizard.</summary>
     async Task<(int treeid, string activeid, WebPage step2)> NewForm(string title)
     {
-        int treeid = Interlocked.Increment(ref nextTree);
-        var page = await site.Admin.Get($"admin/step1.aspx?treeid={treeid}");
+        var blank = await site.Admin.Get("admin/blankpage.aspx?mid=1&types=pagevote");
+        await site.Admin.Post(blank, P + "btn_Submit", (P + "txt_pagename", title + "节点"));
+        var tab = await site.Admin.Get("portal/default.aspx?tabid=1");
+        var node = await site.Admin.Get("portal/" + Regex.Match(tab.Html, "href=\"(default.aspx\\?treeid=\\d+[^\"]*)\">" + title + "节点<").Groups[1].Value.Replace("&amp;", "&"));
+        var step0 = await site.Admin.Get(Regex.Match(node.Html, @"href='\.\./(admin/step0\.aspx\?treeid=\d+)'[^>]*>设计表单<").Groups[1].Value);
+        int treeid = int.Parse(Regex.Match(step0.Url, @"treeid=(\d+)").Groups[1].Value);
+        var page = await site.Admin.Get("admin/" + Regex.Match(step0.Html, @"href=""(step1\.aspx\?treeid=\d+)""").Groups[1].Value);
         page = await site.Admin.Post(page, P + "LinkButton1", (P + "title", title), (P + "txt_startdate", "2020-01-01"),
             (P + "txt_enddate", "2099-12-31"), (P + "txt_prefix", "SQ"));
         return (treeid, Regex.Match(page.Url, @"activeid=(\d+)").Groups[1].Value, page);
@@ -126,13 +133,13 @@ public class FormsTests
         await site.Admin.Post(page, "dv_item$ctl01", (page.Field("item"), item));
     }
 
-    /// <summary>A form with a text field (ctrl1) and a group option of one item.</summary>
+    /// <summary>A form with a group option of one item and then a text field (ctrl2).</summary>
     async Task<(int treeid, string activeid)> ReadyForm(string title)
     {
         var (treeid, activeid, step2) = await NewForm(title);
-        step2 = await AddQuestion(step2, "事由", "TextBox", (P + "cb_mustfilled", "on"));
-        await AddQuestion(step2, "评价", "GroupOption");
-        await AddOption(activeid, 2, "速度");
+        step2 = await AddQuestion(step2, "评价", "GroupOption");
+        await AddQuestion(step2, "事由", "TextBox", (P + "cb_mustfilled", "on"));
+        await AddOption(activeid, 1, "速度");
         return (treeid, activeid);
     }
 
@@ -140,7 +147,7 @@ public class FormsTests
     {
         var form = await site.Admin.Get($"portal/appform.aspx?treeid={treeid}");
         var group = Regex.Match(form.Html, @"name=groupoption(\d+)").Groups[1].Value;
-        var done = await site.Admin.Post(form, "Button1", ("ctrl1", text), ("groupoption" + group, "3"));
+        var done = await site.Admin.Post(form, "Button1", ("ctrl2", text), ("groupoption" + group, "3"));
         var id = Regex.Match(done.Html, @"appform_print\.aspx\?id=(\d+)").Groups[1].Value;
         var print = await site.Admin.Get($"portal/appform_print.aspx?id={id}&treeid={treeid}");
         return (id, Regex.Match(print.Html, "id=\"lbl_orderno\">([^<]*)<").Groups[1].Value);

@@ -67,9 +67,10 @@ public class ForumSettingsTests
         {
             var client = own.NewClient();
             Assert.Contains("网上调查", (await client.Get("portal/default.aspx?tabid=1")).Html);
-            var page = await client.Get("DeleteSampleData.aspx");
+            var home = await own.Admin.Get("admin/default.aspx");
+            var page = await client.Get(System.Text.RegularExpressions.Regex.Match(home.Html, "href=\"\\.\\./(DeleteSampleData.aspx)\"").Groups[1].Value);
             await client.Post(page, "Button1");
-            var home = await client.Get("");
+            home = await client.Get("");
             Assert.Equal(System.Net.HttpStatusCode.OK, home.Status);
             Assert.DoesNotContain("网上调查", home.Html);
             Assert.DoesNotContain("欢迎访问企业门户", home.Html);

@@ -57,7 +57,8 @@ public class PageTreeTests
         var doc = await site.Admin.Get($"admin/pagetreeedit.aspx?treeid={ids["pagedoc"]}&mid=1&tabid=1");
         Assert.Contains("请先删除子页面", (await site.Admin.Post(doc, P + "del")).Html);
 
-        var tree = (await site.Admin.Get("admin/PageTree.aspx?mid=1")).Html;
+        var settings = await site.Admin.Get("admin/ModuleSettings.aspx?mid=1&tabid=1");
+        var tree = (await site.Admin.Get("admin/" + Find(settings.Html, "href='(PageTree.aspx\\?mid=1&amp;tabid=1)'").Replace("&amp;", "&"))).Html;
         Assert.DoesNotContain("树节点pagephoto", tree);
         Assert.Matches("TreeView1_\\d+_\\d+_txt\"[^>]*>树节点改名<", tree);
         edit = await site.Admin.Get($"admin/pagetreeedit.aspx?treeid={ids["pages"]}&mid=1&tabid=1");
@@ -67,11 +68,12 @@ public class PageTreeTests
     }
 
     [Fact]
-    public async Task UserUploadsDocumentsAndAnImageIntoADocumentNode()
+    public async Task UserUploadsDocumentsAndPicturesIntoNodes()
     {
         var node = await NewNode("pagedoc", "上传目录");
         await Upload(node, "", "report.txt", Encoding.UTF8.GetBytes("季度报告"));
-        await Upload(node, "image", "pic.png", PhotoTests.Picture);
+        var photos = await NewNode("pagephoto", "图片目录");
+        await Upload(photos, "image", "pic.png", PhotoTests.Picture);
         var pdf = await site.Admin.Get($"portal/pagedoc.aspx?treeid={node}&mid=1");
         pdf = await site.Admin.PostBack(pdf, "CheckBox1", "", ("CheckBox1", "on"));
         await site.Admin.Upload(pdf, "btn_Flip", "file_pdf", "manual.pdf", Encoding.ASCII.GetBytes(Pdf));
@@ -85,13 +87,11 @@ public class PageTreeTests
         var book = await site.NewClient().Get(Find(page.Html, "href='\\.\\./(uploads/[^']+\\.html)'"));
         Assert.Contains("Hello flipbook", book.Html);
 
+        var gallery = await site.NewClient().Get($"portal/default.aspx?tabid=1&treeid={photos}");
+        Assert.Contains($"pagedoc.aspx?types=image&amp;treeid={photos}&amp;mid=1", gallery.Html);
+        var image = Find(gallery.Html, "href='Binn.ashx\\?types=o&id=(\\d+)'[^>]*><img src='Binn.ashx\\?types=s&id=\\1' alt='pic.png'");
         using var http = new HttpClient();
-        int image = 0;
-        for (int id = 1; id < 50 && image == 0; id++)
-        {
-            var original = await http.GetAsync(site.BaseUrl + "portal/Binn.ashx?types=o&id=" + id);
-            if (original.IsSuccessStatusCode && (await original.Content.ReadAsByteArrayAsync()).SequenceEqual(PhotoTests.Picture)) image = id;
-        }
+        Assert.Equal(PhotoTests.Picture, await http.GetByteArrayAsync(site.BaseUrl + "portal/Binn.ashx?types=o&id=" + image));
         var thumb = await http.GetByteArrayAsync(site.BaseUrl + "portal/Binn.ashx?types=s&id=" + image);
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, thumb.Take(2));
     }

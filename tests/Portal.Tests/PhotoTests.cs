@@ -67,7 +67,11 @@ public class PhotoTests
         Assert.Contains("上传完成", step3.Html);
 
         var url = $"admin/EditPhoto.aspx?mid={mid}&photocat={catid}&tabid=6";
+        var crop = await site.Admin.Get(Find((await site.Admin.Get(url)).Html, "href='\\.\\./(UploadImgWithThum.aspx\\?id=" + itemid + "&[^']*)'[^>]*>上传裁剪图片"));
+        step2 = await site.Admin.Upload(crop, "Button1", "f", "crop.png", Picture, ("txt_title", "裁剪图"));
+        Assert.Contains("上传完成", (await site.Admin.Post(step2, "Button1", ("x1", "0"), ("y1", "0"), ("x2", "290"), ("y2", "230"))).Html);
         edit = await site.Admin.Get(url);
+        Assert.Contains("<td>裁剪图</td>", edit.Html);
         var thumb = Find(edit.Html, "<td>春游</td><td><img src='(/uploads/[^']+\\.jpg)'");
         Assert.Equal(System.Net.HttpStatusCode.OK, (await site.NewClient().Get(thumb)).Status);
         Assert.Contains("<td>lake</td>", edit.Html);
@@ -110,14 +114,18 @@ public class PhotoTests
         list = await site.Admin.PostBack(list, P + "ddl_cat", "", (P + "ddl_cat", catid));
         var ids = string.Join(",", Regex.Matches(list.Html, "name=\"hf_ids\" value='(\\d+)'").Select(m => m.Groups[1].Value));
         Assert.Contains("幻灯乙", list.Html);
+        Assert.Contains("请选择图片", (await site.Admin.Post(list, P + "btnGen")).Html);
         await site.Admin.Post(list, P + "btnGen", ("hf_ids", ids));
         var focus = await site.NewClient().Get("portal/focus.html");
         Assert.Contains("幻灯甲", focus.Html);
         Assert.Contains("Photo_Detail.aspx?itemid=" + ids.Split(',')[0], focus.Html);
 
+        var album = $"portal/default.aspx?tabid=6&photocatid={catid}";
+        Assert.Contains("幻灯乙", (await site.NewClient().Get(album)).Html);
         list = await site.Admin.Post(list, P + "btn_del", ("hf_ids", ids));
         Assert.Contains("操作成功", list.Html);
         Assert.DoesNotContain("幻灯乙", list.Html);
+        Assert.DoesNotContain("幻灯乙", (await site.NewClient().Get(album)).Html);
     }
 
     [Fact]

@@ -23,9 +23,19 @@ public class StartTests
     [Fact]
     public async Task VisitorOpensTheHomePage()
     {
+        using var http = new HttpClient();
+        Assert.Equal("utf-8", (await http.GetAsync(site.BaseUrl + "login.aspx")).Content.Headers.ContentType.CharSet);
+        // A news module on the home tab reads its tab from the module, not from the address.
+        const string P = "ctl00$ContentPlaceHolder1$";
+        var layout = await site.Admin.Get("admin/Tablayout.aspx?tabid=1");
+        layout = await site.Admin.Post(layout, P + "AddModuleBtn", (P + "moduleType", "2"), (P + "moduleTitle", "首页新闻块"), (P + "modulePanename", "ContentPanel"));
         var page = await site.NewClient().Get("");
         Assert.EndsWith("/portal/homepage_default.aspx", page.Url);
         Assert.Contains("default.aspx?tabid=", page.Html);
+        Assert.Contains("首页新闻块", page.Html);
+        var mid = Regex.Match(layout.Html, "value=\"(\\d+)\">首页新闻块<").Groups[1].Value;
+        await site.Admin.Post(layout, null, (P + "ContentPanel", mid), (P + "ContentDeleteBtn.x", "1"), (P + "ContentDeleteBtn.y", "1"));
+        Assert.DoesNotContain("首页新闻块", (await site.NewClient().Get("")).Html);
     }
 
     [Fact]

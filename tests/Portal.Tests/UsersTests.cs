@@ -19,7 +19,9 @@ public class UsersTests
         var add = await site.Admin.Get("admin/Users_EditUser.aspx");
         var user = new[] { (P + "username", "wang" + N), (P + "password", "abc123"), (P + "txt_department", "研发部" + N) };
         Assert.Contains("添加成功", (await site.Admin.Post(add, P + "add", user)).Html);
-        Assert.Contains("用户名存在", (await site.Admin.Post(add, P + "add", user)).Html);
+        var again = await site.Admin.Post(add, P + "add", user);
+        Assert.Contains("用户名存在", again.Html);
+        Assert.Single(Regex.Matches(again.Html, $"rel=研发部{N}>"));
         var list = await site.Admin.Get("admin/Users_Lists.aspx");
         list = await site.Admin.PostBack(list, P + "ddl_dept", "", (P + "ddl_dept", "研发部" + N));
         var uid = Regex.Match(list.Html, $@"value=""(\d+)"" /></td><td>wang{N}<").Groups[1].Value;
@@ -77,11 +79,15 @@ public class UsersTests
     [Fact]
     public async Task StaffBrowseTheDirectoryByDepartmentOfficeOrTitle()
     {
+        await AddDept("人事部" + N, "1");
         var page = await site.Admin.Get("admin/Users_EditUser.aspx");
         await site.Admin.Post(page, P + "add", (P + "username", "li" + N), (P + "txt_displayname", "李" + N),
             (P + "txt_department", "人事部" + N), (P + "office", "三楼" + N), (P + "txt_title", "经理" + N));
         var dir = await site.Admin.Get("admin/Dept_User.aspx");
         Assert.Matches($"人事部{N}</td><td>李{N}", dir.Html);
+        var group = await site.Admin.PostBack(dir, Regex.Match(dir.Html, $@"__doPostBack\(&#39;([^&]+)&#39;,&#39;&#39;\)"">人事部{N}<").Groups[1].Value, "");
+        Assert.Matches($"人事部{N}</td><td>李{N}", group.Html);
+        Assert.DoesNotContain("<tr><td>办公室</td>", group.Html);
         dir = await site.Admin.PostBack(dir, "rbl_types$1", "", ("rbl_types", "office"));
         Assert.Matches($"三楼{N}</td><td>李{N}", dir.Html);
         dir = await site.Admin.PostBack(dir, "rbl_types$2", "", ("rbl_types", "title"));
@@ -103,7 +109,8 @@ public class UsersTests
                 (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
         var xls = new MemoryStream();
         book.Write(xls);
-        var page = await site.Admin.Get("admin/Users_Import_Data.aspx?types=users");
+        var home = await site.Admin.Get("admin/default.aspx");
+        var page = await site.Admin.Get("admin/" + Regex.Match(home.Html, "href=\"(Users_Import_Data.aspx[^\"]*)\">导入<").Groups[1].Value);
         page = await site.Admin.Upload(page, "Button1", "FileUpload1", "users.xls", xls.ToArray());
         Assert.Contains("操作成功", page.Html);
         Assert.Contains("imp" + N, (await site.Admin.Get("admin/Users_Lists.aspx")).Html);

@@ -18,7 +18,7 @@
                     <asp:PlaceHolder runat="server" Visible='<%# Eval("istop").ToString() == "1" %>'>
                         <a href='../UploadImgWithThum.aspx?istop=1&id=<%# Eval("itemid") %>&groupid=<%# Eval("groupid") %>&catid=<%# Eval("catid") %>' target="_blank">上传封面</a>
                         <a href='addphoto.aspx?groupid=<%# Eval("groupid") %>&catid=<%# Eval("catid") %>' target="_blank">批量上传</a>
-                        <a href='../UploadImgWithThum.aspx?groupid=<%# Eval("groupid") %>&catid=<%# Eval("catid") %>' target="_blank">上传裁剪图片</a>
+                        <a href='../UploadImgWithThum.aspx?id=<%# Eval("itemid") %>&groupid=<%# Eval("groupid") %>&catid=<%# Eval("catid") %>' target="_blank">上传裁剪图片</a>
                     </asp:PlaceHolder>
                     <a href='DeletePhoto.aspx?itemid=<%# Eval("itemid") %>'>删除</a>
                 </ItemTemplate>

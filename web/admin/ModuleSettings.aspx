@@ -6,6 +6,7 @@
         <tr><td>模块文件</td><td><asp:TextBox ID="modefurl" runat="server" ReadOnly="true"></asp:TextBox></td></tr>
     </table>
     <asp:CheckBoxList ID="editroles" runat="server"></asp:CheckBoxList>
+    <p><a href='PageTree.aspx?mid=<%= moduleId %>&amp;tabid=<%= tabId %>'>页面树</a></p>
     <asp:Button ID="Button1" runat="server" Text="保存" OnClick="Button1_Click" />
     <asp:Button ID="Button2" runat="server" Text="返回" OnClick="Button2_Click" />
 </asp:Content>

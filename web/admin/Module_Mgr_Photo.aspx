@@ -5,6 +5,7 @@
     <asp:Button ID="btn_del" runat="server" Text="删除" OnClick="btn_del_Click" />
     <asp:Button ID="btnGen" runat="server" Text="生成首页幻灯片" OnClick="btnGen_Click" />
     <a href="../portal/focus.html" target="_blank">查看幻灯片</a>
+    <input type="hidden" name="hf_ids" value="" />
     <asp:ListView ID="lv_lists" runat="server" DataSourceID="SqlDataSource1">
         <LayoutTemplate><table><tr runat="server" id="itemPlaceholder" /></table></LayoutTemplate>
         <ItemTemplate><tr>

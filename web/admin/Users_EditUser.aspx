@@ -8,7 +8,7 @@ function SetDept(e) { if (e.target.rel) document.getElementById('<%= txt_departm
 <tr><td>登录名</td><td><asp:TextBox ID="username" runat="server" /><asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="username" ErrorMessage="*" /></td></tr>
 <tr><td>密码</td><td><asp:TextBox ID="password" runat="server" TextMode="Password" /></td></tr>
 <tr><td>显示名</td><td><asp:TextBox ID="txt_displayname" runat="server" /></td></tr>
-<tr><td>部门</td><td><asp:TextBox ID="txt_department" runat="server" /><ul onclick="return SetDept(event);"><asp:Literal ID="lb_dept" runat="server" /></ul></td></tr>
+<tr><td>部门</td><td><asp:TextBox ID="txt_department" runat="server" /><ul onclick="return SetDept(event);"><asp:Literal ID="lb_dept" runat="server" EnableViewState="false" /></ul></td></tr>
 <tr><td>邮件</td><td><asp:TextBox ID="email" runat="server" /></td></tr>
 <tr><td>电话</td><td><asp:TextBox ID="tel" runat="server" /></td></tr>
 <tr><td>传真</td><td><asp:TextBox ID="fax" runat="server" /></td></tr>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Portal.Portal.appform_print" %>
 <!DOCTYPE html>
-<html><head id="Head1" runat="server"><title></title></head>
+<html><head id="Head1" runat="server"><title></title><script type="text/javascript" src="../js/jquery.min.js"></script></head>
 <body><form id="form1" runat="server">
 <h2><asp:Label ID="lbl_title" runat="server" /></h2>
 <asp:Label ID="lbl_expiredate" runat="server" />

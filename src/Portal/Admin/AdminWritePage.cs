@@ -294,6 +294,7 @@ namespace Portal.Admin
                     contents.Text = dt.Rows[0]["contents"].ToString();
                     BLL.NewsHelper.RestoreFontStyle(bold, italic, underline, color, size, dt.Rows[0]["style"].ToString());
                     littletitle.Text = dt.Rows[0]["littletitle"].ToString();
+                    intro.Text = dt.Rows[0]["intro"].ToString();
                     source.Text = dt.Rows[0]["source"].ToString();
                     sourcelink.Text = dt.Rows[0]["sourcelink"].ToString();
                     author.Text = dt.Rows[0]["author"].ToString();

@@ -36,7 +36,7 @@ namespace Portal.BLL
             }
         }
 
-        private static string selectsql = " select catid,itemid,moduleid,uid,username, jobtitle,workplace,showlong,hidden,dept ";
+        private static string selectsql = " select catid,itemid,moduleid,uid,username, jobtitle,workplace,showlong,hidden,dept,intro,contactname,email,tel ";
         public static DataSet GetAllJob(string catid, int uid)
         {
             DataSet ds = new DataSet();

@@ -31,7 +31,7 @@ namespace Zalvatro.Web.Modules
         protected void Page_Load(object sender, EventArgs e)
         {
             //获取tabid 
-            this._tabid = Request.QueryString["tabid"];
+            this._tabid = TabId;
             //获取new类ID
             this._jobcatid = Request.QueryString["jobcatid"];
             int _catvalue;

@@ -19,7 +19,7 @@ namespace Zalvatro.Web.Modules
          protected void Page_Load(object sender, EventArgs e)
         {
             
-             _tabid = Request.QueryString["tabid"];
+             _tabid = TabId;
              _photocatid = Request.QueryString["photocatid"];
 
              _mid = ModuleId;

@@ -29,7 +29,7 @@ namespace Zalvatro.Web.Modules
         protected void Page_Load(object sender, EventArgs e)
         {
             //获取tabid 
-            this._tabid = Request.QueryString["tabid"];
+            this._tabid = TabId;
             //获取new类ID
             this._singlecatid = Request.QueryString["singlecatid"];
             int _catvalue;

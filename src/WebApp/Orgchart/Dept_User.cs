@@ -59,13 +59,17 @@ namespace Appform.Admin
             rpt_cat.DataBind();
 
            
-            rpt_lists.DataSource = DBHelper.Instance.ExeDataSet(users); 
+            dv = DBHelper.Instance.ExeDataSet(users).Tables[0].DefaultView;
+            rpt_lists.DataSource = dv;
             rpt_lists.DataBind();
         }
 
         protected void btnFilter(Object sender, EventArgs e)
         {
             string n = ((LinkButton)sender).CommandArgument;
+            BindCat();
+            dv.RowFilter = "isnull(keys,'')='" + n.Replace("'", "''") + "'";
+            rpt_lists.DataBind();
         }
 
         protected void rbl_types_SelectedIndexChanged(object sender, EventArgs e)

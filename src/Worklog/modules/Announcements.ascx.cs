@@ -47,7 +47,7 @@ namespace Zalvatro.Web.Modules
         protected void Page_Load(object sender, EventArgs e)
         {
 
-            _tabid = Request.QueryString["tabid"];
+            _tabid = TabId;
             _announcecatid = Request.QueryString["announcecatid"];
             _mid = ModuleId;
             Announce_Add.Visible = IsEditable;

@@ -47,7 +47,7 @@ namespace Zalvatro.Web.Modules
         public void Page_Load(object sender, EventArgs e)
         {
 
-            _tabid = Request.QueryString["tabid"];
+            _tabid = TabId;
             _doccatid = Request.QueryString["doccatid"];
             _mid = ModuleId;
             Doc_Add.Visible = IsEditable;

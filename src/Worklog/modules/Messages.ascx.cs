@@ -43,7 +43,7 @@ namespace Zalvatro.Web.Modules
         protected void Page_Load(object sender, EventArgs e)
         {
 
-            _tabid = Request.QueryString["tabid"];
+            _tabid = TabId;
             _msgcatid = Request.QueryString["msgcatid"];
 
            

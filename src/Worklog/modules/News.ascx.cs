@@ -47,7 +47,7 @@ namespace Zalvatro.Web.Modules
         protected void Page_Load(object sender, EventArgs e)
         {
 
-            _tabid = Request.QueryString["tabid"];
+            _tabid = TabId;
             _newscatid = Request.QueryString["newscatid"];
             _mid = ModuleId;
             News_Add.Visible = IsEditable;

@@ -13,6 +13,8 @@
         <LayoutTemplate><ul><asp:PlaceHolder ID="itemPlaceholder" runat="server" /></ul></LayoutTemplate>
         <ItemTemplate>
             <li><%# Eval("jobtitle") %> <span><%# Eval("workplace") %> <%# Eval("dept") %> <%# PortalHelper.GetDate(Eval("showlong")) %></span>
+                <div><%# Eval("intro") %></div>
+                <div>联系人：<%# Eval("contactname") %> 邮件：<%# Eval("email") %> 电话：<%# Eval("tel") %></div>
                 <%# Eval("hidden").ToString() == "1" ? "[已隐藏]" : "" %>
                 <asp:HyperLink runat="server" Visible="<%# IsEditable %>" Text="编辑" NavigateUrl='<%# "~/admin/EditJob.aspx?mid=" + _mid + "&itemid=" + Eval("itemid") + "&jobcat=" + _jobcatid + "&tabid=" + _tabid %>' /></li>
         </ItemTemplate>

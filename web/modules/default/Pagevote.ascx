@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Portal.Modules.Pagevote" %>
 <a href='appform.aspx?treeid=<%= HttpUtility.UrlEncode(Request.QueryString["treeid"]) %>' target="_blank">填写</a>
+<% if (cedit) { %><a href='../admin/step0.aspx?treeid=<%= HttpUtility.UrlEncode(Request.QueryString["treeid"]) %>' target="_blank">设计表单</a><% } %>
 <asp:Repeater ID="rpt_list" runat="server" OnItemDataBound="rpt_list_ItemDataBound">
     <ItemTemplate><div>
         <a href='appformdetail.aspx?id=<%# Eval("id") %>&treeid=<%# Eval("treeid") %>' target="_blank"><%# Eval("title") %> <%# Eval("orderno") %></a>

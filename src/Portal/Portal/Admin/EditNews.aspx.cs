@@ -280,6 +280,7 @@ end
                     contents.Text = dt.Rows[0]["contents"].ToString();
                     NewsHelper.RestoreFontStyle(bold, italic, underline, color, size, dt.Rows[0]["style"].ToString());
                     littletitle.Text = dt.Rows[0]["littletitle"].ToString();
+                    intro.Text = dt.Rows[0]["intro"].ToString();
                     source.Text = dt.Rows[0]["source"].ToString();
                     sourcelink.Text = dt.Rows[0]["sourcelink"].ToString();
                     author.Text = dt.Rows[0]["author"].ToString();

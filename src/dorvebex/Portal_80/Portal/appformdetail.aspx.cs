@@ -200,7 +200,7 @@ namespace Portal.Portal
                 Control mycontrol = content.FindControl("ctrl" + k);
 
                 if (mycontrol == null)
-                    break;
+                    continue;
                 if (mycontrol.ClientID == "ctrl" + k)
                 {
                     if (mycontrol is TextBox)

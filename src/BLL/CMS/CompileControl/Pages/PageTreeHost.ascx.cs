@@ -12,6 +12,9 @@ namespace Portal.Modules
     {
         protected TreeView TreeView1;
         protected PlaceHolder ph_content;
+        protected Panel pnl_photo;
+        protected HyperLink hl_upload;
+        protected Repeater rpt_photo;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -59,6 +62,12 @@ namespace Portal.Modules
                     Pagevote vote = (Pagevote)LoadControl("~/modules/default/Pagevote.ascx");
                     ph_content.Controls.Add(vote);
                     vote.InitData(mid, treeid.ToString(), canwrite);
+                    break;
+                case "pagephoto":
+                    pnl_photo.Visible = true;
+                    hl_upload.NavigateUrl = "~/portal/pagedoc.aspx?types=image&treeid=" + treeid + "&mid=" + mid;
+                    rpt_photo.DataSource = DBHelper.Instance.ExeDataSet("select id, filename from portal_pageimage where treeid=" + treeid + " and isdelete=0 order by id desc");
+                    rpt_photo.DataBind();
                     break;
             }
         }

@@ -91,7 +91,7 @@ namespace Portal.Admin
                 {
                     DBHelper.Instance.ExeNonquery(childSql);
                     this.lv_lists.DataBind();
-                    Helper.Refresh("portal_photoes_");
+                    Helper.Refresh("cache_photo_list_");
                     Helper.Result(this, "操作成功");
                 }
             }
