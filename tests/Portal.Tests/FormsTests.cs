@@ -43,13 +43,20 @@ public class FormsTests
     public async Task UserFillsInSubmitsAndPrintsAForm()
     {
         var (treeid, activeid) = await ReadyForm("报销单");
+        await AddQuestion(await site.Admin.Get("admin/step2.aspx?activeid=" + activeid), "凭证", "FileUpload", (P + "cb_mustfilled", "on"));
         var init = await site.Admin.Get($"admin/InitForm.aspx?t=s&activeid={activeid}");
         await site.Admin.Post(init, "Button1", ("txt_clientsfun", "\"服务端\" + (1 + 2)"));
         var form = await site.Admin.Get($"portal/appform.aspx?treeid={treeid}");
         Assert.Contains("服务端3", form.Html);
         var refused = await site.Admin.Post(form, "Button1", ("ctrl2", "差旅费"));
         Assert.Contains("必须选择", refused.Html);
-        var (id, orderno) = await Submit(treeid, "差旅费");
+        var group = ("groupoption" + Regex.Match(form.Html, @"name=groupoption(\d+)").Groups[1].Value, "3");
+        Assert.Contains("凭证必须上传附件", (await site.Admin.Post(form, "Button1", ("ctrl2", "差旅费"), group)).Html);
+        var upload = await site.Admin.Get(Regex.Match(form.Html, @"'\.\./(SimlpeUploadFile\.aspx\?t=customlist&cid=ctrl3)'").Groups[1].Value);
+        Assert.Contains("无法上传该类型文件", (await site.Admin.Upload(upload, "Button1", "f", "tool.exe", new byte[] { 77, 90 })).Html);
+        var uploaded = await site.Admin.Upload(upload, "Button1", "f", "receipt.png", PhotoTests.Picture);
+        var link = Regex.Unescape(Regex.Match(uploaded.Html, @"d\.getElementById\('hfatta_ctrl3'\)\.value = c\.innerHTML = '([^']*)'").Groups[1].Value);
+        var (id, orderno) = await Submit(treeid, "差旅费", ("hfatta_ctrl3", link));
         Assert.StartsWith("SQ" + DateTime.Today.ToString("yyyyMMdd"), orderno);
         Assert.Contains(orderno, (await site.Admin.Get($"portal/default.aspx?tabid=1&treeid={treeid}")).Html);
         var print = await site.Admin.Get($"portal/appform_print.aspx?id={id}&treeid={treeid}");
@@ -57,6 +64,9 @@ public class FormsTests
         var detail = await site.Admin.Get($"portal/appformdetail.aspx?id={id}&treeid={treeid}");
         Assert.Contains(orderno, detail.Html);
         Assert.Contains("value=\"差旅费\"", detail.Html);
+        var file = Regex.Match(detail.Html, @"<a href='/(uploads/[^']+\.png)'>receipt\.png</a>").Groups[1].Value;
+        using var http = new HttpClient();
+        Assert.Equal(PhotoTests.Picture, await http.GetByteArrayAsync(site.BaseUrl + file));
     }
 
     [Fact]
@@ -143,11 +153,11 @@ public class FormsTests
         return (treeid, activeid);
     }
 
-    async Task<(string id, string orderno)> Submit(int treeid, string text)
+    async Task<(string id, string orderno)> Submit(int treeid, string text, params (string, string)[] more)
     {
         var form = await site.Admin.Get($"portal/appform.aspx?treeid={treeid}");
         var group = Regex.Match(form.Html, @"name=groupoption(\d+)").Groups[1].Value;
-        var done = await site.Admin.Post(form, "Button1", ("ctrl2", text), ("groupoption" + group, "3"));
+        var done = await site.Admin.Post(form, "Button1", new[] { ("ctrl2", text), ("groupoption" + group, "3") }.Concat(more).ToArray());
         var id = Regex.Match(done.Html, @"appform_print\.aspx\?id=(\d+)").Groups[1].Value;
         var print = await site.Admin.Get($"portal/appform_print.aspx?id={id}&treeid={treeid}");
         return (id, Regex.Match(print.Html, "id=\"lbl_orderno\">([^<]*)<").Groups[1].Value);

@@ -101,9 +101,19 @@ public class PageTreeTests
     {
         var client = site.NewClient();
         var tab = await client.Get("portal/default.aspx?tabid=6");
-        async Task<string> Open(string name) =>
-            (await client.Get("portal/" + Find(tab.Html, "href=\"(default.aspx\\?treeid=\\d+[^\"]*)\">" + name + "<").Replace("&amp;", "&"))).Html;
+        string Node(string name) =>
+            "portal/" + Find(tab.Html, "href=\"(default.aspx\\?treeid=\\d+[^\"]*)\">" + name + "<").Replace("&amp;", "&");
+        async Task<string> Open(string name) => (await client.Get(Node(name))).Html;
         Assert.Contains("公司成立于2006年", await Open("公司介绍"));
+        var editor = Find((await site.Admin.Get(Node("公司介绍"))).Html, "ShowIframeNoScroll\\('/(portal/pagecontents.aspx[^']*)'").Replace("&amp;", "&");
+        var refused = await client.Get(editor);
+        Assert.Contains("无权编辑", refused.Html);
+        await client.Post(refused, "Button1", ("contents$content", "<p>访客改写</p>"));
+        Assert.Contains("公司成立于2006年", await Open("公司介绍"));
+        var edit = await site.Admin.Get(editor);
+        Assert.Contains("value=\"公司介绍\"", edit.Html);
+        await site.Admin.Post(edit, "Button1", ("contents$content", "<p>公司新介绍</p>"));
+        Assert.Contains("<p>公司新介绍</p>", await Open("公司介绍"));
         Assert.Contains("年会合影", await Open("员工风采"));
         Assert.Contains("QJ0001", await Open("请假申请"));
     }

@@ -84,6 +84,15 @@ public class PhotoTests
         var album = await site.NewClient().Get($"portal/default.aspx?tabid=6&photocatid={catid}");
         Assert.Contains("春游", album.Html);
         Assert.Contains(thumb, album.Html);
+        var detail = "portal/" + Find(album.Html, "href='(Photo_Detail.aspx\\?itemid=" + itemid + "&[^']*)'><img src='" + thumb);
+        var photos = await site.NewClient().Get(detail);
+        Assert.Contains("<p>春游</p>", photos.Html);
+        Assert.DoesNotContain("裁剪图", photos.Html);
+        await Approve("裁剪图");
+        photos = await site.NewClient().Get(detail);
+        Assert.Contains("<p>裁剪图</p>", photos.Html);
+        var picture = Find(photos.Html, "<img src='(/uploads/[^']+)' alt=\"\" /><p>裁剪图<");
+        Assert.Equal(System.Net.HttpStatusCode.OK, (await site.NewClient().Get(picture)).Status);
     }
 
     [Fact]
@@ -119,6 +128,9 @@ public class PhotoTests
         var focus = await site.NewClient().Get("portal/focus.html");
         Assert.Contains("幻灯甲", focus.Html);
         Assert.Contains("Photo_Detail.aspx?itemid=" + ids.Split(',')[0], focus.Html);
+        var slide = await site.NewClient().Get("portal/" + Find(focus.Html, "href='\\.\\./portal/(Photo_Detail.aspx\\?itemid=" + ids.Split(',')[1] + "&[^']*)'"));
+        Assert.Contains("<p>幻灯甲</p>", slide.Html);
+        Assert.Contains("Photo_Detail.aspx?itemid=" + ids.Split(',')[0] + "&amp;", slide.Html);
 
         var album = $"portal/default.aspx?tabid=6&photocatid={catid}";
         Assert.Contains("幻灯乙", (await site.NewClient().Get(album)).Html);

@@ -9,7 +9,7 @@
     <div><asp:Literal ID="lt_bc" runat="server" /> <asp:HyperLink ID="Photo_Add" runat="server" Text="添加图片" /></div>
     <asp:ListView ID="lv_lists" runat="server">
         <LayoutTemplate><ul><li runat="server" id="itemPlaceholder" /></ul></LayoutTemplate>
-        <ItemTemplate><li><img src='<%# Eval("thumpath") %>' alt="" /><br /><%# Eval("title") %></li></ItemTemplate>
+        <ItemTemplate><li><a href='Photo_Detail.aspx?itemid=<%# Eval("itemid") %>&photocatid=<%# Eval("catid") %>&mid=<%# _mid %>&tabid=<%# _tabid %>'><img src='<%# Eval("thumpath") %>' alt="" /><br /><%# Eval("title") %></a></li></ItemTemplate>
         <EmptyDataTemplate>暂无图片</EmptyDataTemplate>
     </asp:ListView>
     <asp:DataPager ID="DataPager1" runat="server" PagedControlID="lv_lists" PageSize="12" QueryStringField="page">
