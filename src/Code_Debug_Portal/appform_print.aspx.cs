@@ -520,7 +520,7 @@ namespace Portal.Portal
                                     Text = " <td>&nbsp;</td><td>&nbsp;</td></tr> "
                                 };
                                 this.content.Controls.Add(literal);
-                                this.AddSingleLine(row2["id"].ToString(), row2["types"].ToString(), row2["subject"].ToString(), "ctrl" + row2["id"].ToString(), row2["mustfilled"].ToString() == "1", int.Parse(row2["col"].ToString()), badword, midword, goodword, coin);
+                                this.AddSingleLine(row2["id"].ToString(), row2["types"].ToString(), row2["subject"].ToString(), "ctrl" + row2["id"].ToString(), row2["mustfilled"].ToString() == "1", int.Parse(row2["col"].ToString()), row2["bad"].ToString(), row2["mid"].ToString(), row2["good"].ToString(), int.Parse(row2["coin"].ToString()));
                             }
                         }
                         else if (num == count)
@@ -548,10 +548,10 @@ namespace Portal.Portal
                 }
                 DataSet set3 = DBHelper.Instance.ExeDataSet("select * from dbo.survery_lists where id=" + int.Parse(this.Request.QueryString["id"]));
                 DataRow row4 = set3.Tables[0].Rows[0];
-                this.truename.Text = row4["username"].ToString();
-                this.dept.Text = row4["dept"].ToString();
-                this.mobile.Text = row4["mobile"].ToString();
-                this.email.Text = row4["email"].ToString();
+                this.truename.Text = System.Web.HttpUtility.HtmlEncode(row4["username"].ToString());
+                this.dept.Text = System.Web.HttpUtility.HtmlEncode(row4["dept"].ToString());
+                this.mobile.Text = System.Web.HttpUtility.HtmlEncode(row4["mobile"].ToString());
+                this.email.Text = System.Web.HttpUtility.HtmlEncode(row4["email"].ToString());
                 this.lbl_orderno.Text = row4["orderno"].ToString();
                 this.lbl_id.Text = row4["id"].ToString();
                 this.lbl_dt.Text = row4["createdate"].ToString();
@@ -633,7 +633,7 @@ namespace Portal.Portal
                     {
                         DataRow row8 = set7.Tables[0].Rows[i];
                         object obj5 = str6;
-                        str6 = string.Concat(new object[] { obj5, "$('input[type=radio][name=groupoption", row8["itemid"], "][value=", strArray[i], "]').attr('checked', true);" });
+                        str6 = string.Concat(new object[] { obj5, "$('input[type=radio][name=groupoption", row8["itemid"], "][value=", System.Web.HttpUtility.JavaScriptStringEncode(strArray[i]), "]').attr('checked', true);" });
                     }
                     this.Page.RegisterStartupScript("ok", "<script>" + str6 + "</script>");
                 }

@@ -43,7 +43,9 @@ public class FormsTests
     public async Task UserFillsInSubmitsAndPrintsAForm()
     {
         var (treeid, activeid) = await ReadyForm("报销单");
-        await AddQuestion(await site.Admin.Get("admin/step2.aspx?activeid=" + activeid), "凭证", "FileUpload", (P + "cb_mustfilled", "on"));
+        var step2 = await AddQuestion(await site.Admin.Get("admin/step2.aspx?activeid=" + activeid), "凭证", "FileUpload", (P + "cb_mustfilled", "on"));
+        step2 = await AddQuestion(step2, "备注", "TextBox", (P + "cb_mustfilled", ""), (P + "cb_issinglerow", ""));
+        await AddQuestion(step2, "服务", "GroupOption", (P + "cb_mustfilled", ""), (P + "cb_issinglerow", "on"), (P + "bad", "很差"), (P + "good", "很好"));
         var init = await site.Admin.Get($"admin/InitForm.aspx?t=s&activeid={activeid}");
         await site.Admin.Post(init, "Button1", ("txt_clientsfun", "\"服务端\" + (1 + 2)"));
         var form = await site.Admin.Get($"portal/appform.aspx?treeid={treeid}");
@@ -61,9 +63,17 @@ public class FormsTests
         Assert.Contains(orderno, (await site.Admin.Get($"portal/default.aspx?tabid=1&treeid={treeid}")).Html);
         var print = await site.Admin.Get($"portal/appform_print.aspx?id={id}&treeid={treeid}");
         Assert.Contains("差旅费", print.Html);
+        Assert.Contains("<th>很差</th>", print.Html);
         var detail = await site.Admin.Get($"portal/appformdetail.aspx?id={id}&treeid={treeid}");
         Assert.Contains(orderno, detail.Html);
         Assert.Contains("value=\"差旅费\"", detail.Html);
+        Assert.Contains("<th>很差</th>", detail.Html);
+        var odd = await site.Admin.Post(form, "Button1", ("ctrl2", "差旅费"), (group.Item1, "<b>粗体</b>"), ("hfatta_ctrl3", link), ("dept", "<b>粗体</b>"));
+        var oddId = Regex.Match(odd.Html, @"appform_print\.aspx\?id=(\d+)").Groups[1].Value;
+        var oddPrint = await site.Admin.Get($"portal/appform_print.aspx?id={oddId}&treeid={treeid}");
+        Assert.Contains("&lt;b&gt;粗体&lt;/b&gt;", oddPrint.Html);
+        Assert.DoesNotContain("<b>粗体</b>", oddPrint.Html);
+        Assert.DoesNotContain("<b>粗体</b>", (await site.Admin.Get($"portal/appformdetail.aspx?id={oddId}&treeid={treeid}")).Html);
         var file = Regex.Match(detail.Html, @"<a href='/(uploads/[^']+\.png)'>receipt\.png</a>").Groups[1].Value;
         using var http = new HttpClient();
         Assert.Equal(PhotoTests.Picture, await http.GetByteArrayAsync(site.BaseUrl + file));

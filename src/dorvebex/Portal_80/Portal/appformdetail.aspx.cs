@@ -145,7 +145,7 @@ namespace Portal.Portal
                             ltr_cell2.Text = " <td>&nbsp;</td><td>&nbsp;</td></tr> ";
                             content.Controls.Add(ltr_cell2);
 
-                            AddSingleLine(dr1["id"].ToString(), dr1["types"].ToString(), dr1["subject"].ToString(), "ctrl" + dr1["id"].ToString(), (dr1["mustfilled"].ToString() == "1") ? true : false, int.Parse(dr1["col"].ToString()), bad, mid, good, coin);
+                            AddSingleLine(dr1["id"].ToString(), dr1["types"].ToString(), dr1["subject"].ToString(), "ctrl" + dr1["id"].ToString(), (dr1["mustfilled"].ToString() == "1") ? true : false, int.Parse(dr1["col"].ToString()), dr1["bad"].ToString(), dr1["mid"].ToString(), dr1["good"].ToString(), int.Parse(dr1["coin"].ToString()));
 
                         }
 
@@ -296,7 +296,7 @@ namespace Portal.Portal
                 {
                     DataRow dr = ds.Tables[0].Rows[k];
 
-                    funstr = funstr + "$('input[type=radio][name=groupoption" + dr["itemid"] + "][value=" + ss[k] + "]').attr('checked', true);";
+                    funstr = funstr + "$('input[type=radio][name=groupoption" + dr["itemid"] + "][value=" + HttpUtility.JavaScriptStringEncode(ss[k]) + "]').attr('checked', true);";
 
                 }
 
