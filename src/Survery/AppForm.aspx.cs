@@ -622,6 +622,15 @@ namespace Portal.Survery
         //保存
         protected void Button1_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.GetPageSecurity().MayReadTree)
+            {
+                Helper.Result(Page, "无权查看", "../");
+                return;
+            }
+            if (!Page.IsValid)
+            {
+                return;
+            }
 
             string prefix = "";
             int treeidValue;
@@ -810,6 +819,8 @@ namespace Portal.Survery
         }
 
         #region
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, CompilerResults> compiledCodes = new System.Collections.Concurrent.ConcurrentDictionary<string, CompilerResults>();
+
         public string ExeCode(string code)
         {
             string getCode = code;
@@ -838,8 +849,8 @@ using System.Data.SqlClient;
             objCompilerParameters.ReferencedAssemblies.Add("System.Data.dll");
             objCompilerParameters.ReferencedAssemblies.Add(Server.MapPath("~/bin/Portal.dll"));
             objCompilerParameters.GenerateInMemory = true;
-            //开始编译
-            CompilerResults cr = icc.CompileAssemblyFromSource(objCompilerParameters, getCode);
+            //开始编译，同一段代码只编译一次
+            CompilerResults cr = compiledCodes.GetOrAdd(getCode, source => icc.CompileAssemblyFromSource(objCompilerParameters, source));
 
             if (cr.Errors.HasErrors) { return cr.Errors[0].ErrorText; }
 
