@@ -71,6 +71,8 @@ namespace Zalvatro.Web.Modules
             }
         }
 
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, CompilerResults> compiledCodes = new System.Collections.Concurrent.ConcurrentDictionary<string, CompilerResults>();
+
         public string ExeCode(string code)
         {
             string source = code;
@@ -88,7 +90,7 @@ namespace Zalvatro.Web.Modules
             p.ReferencedAssemblies.Add("System.dll");
             p.ReferencedAssemblies.Add(Server.MapPath("~/bin/Portal.dll"));
             p.GenerateInMemory = true;
-            CompilerResults cr = comp.CompileAssemblyFromSource(p, source);
+            CompilerResults cr = compiledCodes.GetOrAdd(source, s => comp.CompileAssemblyFromSource(p, s));
             if (cr.Errors.HasErrors)
             {
 
