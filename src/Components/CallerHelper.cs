@@ -105,7 +105,7 @@ public class CallerHelper
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
 
-                retStr += "<li><a href=EditMyCustom.aspx target=_blank><img border=0px src='../App_Themes/" + theme + "/lo_icon12.gif' border=0></a><a class=link1o target=_blank   href=" + dr["url"] + ">" + dr["name"].ToString() + "</a></li>";
+                retStr += "<li><a href=EditMyCustom.aspx target=_blank><img border=0px src='../App_Themes/" + theme + "/lo_icon12.gif' border=0></a><a class=link1o target=_blank   href=\"" + HttpUtility.HtmlAttributeEncode(dr["url"].ToString()) + "\">" + HttpUtility.HtmlEncode(dr["name"].ToString()) + "</a></li>";
             }
 
         }
