@@ -122,6 +122,8 @@ public class WidgetsTests
         mgr = await site.Admin.PostBack(mgr, C + "cb_needaudit", "", (C + "cb_needaudit", "on"));
         Assert.Contains("食堂菜品建议", mgr.Html);
         Assert.DoesNotContain("建议增加文档分类", mgr.Html);
+        await visitor.Post(await visitor.Get("portal/msg_mgr.aspx?tabid=5"), C + "btnPass", ("hf_ids", "4"));
+        Assert.DoesNotContain("食堂菜品建议", (await visitor.Get("portal/default.aspx?tabid=5&msgcatid=2")).Html);
         await site.Admin.Post(mgr, C + "btnPass", ("hf_ids", "4"));
         Assert.Contains("食堂菜品建议", (await visitor.Get("portal/default.aspx?tabid=5&msgcatid=2")).Html);
 

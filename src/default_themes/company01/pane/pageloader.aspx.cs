@@ -105,6 +105,10 @@ namespace Portal.Portal
 
         protected void btnDel_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.ismsgadmin)
+            {
+                return;
+            }
             string sql = "";
             string ids = SafeIdList(Request["hf_ids"]);
             if (ids == "")
@@ -122,6 +126,10 @@ namespace Portal.Portal
 
         protected void btnPass_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.ismsgadmin)
+            {
+                return;
+            }
             string sql="";
             string ids = SafeIdList(Request["hf_ids"]);
             if (ids == "")
