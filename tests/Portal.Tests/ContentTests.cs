@@ -87,6 +87,8 @@ public class ContentTests
     public async Task EditorPostsAnnouncementsAndVisitorReadsOne()
     {
         var (tab, mid) = await NewModule("通知测试页", "3");
+        var bare = site.NewClient();
+        Assert.Contains("暂无通知", (await bare.Post(await bare.Get($"portal/default.aspx?tabid={tab}"), null)).Html);
         var cat = await NewRow("admin/AnnounceCat.aspx?mid=" + mid, "btn_submits", "txt_orderid", "测试通知类");
         var url = $"admin/EditAnnouncements.aspx?mid={mid}&announcecatid={cat}&tabid={tab}";
         await site.Admin.Post(await site.Admin.Get(url), Cp + "updateButton",

@@ -84,7 +84,9 @@ namespace Zalvatro.Web.Modules
 
         protected void Page_PreRender(object sender, EventArgs e)
         {
-            DataSet anoutcedss = AnnounceHelper.GetAnnounceListByCatid(int.Parse(_announcecatid), -1);
+            int announcecatid;
+            int.TryParse(_announcecatid, out announcecatid);
+            DataSet anoutcedss = AnnounceHelper.GetAnnounceListByCatid(announcecatid, -1);
 
             lv_lists.DataSource = anoutcedss;
             lv_lists.DataBind();
