@@ -18,6 +18,15 @@ public class StartTests
         Assert.Contains("参数无法为空", empty.Html);
         var again = await client.Post(page, "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("pwd", "sa"));
         Assert.Contains("请先删除install下的lock.txt文件", again.Html);
+        var lockFile = Path.Combine(site.Site, "install", "lock.txt");
+        File.Delete(lockFile);
+        try
+        {
+            var failed = await client.Post(page, "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("db", "master"), ("pwd", "sa"));
+            Assert.Contains("系统无法创建数据库", failed.Html);
+            Assert.False(File.Exists(lockFile));
+        }
+        finally { File.WriteAllText(lockFile, "1"); }
     }
 
     [Fact]

@@ -73,11 +73,11 @@ namespace Helpdesk.Install
                 DeleteDatabase(conn_m, db.Text);
             }
             catch { }
-            try
+            if (!CreateDatabase(conn_m, db.Text))
             {
-                CreateDatabase(conn_m, db.Text);
+                Helper.Result(this, "系统无法创建数据库");
+                return;
             }
-            catch { }
             SqlConnection conn1 = null;
             try
             {
@@ -111,7 +111,7 @@ namespace Helpdesk.Install
             catch (Exception ex)
             {
                 Response.Write(string.Format("An error occured: {0}", ex.ToString()));
-
+                return;
             }
 
             finally
@@ -132,7 +132,11 @@ namespace Helpdesk.Install
                 }
 
             }
-            WriteWebConfig(Server.MapPath("~/web.config"), conn, appname);
+            if (!WriteWebConfig(Server.MapPath("~/web.config"), conn, appname))
+            {
+                Helper.Result(this, "系统无法写入web.config");
+                return;
+            }
             File.WriteAllText(Server.MapPath("lock.txt"), "1");
             Response.Redirect("../");
         }
