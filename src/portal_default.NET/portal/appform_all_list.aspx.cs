@@ -26,7 +26,7 @@ namespace Portal.Portal
                     return "<font color=green>同意</font>";
                 if (i.ToString() == "-1")
                     return "<font color=red>拒绝</font>";
-                if (i.ToString() == "1")
+                if (i.ToString() == "0")
                     return "<font color=black>处理中</font>";
             }
             return "--";

@@ -64,6 +64,8 @@ namespace Portal.Portal.audit
                 {
                     if (isprocess == "1")
                     {
+                        this.btn_submit.Enabled = false;
+                        this.btn_submit_2.Enabled = false;
                         Helper.Result(this, "您已经审批过此申请");
                     }
                 }

@@ -23,7 +23,7 @@ namespace Zalvatro.Web.Portal
             string text = this.txt_contents.Text;
             string str2 = base.Request.QueryString["itemid"];
             SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", text), new SqlParameter("@pid", str2), new SqlParameter("@username", this.username ?? string.Empty) };
-            DBHelper.Instance.ExeNonquery(" insert into portal_messages (pid,username,replydate,contents) values(@pid,@username,'" + DateTime.Now.ToString() + "',@contents )", parameters);
+            DBHelper.Instance.ExeNonquery(" insert into portal_messages (pid,username,replydate,contents) values(@pid,@username,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',@contents )", parameters);
             Helper.Result(this, "操作成功");
         }
 
