@@ -53,8 +53,14 @@ public class PageTreeTests
             (P + "cb_needaudit", "on"), (P + "cb_ispublic", "on"), (P + "ddl_parentname", ids["pageform"]));
         Assert.Contains("操作成功", edit.Html);
         var photo = await site.Admin.Get($"admin/pagetreeedit.aspx?treeid={ids["pagephoto"]}&mid=1&tabid=1");
+        var visitor = site.NewClient();
+        Assert.EndsWith("accessdeny.aspx", (await visitor.Get($"admin/pagetreeedit.aspx?treeid={ids["pagephoto"]}&mid=1&tabid=1")).Url);
+        await visitor.Post(photo, P + "del");
+        Assert.Contains("树节点pagephoto", (await site.Admin.Get("admin/PageTree.aspx?mid=1")).Html);
         Assert.Contains("操作成功", (await site.Admin.Post(photo, P + "del")).Html);
         var doc = await site.Admin.Get($"admin/pagetreeedit.aspx?treeid={ids["pagedoc"]}&mid=1&tabid=1");
+        var below = await site.Admin.Post(doc, P + "add", (P + "ddl_parentname", Find(doc.Html, "value=\"(\\d+)\">[^<]*树子目录<")));
+        Assert.Contains("无法将自己类移动到自己的子类中", below.Html);
         Assert.Contains("请先删除子页面", (await site.Admin.Post(doc, P + "del")).Html);
 
         var settings = await site.Admin.Get("admin/ModuleSettings.aspx?mid=1&tabid=1");

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 
 namespace Portal.Admin
 {
-    public partial class Pagetreeedit : System.Web.UI.Page
+    public partial class Pagetreeedit : AdminPoweruserPage
     {
         string treeid = "0";
         string tabid = "0";
@@ -114,6 +114,11 @@ namespace Portal.Admin
             { 
                    
             parentpath = ".";
+            }
+            if (parentpath.Contains("." + treeid + "."))
+            {
+                Helper.Result(this, "无法将自己类移动到自己的子类中");
+                return;
             }
             SqlParameter[] prams = { new SqlParameter("@newcatname", pagename),
                        new SqlParameter("@newparentid",parentid), 
