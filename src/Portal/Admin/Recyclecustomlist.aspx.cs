@@ -75,7 +75,7 @@ namespace Portal.Admin
 
 			}
 
-			if (sql != "")
+			if (sql != "" && ids != "")
 			{
 
 				DataSet dsdoc = DBHelper.Instance.ExeDataSet(sql);
@@ -97,7 +97,7 @@ namespace Portal.Admin
 					break;
 
 			}
-			if (sql != "")
+			if (sql != "" && ids != "")
 			{
 
 				DataSet dsdoc = DBHelper.Instance.ExeDataSet(sql);

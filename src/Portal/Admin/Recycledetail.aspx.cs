@@ -81,7 +81,7 @@ namespace Portal.Admin
 
 			}
 
-			if (sql != "")
+			if (sql != "" && ids != "")
 			{
 
 				DataSet dsdoc = DBHelper.Instance.ExeDataSet(sql);
@@ -106,7 +106,7 @@ namespace Portal.Admin
 					break;
 
 			}
-			if (sql != "")
+			if (sql != "" && ids != "")
 			{
 
 				DataSet dsdoc = DBHelper.Instance.ExeDataSet(sql);
