@@ -81,6 +81,12 @@ public class ContentTests
         Assert.Contains("两页新闻", central.Html);
         await site.Admin.Post(central, Cp + "btn_del", ("hf_ids", first));
         Assert.DoesNotContain("两页新闻", (await visitor.Get(front)).Html);
+
+        var add = $"admin/AddNews.aspx?mid={mid}&newscatid={cat}&tabid={tab}";
+        Assert.Contains("只有一页，无法删除", (await site.Admin.Post(await site.Admin.Get(add), Cp + "remove")).Html);
+        var paged = await site.Admin.Post(await site.Admin.Get(add), Cp + "insert", (Cp + "title", "可评论新闻"), (Cp + "comment", "1"));
+        paged = await site.Admin.PostBack(paged, Cp + "pagecount", "", (Cp + "pagecount", "1"), (Cp + "comment", "0"));
+        Assert.Contains("<option selected=\"selected\" value=\"1\">允许</option>", paged.Html);
     }
 
     [Fact]

@@ -231,6 +231,11 @@ namespace Portal.Admin
 
         protected void remove_Click(object sender, EventArgs e)
         {
+            if (pagecount.Items.Count == 1)
+            {
+                Helper.Result(this, "只有一页，无法删除");
+                return;
+            }
             int pagecountInScreen = pagecount.Items.Count;
             int selectpage = int.Parse(pagecount.SelectedItem.Value);
 
@@ -301,11 +306,11 @@ namespace Portal.Admin
                     tags.Text = dt.Rows[0]["tags"].ToString();
                     try
                     {
-                        comment.Items.FindByValue(dt.Rows[0]["comment"].ToString()).Selected = true;
+                        comment.SelectedValue = dt.Rows[0]["comment"].ToString();
                     }
                     catch
                     { }
-                    toptype.Items.FindByValue(dt.Rows[0]["toptype"].ToString()).Selected = true;
+                    toptype.SelectedValue = dt.Rows[0]["toptype"].ToString();
                 }
                 else
                 {
