@@ -84,6 +84,7 @@ namespace Portal.Admin
               else if (userId != int.Parse(row["uid"].ToString()))
               {
                   Helper.Result(this, PortalConst.DenyText, PortalConst.DenyUrl);
+                  return;
               }
 					    updateButton.Text = "更新";
 					deleteButton.Visible = true;
@@ -111,6 +112,11 @@ namespace Portal.Admin
 		/// </summary>
 		public void UpdateBtn_Click(object sender, EventArgs e)
 		{
+            if (itemId != 0 && !(isadmin || ispoweruser || maydesign) && AnnounceHelper.GetAnnounceByItemId(catid, itemId, userId).Count == 0)
+            {
+                Helper.Result(this, PortalConst.DenyText, PortalConst.DenyUrl);
+                return;
+            }
             string istop1 = istop.Checked ? "1" : "0";
             if (itemId == 0)
             {
@@ -134,6 +140,11 @@ namespace Portal.Admin
 		/// </summary>
 		public void DeleteBtn_Click(object sender, EventArgs e)
 		{
+            if (itemId != 0 && !(isadmin || ispoweruser || maydesign) && AnnounceHelper.GetAnnounceByItemId(catid, itemId, userId).Count == 0)
+            {
+                Helper.Result(this, PortalConst.DenyText, PortalConst.DenyUrl);
+                return;
+            }
             AnnounceHelper.DeleteAnnounceByItemId(catid, itemId);
             Response.Redirect((string)ViewState["UrlReferrer"]);
 
