@@ -25,8 +25,8 @@ namespace Portal.Admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            groupid = Request.QueryString["groupid"];
-            catid = Request.QueryString["catid"];
+            groupid = Request.QueryString["groupid"] ?? groupid;
+            catid = Request.QueryString["catid"] ?? catid;
         }
 
         protected void Button1_Click(object sender, EventArgs e)
@@ -88,8 +88,14 @@ namespace Portal.Admin
                     cmd.CommandText = sql1;
 
                     conn.Open();
-                    cmd.ExecuteNonQuery();
-                    conn.Close();
+                    try
+                    {
+                        cmd.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
                 }
             }
             this.Page.RegisterClientScriptBlock("ok", "<script> window.opener.window.location.reload(); window.close();</script>");
