@@ -25,7 +25,7 @@ namespace Portal.Admin
         protected void Page_Load(object sender, System.EventArgs e)
         {
 
-            lbl_foldername.Text = Server.UrlDecode(Request.QueryString["foldername"]) ;
+            lbl_foldername.Text = HttpUtility.HtmlEncode(Server.UrlDecode(Request.QueryString["foldername"])) ;
 
 		}
         protected void btn_del_Click(object sender, System.EventArgs e)
