@@ -8,7 +8,7 @@
     </asp:Panel>
     <asp:DataList ID="dl_topcategory" runat="server" RepeatColumns="4">
         <ItemTemplate>
-            <a href='Module_Mgr_Page_Folder.aspx?treeid=<%# Eval("treeid") %>&tabid=<%# Eval("tabid") %>&foldername=<%# HttpUtility.UrlEncode(Eval("foldername").ToString()) %>'><%# Eval("foldername") %></a>
+            <a href='Module_Mgr_Page_Folder.aspx?treeid=<%# Eval("treeid") %>&tabid=<%# Eval("tabid") %>&foldername=<%# HttpUtility.UrlEncode(Eval("foldername").ToString()) %>'><%# HttpUtility.HtmlEncode(Eval("foldername").ToString()) %></a>
             (<%# Eval("tabname") %>)
             <a href='Doc_Files.aspx?treeid=<%# Eval("treeid") %>&foldername=<%# HttpUtility.UrlEncode(Eval("foldername").ToString()) %>'>文件</a>
         </ItemTemplate>

@@ -86,10 +86,10 @@ namespace Portal.Admin
             for (int i = 0; i < count; i++)
             {
                 DataRow dr = pagedt.Tables[0].Rows[i];
-                output += " &nbsp;>&nbsp;  <a href=Module_Mgr_Page_Folder.aspx?treeid=" + dr["id"].ToString() + "&tabid=" + dr["tabid"] + ">" + dr["pagename"] + "</a>    ";
+                output += " &nbsp;>&nbsp;  <a href=Module_Mgr_Page_Folder.aspx?treeid=" + dr["id"].ToString() + "&tabid=" + dr["tabid"] + ">" + HttpUtility.HtmlEncode(dr["pagename"].ToString()) + "</a>    ";
             }
 
-            lbl_currentpath.Text += output;
+            lbl_currentpath.Text = output;
 
 
         }
