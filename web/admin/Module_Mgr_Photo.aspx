@@ -10,8 +10,8 @@
         <LayoutTemplate><table><tr runat="server" id="itemPlaceholder" /></table></LayoutTemplate>
         <ItemTemplate><tr>
             <td><input type="checkbox" name="hf_ids" value='<%# Eval("itemid") %>' /></td>
-            <td><img src='<%# Eval("thumpath") %>' alt="" height="60" /></td>
-            <td><%# Eval("title") %></td>
+            <td><img src='<%# HttpUtility.HtmlAttributeEncode(Eval("thumpath").ToString()) %>' alt="" height="60" /></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("title").ToString()) %></td>
             <td><%# Eval("ispass").ToString() == "1" ? "已审核" : "未审核" %></td>
         </tr></ItemTemplate>
         <EmptyDataTemplate>暂无图片</EmptyDataTemplate>

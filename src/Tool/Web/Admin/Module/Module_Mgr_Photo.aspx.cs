@@ -55,8 +55,8 @@ namespace Portal.Admin
             int i = 0;
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                focuspics += "<div><div class=img-wz>" + dr["title"].ToString().Replace("'", "") + "</div><a  href='../portal/Photo_Detail.aspx?itemid=" + dr["itemid"] + "&photocatid=" + dr["catid"] + "&mid=" + dr["mid"] + "&tabid=" + dr["tabid"] + "' ><img src=" + dr["thumpath"].ToString() + "></a></div>";
-                focustext += "<li><a href='../portal/Photo_Detail.aspx?itemid=" + dr["itemid"] + "&photocatid=" + dr["catid"] + "&mid=" + dr["mid"] + "&tabid=" + dr["tabid"] + "' > <img src=" + dr["thumpath"].ToString() + "  class=thum /></a></li>";
+                focuspics += "<div><div class=img-wz>" + HttpUtility.HtmlEncode(dr["title"].ToString().Replace("'", "")) + "</div><a  href='../portal/Photo_Detail.aspx?itemid=" + dr["itemid"] + "&photocatid=" + dr["catid"] + "&mid=" + dr["mid"] + "&tabid=" + dr["tabid"] + "' ><img src='" + HttpUtility.HtmlAttributeEncode(dr["thumpath"].ToString()) + "'></a></div>";
+                focustext += "<li><a href='../portal/Photo_Detail.aspx?itemid=" + dr["itemid"] + "&photocatid=" + dr["catid"] + "&mid=" + dr["mid"] + "&tabid=" + dr["tabid"] + "' > <img src='" + HttpUtility.HtmlAttributeEncode(dr["thumpath"].ToString()) + "'  class=thum /></a></li>";
                 i++;
 
             }
