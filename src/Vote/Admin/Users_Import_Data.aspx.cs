@@ -56,17 +56,17 @@ namespace helpdesk.helpdesk
             string path = "";
             if (FileUpload1.HasFile)
             {
-                path = "../temp/" +   DateTime.Now.ToString("yyyyMMddHHmmss")+ Path.GetExtension(FileUpload1.PostedFile.FileName);
+                path = "../temp/" +   DateTime.Now.ToString("yyyyMMddHHmmss")+ ".xls";
 
                 FileUpload1.SaveAs(Server.MapPath(path));
-                if (cb_del.Checked)
-                {
-                    DBHelper.Instance.ExeNonquery(" truncate table  " + tablename);
-                }
             }
 
           
             DataTable dt = ExcelHelper.ExcelToTable(path);
+            if (cb_del.Checked)
+            {
+                DBHelper.Instance.ExeNonquery(" truncate table  " + tablename);
+            }
             BuckCopy(tablename, dt);
 
             string sql = " update users_users set password='CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C' where password is null ";
