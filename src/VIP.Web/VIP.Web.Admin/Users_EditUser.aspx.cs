@@ -80,7 +80,7 @@ namespace Vote.Admin
                         }
                         catch { }
 
-                        Page.RegisterStartupScript("initimg", "<script>ResetImg('" + image_small.Text + "','" + image_small.Text + "');</script>");
+                        Page.RegisterStartupScript("initimg", "<script>ResetImg('" + HttpUtility.JavaScriptStringEncode(image_small.Text) + "','" + HttpUtility.JavaScriptStringEncode(image_small.Text) + "');</script>");
                     }
 
                 }
