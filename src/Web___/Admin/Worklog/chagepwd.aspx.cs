@@ -22,20 +22,20 @@ namespace Worklog
              string key=Request.QueryString["code"];
              string intpwd = pwd.Text;
 
-             if (Session["c"] != null)
+             if (Cache["chagepwd_c" + uid] != null)
              {
-                 int t = int.Parse(Session["c"].ToString());
+                 int t = int.Parse(Cache["chagepwd_c" + uid].ToString());
                  if (t > 5)
                  {
                      Helper.Result(this, "你多次修改失败，系统暂停修改密码");
                      return;
                  }
                  t++;
-                 Session["c"] = t;
+                 Cache.Insert("chagepwd_c" + uid, t, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(Session.Timeout));
              }
              else
              {
-                 Session["c"] = 0;
+                 Cache.Insert("chagepwd_c" + uid, 0, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(Session.Timeout));
              }
 
              bool b = UsersHelper.GetPwd(int.Parse(uid), key, intpwd);
