@@ -69,7 +69,7 @@ namespace Zalvatro.Controls
         private static ListItemCollection Parse(string posted)
         {
             ListItemCollection items = new ListItemCollection();
-            foreach (string line in (posted ?? "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string line in (posted ?? "").Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] parts = line.Split('\t');
                 items.Add(new ListItem(parts[0], parts.Length > 1 ? parts[1] : parts[0]));
