@@ -67,7 +67,7 @@ namespace Vote.Admin
         private static string SafeIds(string ids)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            if (string.IsNullOrEmpty(ids)) return "";
+            if (string.IsNullOrEmpty(ids)) return "-1";
             foreach (string s in ids.Split(','))
             {
                 int n;
@@ -77,7 +77,7 @@ namespace Vote.Admin
                     sb.Append(n);
                 }
             }
-            return sb.ToString();
+            return sb.Length > 0 ? sb.ToString() : "-1";
         }
     }
 }
