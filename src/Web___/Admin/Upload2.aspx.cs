@@ -44,6 +44,8 @@ namespace Zennemex.Admin
                 }
             }
             bmap.Save(Server.MapPath(timgfile), System.Drawing.Imaging.ImageFormat.Bmp);
+            image.Dispose();
+            bmap.Dispose();
             MakeSLT(Server.MapPath(timgfile), Server.MapPath(simgfile));
             this.Page.RegisterClientScriptBlock("ok", "<script>window.opener.ResetImg('" + simgfile + "','" + Session["orginFile"].ToString() + "');  window.close();</script>");
 
@@ -74,6 +76,9 @@ namespace Zennemex.Admin
             System.Drawing.Imaging.EncoderParameters ep = new System.Drawing.Imaging.EncoderParameters();
             ep.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)JPEG_QUALITY);
             bitmap.Save(newImagePath, ici, ep);
+            bitmap.Dispose();
+            image.Dispose();
+            oldimage.Dispose();
         }
         public bool ThumbnailCallback()
         {
