@@ -130,6 +130,18 @@ public class PageTreeTests
         var node = await NewNode("pagedoc", "档案室");
         await Upload(node, "", "jia.txt", Encoding.UTF8.GetBytes("jia"));
         await Upload(node, "", "yi.txt", Encoding.UTF8.GetBytes("乙"));
+        async Task Quick(string parent, string name) => await site.Admin.Post(
+            await site.Admin.Get($"admin/blankpage.aspx?t=quick&treeid={parent}&types=pagedoc"), P + "btn_Submit", (P + "txt_pagename", name));
+        await Quick(node, "<b>粗体</b>");
+        var inner = await site.Admin.Get($"admin/Module_Mgr_Page_Folder.aspx?treeid={node}&tabid=1");
+        Assert.Contains(">&lt;b&gt;粗体&lt;/b&gt;</a>", inner.Html);
+        var bold = Find(inner.Html, "href='Module_Mgr_Page_Folder.aspx\\?treeid=(\\d+)&");
+        await Quick(bold, "粗体子目录");
+        inner = await site.Admin.Get($"admin/Module_Mgr_Page_Folder.aspx?treeid={bold}&tabid=1");
+        Assert.Contains(">&lt;b&gt;粗体&lt;/b&gt;</a>", inner.Html);
+        Assert.DoesNotContain("<b>粗体</b>", inner.Html);
+        foreach (var page in new[] { "Doc_Files", "Doc_Delete" })
+            Assert.Contains("&lt;b&gt;粗体&lt;/b&gt;", (await site.Admin.Get($"admin/{page}.aspx?treeid={bold}&foldername=%3Cb%3E%E7%B2%97%E4%BD%93%3C%2Fb%3E")).Html);
         var folders = await site.Admin.Get("admin/Module_Mgr_Page_Folder.aspx");
         var files = await site.Admin.Get("admin/" + Find(folders.Html, "href='(Doc_Files.aspx\\?treeid=" + node + "&[^']*)'"));
         files = await site.Admin.Post(files, "Button1", ("txt_filename", "jia"));

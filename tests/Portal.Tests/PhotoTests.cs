@@ -115,9 +115,10 @@ public class PhotoTests
     public async Task AdminGeneratesTheSlideshowAndBulkDeletesPhotos()
     {
         var (mid, catid) = await NewAlbum("相册丙");
+        await NewGroup(mid, catid, "幻灯<b>丙</b>");
         await NewGroup(mid, catid, "幻灯甲");
         await NewGroup(mid, catid, "幻灯乙");
-        await Approve("幻灯甲", "幻灯乙");
+        await Approve("幻灯甲", "幻灯乙", "幻灯&lt;b&gt;丙&lt;/b&gt;");
 
         var list = await site.Admin.Get("admin/Module_Mgr_Photo.aspx");
         list = await site.Admin.PostBack(list, P + "ddl_cat", "", (P + "ddl_cat", catid));
@@ -127,6 +128,8 @@ public class PhotoTests
         await site.Admin.Post(list, P + "btnGen", ("hf_ids", ids));
         var focus = await site.NewClient().Get("portal/focus.html");
         Assert.Contains("幻灯甲", focus.Html);
+        Assert.Contains(">幻灯&lt;b&gt;丙&lt;/b&gt;</div>", focus.Html);
+        Assert.Contains("<td>幻灯&lt;b&gt;丙&lt;/b&gt;</td>", list.Html);
         Assert.Contains("Photo_Detail.aspx?itemid=" + ids.Split(',')[0], focus.Html);
         var slide = await site.NewClient().Get("portal/" + Find(focus.Html, "href='\\.\\./portal/(Photo_Detail.aspx\\?itemid=" + ids.Split(',')[1] + "&[^']*)'"));
         Assert.Contains("<p>幻灯甲</p>", slide.Html);

@@ -79,6 +79,13 @@ public class StartTests
             var signedIn = await site.SignIn("admin", to);
             Assert.Contains("admin", (await signedIn.Get("MyProfile.aspx")).Html);
         }
+        WebPage wrong = null;
+        for (int i = 0; i < 8; i++)
+        {
+            var client = site.NewClient();
+            wrong = await client.Post(await client.Get("chagepwd.aspx?uid=999999&code=0"), "btn_submit", ("pwd", "abc"));
+        }
+        Assert.Contains("你多次修改失败", wrong.Html);
     }
 
     [Fact]

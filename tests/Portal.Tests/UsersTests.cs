@@ -17,7 +17,7 @@ public class UsersTests
     {
         await AddDept("研发部" + N, "1");
         var add = await site.Admin.Get("admin/Users_EditUser.aspx");
-        var user = new[] { (P + "username", "wang" + N), (P + "password", "abc123"), (P + "txt_department", "研发部" + N) };
+        var user = new[] { (P + "username", "wang" + N), (P + "password", "abc123"), (P + "txt_department", "研发部" + N), (P + "image_small", "/uploads/o'neil.png") };
         Assert.Contains("添加成功", (await site.Admin.Post(add, P + "add", user)).Html);
         var again = await site.Admin.Post(add, P + "add", user);
         Assert.Contains("用户名存在", again.Html);
@@ -27,6 +27,7 @@ public class UsersTests
         var uid = Regex.Match(list.Html, $@"value=""(\d+)"" /></td><td>wang{N}<").Groups[1].Value;
         Assert.DoesNotContain(">admin<", list.Html);
         var edit = await site.Admin.Get("admin/Users_EditUser.aspx?id=" + uid);
+        Assert.Contains("ResetImg('/uploads/o\\u0027neil.png','/uploads/o\\u0027neil.png')", edit.Html);
         Assert.Contains("更新成功", (await site.Admin.Post(edit, P + "update", (P + "txt_displayname", "王工" + N))).Html);
         var older = await site.Admin.Get("admin/EditUser.aspx");
         Assert.Contains("添加成功", (await site.Admin.Post(older, "add", ("username", "zhao" + N), ("email", "zhao@localhost"))).Html);
@@ -111,6 +112,8 @@ public class UsersTests
         book.Write(xls);
         var home = await site.Admin.Get("admin/default.aspx");
         var page = await site.Admin.Get("admin/" + Regex.Match(home.Html, "href=\"(Users_Import_Data.aspx[^\"]*)\">导入<").Groups[1].Value);
+        await site.Admin.Upload(page, "Button1", "FileUpload1", "users.xls", "UID,登录名\n1,csv"u8.ToArray(), ("cb_del", "on"));
+        Assert.Contains(">admin<", (await site.Admin.Get("admin/Users_Query.aspx?t=roles&name=administrators")).Html);
         page = await site.Admin.Upload(page, "Button1", "FileUpload1", "users.xls", xls.ToArray());
         Assert.Contains("操作成功", page.Html);
         Assert.Contains("imp" + N, (await site.Admin.Get("admin/Users_Lists.aspx")).Html);
