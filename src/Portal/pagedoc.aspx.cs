@@ -76,6 +76,11 @@ namespace Portal.Portal
 
         protected void Button1_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.GetPageSecurity().MayWriteTree)
+            {
+                Helper.Result(this, "无权上传");
+                return;
+            }
             HttpFileCollection hfc = HttpContext.Current.Request.Files;
             for (int i = 0; i < hfc.Count; i++)
             {
@@ -115,7 +120,7 @@ namespace Portal.Portal
             string contenttype = f.ContentType;
             string filename = System.IO.Path.GetFileName(f.FileName);
             string ext = System.IO.Path.GetExtension(f.FileName);
-            if (!lbl_allow.Text.Contains(ext.ToLower()))
+            if (!lbl_allow.Text.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Contains(ext.ToLower().TrimStart('.')))
             {
                 Helper.Result(this, "禁止上传" + ext + "类型的文件");
                 return;
@@ -156,7 +161,7 @@ namespace Portal.Portal
             string contenttype = f.ContentType;
             string filename = System.IO.Path.GetFileName(f.FileName);
             string ext = System.IO.Path.GetExtension(f.FileName);
-            if (!".jpg.jpeg.gif.bmp.png".Contains(ext.ToLower()))
+            if (!".jpg.jpeg.gif.bmp.png".Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Contains(ext.ToLower().TrimStart('.')))
             {
                 Helper.Result(this, "禁止上传" + ext + "类型的文件");
                 return;
@@ -204,6 +209,11 @@ namespace Portal.Portal
         protected void btn_Flip_Click(object sender, EventArgs e)
         {
 
+            if (!PortalHelper.GetPageSecurity().MayWriteTree)
+            {
+                Helper.Result(this, "无权上传");
+                return;
+            }
             if (file_pdf.PostedFile.FileName == "") return;
             string path = Server.MapPath("~/temp");
             string name = DateTime.Now.ToString("yyyyMMddHHmmss");
