@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 
@@ -21,7 +22,7 @@ namespace Portal
             }
             string ext = Path.GetExtension(f.PostedFile.FileName);
             string allow_ext = Helper.ReadConfigValue(Helper.ReadConfigXml("~/app_data/allow_ext.xml"), "allow_ext").ToString();
-            if (!allow_ext.Contains(ext.ToLower()))
+            if (!allow_ext.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Contains(ext.ToLower().TrimStart('.')))
             {
                 Helper.Result(this, "无法上传该类型文件");
                 return;
