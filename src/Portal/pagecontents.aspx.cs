@@ -46,6 +46,11 @@ namespace Portal.Portal
 
         protected void Button1_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.GetPageSecurity().MayWriteTree)
+            {
+                Helper.Result(this, "无权编辑");
+                return;
+            }
             string sql = "update portal_pagescontents set title=@title, isshowtitle=@isshowtitle, orderid=@orderid, contents=@contents where id=" + id;
             DBHelper.Instance.ExeNonquery(sql, new SqlParameter[] {
                 new SqlParameter("@title", txt_title.Text),
