@@ -25,6 +25,11 @@ namespace portal.portal
 
         protected void btnReply_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.ismsgadmin)
+            {
+                Helper.Result(this, "无权操作");
+                return;
+            }
             string contents = HtmlEdit1.Text;
             string itemid = Request.QueryString["itemid"];
             SqlParameter[] paras ={
@@ -38,6 +43,11 @@ namespace portal.portal
 
         protected void btnReplyAndPass_Click(object sender, EventArgs e)
         {
+            if (!PortalHelper.ismsgadmin)
+            {
+                Helper.Result(this, "无权操作");
+                return;
+            }
             string contents = HtmlEdit1.Text;
             string itemid = Request.QueryString["itemid"];
             SqlParameter[] paras ={
