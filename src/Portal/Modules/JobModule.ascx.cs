@@ -42,20 +42,19 @@ namespace Zalvatro.Web.Modules
             this._mid = this.ModuleId;
             //编辑控制
             this.Job_Add.Visible = this.IsEditable;
+            if (string.IsNullOrEmpty(_jobcatid))
+            {
+                try
+                {
+                    this._jobcatid = DBHelper.Instance.ExeScalar("select top 1 id   from portal_jobcat where moduleid=" + this.ModuleId + " order by orderid asc, id asc  ").ToString();
+                }
+                catch
+                {
+                    this._jobcatid = "0";
+                }
+            }
             if (this.Page.IsPostBack == false)
             {
-                if (string.IsNullOrEmpty(_jobcatid))
-                {
-                    try
-                    {
-                        this._jobcatid = DBHelper.Instance.ExeScalar("select top 1 id   from portal_jobcat where moduleid=" + this.ModuleId + " order by orderid asc, id asc  ").ToString();
-                    }
-                    catch
-                    {
-                        this._jobcatid = "0";
-                    }
-                }
-
 
                 this.rpt_job_nav.DataSource = JobHelper.GetJobCat(this._mid);
                 this.rpt_job_nav.DataBind();

@@ -28,17 +28,18 @@ namespace Zalvatro.Web.Modules
            
              Photo_Add.Visible = IsEditable; 
 
+             if (string.IsNullOrEmpty(_photocatid ))
+             {
+                 try
+                 {
+                     _photocatid = DBHelper.Instance.ExeScalar("select top 1 catid   from portal_photocategory where moduleid=" + _mid + " order by orderid asc, catid asc  ").ToString() ;
+                 }
+                 catch
+                 { _photocatid = "0"; }
+             }
+
              if (!   Page.IsPostBack  )
              {
-                 if (string.IsNullOrEmpty(_photocatid ))
-                 {
-                     try
-                     {
-                         _photocatid = DBHelper.Instance.ExeScalar("select top 1 catid   from portal_photocategory where moduleid=" + _mid + " order by orderid asc, catid asc  ").ToString() ;
-                     }
-                     catch
-                     { _photocatid = "0"; }
-                 }
 
                  rpt_photo_nav.DataSource = global::Portal.BLL.PhotoHelper.GetPhotoCategory(_mid, -1);
                  rpt_photo_nav.DataBind();
