@@ -26,6 +26,11 @@ namespace Portal
 			int x2 = System.Convert.ToInt32(float.Parse(Request.Form["x2"]));
 			int y =System.Convert.ToInt32(float.Parse(Request.Form["y1"]));
 			int y2 = System.Convert.ToInt32(float.Parse(Request.Form["y2"]));
+            if (x2 - x <= 0 || y2 - y <= 0)
+            {
+                Helper.Result(this, "请选择裁剪区域");
+                return;
+            }
             if (Session["orginFile"] == null)
             {
 
@@ -53,6 +58,9 @@ namespace Portal
                     }
                 }
                 bm2.Save(Server.MapPath(finalFilePath), ImageFormat.Bmp);
+                bm1.Dispose();
+                bm2.Dispose();
+                mybm3.Dispose();
 
                 ImgHelper.MakeHighPicture(Server.MapPath( finalFilePath),Server.MapPath( thumbnailPath1),flashwidth,flashheight,100);
  
