@@ -157,7 +157,7 @@ values(@moduleid,@uid,@username,@createdate,@jobtitle,@workplace,@dept,@showlong
         public static void DeleteLinkByItemId(int moduleid, int itemId)
         {
             DBHelper.Instance.ExeNonquery(" delete from portal_links where moduleid=" + moduleid + " and itemid=" + itemId);
-            PortalHelper.RefreshModule("Links_", moduleid);
+            Helper.Refresh("Links_" + moduleid + "_uid_");
         }
         /// <summary>
         /// 以模块ID获取链接列表
@@ -173,7 +173,7 @@ values(@moduleid,@uid,@username,@createdate,@jobtitle,@workplace,@dept,@showlong
             {
                 sql = "select * from Portal_Links where moduleid=" + moduleid + " and uid=" + uid + " order by vieworder asc, itemid desc";
             }
-            return Helper.GetCache("Links_" + moduleid, sql) as DataSet;
+            return Helper.GetCache("Links_" + moduleid + "_uid_" + uid, sql) as DataSet;
         }
         /// <summary>
         /// 得到指定LinkItem
@@ -206,7 +206,7 @@ insert into portal_links(moduleid,uid,createdate,title,url,vieworder,logo,target
 values(@moduleid,@uid,@createdate,@title,@url,@vieworder,@logo,@target,@username)
 ";
             DBHelper.Instance.ExeNonquery(sql, parms);
-            PortalHelper.RefreshModule("Links_", moduleid);
+            Helper.Refresh("Links_" + moduleid + "_uid_");
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ vieworder=@vieworder,logo=@logo,target=@target where itemid=@itemid
 ";
 
             DBHelper.Instance.ExeNonquery(sql, parms);
-            PortalHelper.RefreshModule("Links_", moduleid);
+            Helper.Refresh("Links_" + moduleid + "_uid_");
         }
 
     }
