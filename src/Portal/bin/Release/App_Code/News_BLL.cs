@@ -9,7 +9,9 @@ namespace Portal.BLL
     {
         private static string Cache_News_Category = "cache_news_category_";
         private static string Cache_News_List = "cache_news_list_";
+        [ThreadStatic]
         private static string cacheKey = "";
+        [ThreadStatic]
         private static string sql = "";
         public static void RefreshNewsCat()
         {

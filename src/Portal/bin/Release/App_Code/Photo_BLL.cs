@@ -10,7 +10,9 @@ namespace Portal.BLL
     {
         private static string Cache_Photo_Category = "cache_photo_category_";
         private static string Cache_Photo_List = "cache_photo_list_";
+        [System.ThreadStatic]
         private static string cacheKey = "";
+        [System.ThreadStatic]
         private static string sql = "";
         public static void RefreshPhotoCat()
         {
@@ -92,7 +94,7 @@ namespace Portal.BLL
                         canvas.DrawImage(oldImage, new Rectangle(new Point(0, 0), newSize));
                         MemoryStream m = new MemoryStream();
                         newImage.Save(m, System.Drawing.Imaging.ImageFormat.Jpeg);
-                        return m.GetBuffer();
+                        return m.ToArray();
                     }
                 }
             }
