@@ -41,7 +41,9 @@ namespace Portal.Portal
         protected Repeater rpt_reply;
         protected void Page_PreRender(object sender, EventArgs e)
         {
-            _tabid = Request.QueryString["tabid"];
+            int tabid;
+            int.TryParse(Request.QueryString["tabid"], out tabid);
+            _tabid = tabid.ToString();
             int msgcatid;
             int.TryParse(Request.QueryString["msgcatid"], out msgcatid);
             _msgcatid = msgcatid.ToString();
@@ -54,7 +56,7 @@ namespace Portal.Portal
             ds = TabHelper.GetAllModules();
             DataView dv = new DataView(ds.Tables[0]);
             dv.RowFilter = "tabid=" + _tabid;
-            lbl_pagetitle.Text = dv[0]["modulename"].ToString();
+            lbl_pagetitle.Text = dv.Count > 0 ? dv[0]["modulename"].ToString() : "";
          
             if (!Page.IsPostBack)
             {
