@@ -161,6 +161,8 @@ public class ContentTests
         Assert.Contains("测试工程师职责", visitor.Html);
         Assert.Contains("联系人：人事王 邮件：hr@localhost 电话：021-8888", visitor.Html);
         Assert.DoesNotContain("销售代表", visitor.Html);
+        var plain = site.NewClient();
+        Assert.Contains("测试工程师职责", (await plain.PostBack(await plain.Get($"portal/default.aspx?tabid={tab}"), "", "")).Html);
 
         await site.Admin.Post(await editPage("测试工程师"), Cp + "deleteButton");
         Assert.DoesNotContain("测试工程师", (await site.NewClient().Get(front)).Html);

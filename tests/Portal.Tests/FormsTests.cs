@@ -56,6 +56,7 @@ public class FormsTests
         Assert.Contains("凭证必须上传附件", (await site.Admin.Post(form, "Button1", ("ctrl2", "差旅费"), group)).Html);
         var upload = await site.Admin.Get(Regex.Match(form.Html, @"'\.\./(SimlpeUploadFile\.aspx\?t=customlist&cid=ctrl3)'").Groups[1].Value);
         Assert.Contains("无法上传该类型文件", (await site.Admin.Upload(upload, "Button1", "f", "tool.exe", new byte[] { 77, 90 })).Html);
+        Assert.Contains("无法上传该类型文件", (await site.Admin.Upload(upload, "Button1", "f", "receipt.pn", PhotoTests.Picture)).Html);
         var uploaded = await site.Admin.Upload(upload, "Button1", "f", "receipt.png", PhotoTests.Picture);
         var link = Regex.Unescape(Regex.Match(uploaded.Html, @"d\.getElementById\('hfatta_ctrl3'\)\.value = c\.innerHTML = '([^']*)'").Groups[1].Value);
         var (id, orderno) = await Submit(treeid, "差旅费", ("hfatta_ctrl3", link));

@@ -83,6 +83,13 @@ public class PageTreeTests
         var pdf = await site.Admin.Get($"portal/pagedoc.aspx?treeid={node}&mid=1");
         pdf = await site.Admin.PostBack(pdf, "CheckBox1", "", ("CheckBox1", "on"));
         await site.Admin.Upload(pdf, "btn_Flip", "file_pdf", "manual.pdf", Encoding.ASCII.GetBytes(Pdf));
+        var memo = await site.Admin.Upload(await site.Admin.Get($"portal/pagedoc.aspx?treeid={node}&mid=1"), "Button1", "f1", "memo.tx", Encoding.UTF8.GetBytes("备忘"));
+        Assert.Contains("禁止上传.tx类型的文件", memo.Html);
+        var visitor = site.NewClient();
+        var denied = await visitor.Get($"portal/pagedoc.aspx?treeid={node}&mid=1");
+        Assert.Contains("无权上传", (await visitor.Upload(denied, "Button1", "f1", "visitor.txt", Encoding.UTF8.GetBytes("访客"))).Html);
+        denied = await visitor.PostBack(denied, "CheckBox1", "", ("CheckBox1", "on"));
+        Assert.Contains("无权上传", (await visitor.Upload(denied, "btn_Flip", "file_pdf", "visitor.pdf", Encoding.ASCII.GetBytes(Pdf))).Html);
 
         var page = await site.NewClient().Get($"portal/default.aspx?tabid=1&treeid={node}");
         Assert.Contains("images/icon/notebook.png", page.Html);
@@ -114,7 +121,8 @@ public class PageTreeTests
         var editor = Find((await site.Admin.Get(Node("公司介绍"))).Html, "ShowIframeNoScroll\\('/(portal/pagecontents.aspx[^']*)'").Replace("&amp;", "&");
         var refused = await client.Get(editor);
         Assert.Contains("无权编辑", refused.Html);
-        await client.Post(refused, "Button1", ("contents$content", "<p>访客改写</p>"));
+        refused = await client.Post(refused, "Button1", ("contents$content", "<p>访客改写</p>"), ("txt_orderid", "1"));
+        Assert.Contains("无权编辑", refused.Html);
         Assert.Contains("公司成立于2006年", await Open("公司介绍"));
         var edit = await site.Admin.Get(editor);
         Assert.Contains("value=\"公司介绍\"", edit.Html);

@@ -63,6 +63,7 @@ public class PhotoTests
         var step1 = await site.Admin.Get($"UploadImgWithThum.aspx?istop=1&id={itemid}&groupid={groupid}&catid={catid}");
         var step2 = await site.Admin.Upload(step1, "Button1", "f", "cover.png", Picture);
         Assert.EndsWith("UploadImgWithThum2.aspx", step2.Url);
+        Assert.Contains("请选择裁剪区域", (await site.Admin.Post(step2, "Button1", ("x1", "0"), ("y1", "0"), ("x2", "0"), ("y2", "0"))).Html);
         var step3 = await site.Admin.Post(step2, "Button1", ("x1", "0"), ("y1", "0"), ("x2", "290"), ("y2", "230"));
         Assert.Contains("上传完成", step3.Html);
 
@@ -84,6 +85,8 @@ public class PhotoTests
         var album = await site.NewClient().Get($"portal/default.aspx?tabid=6&photocatid={catid}");
         Assert.Contains("春游", album.Html);
         Assert.Contains(thumb, album.Html);
+        var visitor = site.NewClient();
+        Assert.Contains(thumb, (await visitor.PostBack(await visitor.Get("portal/default.aspx?tabid=6"), "", "")).Html);
         var detail = "portal/" + Find(album.Html, "href='(Photo_Detail.aspx\\?itemid=" + itemid + "&[^']*)'><img src='" + thumb);
         var photos = await site.NewClient().Get(detail);
         Assert.Contains("<p>春游</p>", photos.Html);

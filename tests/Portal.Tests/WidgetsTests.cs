@@ -112,6 +112,9 @@ public class WidgetsTests
     {
         var visitor = site.NewClient();
         Assert.DoesNotContain("食堂菜品建议", (await visitor.Get("portal/default.aspx?tabid=5&msgcatid=2")).Html);
+        var denied = await visitor.Post(await visitor.Get("portal/msg_reply.aspx?itemid=2"), "btnReply", ("HtmlEdit1$content", "访客回复"));
+        Assert.Contains("无权操作", denied.Html);
+        Assert.DoesNotContain("访客回复", (await visitor.Get("portal/msg_detail.aspx?tabid=5&itemid=2&msgcatid=1")).Html);
 
         var reply = await site.Admin.Get("portal/msg_reply.aspx?itemid=2");
         reply = await site.Admin.Post(reply, "btnReply", ("HtmlEdit1$content", "在我的资料页面修改。"));
