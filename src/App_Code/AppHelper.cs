@@ -34,7 +34,7 @@ public class AppHelper
         Directory.CreateDirectory(HttpContext.Current.Server.MapPath(savepath));
         string name = DateTime.Now.ToString("yyyyMMddHHmmssfff");
         string ext = Path.GetExtension(f.PostedFile.FileName).ToLower();
-        string origin = savepath + "o" + name + ext;
+        string origin = savepath + "o" + name + (ext == ".png" ? ".png" : ".jpg");
         string picture = savepath + name + (ext == ".png" ? ".png" : ".jpg");
         f.SaveAs(HttpContext.Current.Server.MapPath(origin));
         ImgHelper.MakeSmallImg(origin, picture, maxWidth, maxHeight);

@@ -146,8 +146,8 @@ public class PortalHelper
             {
                 continue;
             }
-            string ext = Path.GetExtension(uri.AbsolutePath);
-            string local = savepath + Guid.NewGuid().ToString("N") + (ext == "" ? ".jpg" : ext);
+            string ext = Path.GetExtension(uri.AbsolutePath).ToLower();
+            string local = savepath + Guid.NewGuid().ToString("N") + (Regex.IsMatch(ext, "^\\.(jpe?g|gif|png|bmp)$") ? ext : ".jpg");
             try
             {
                 Directory.CreateDirectory(HttpContext.Current.Server.MapPath(savepath));
