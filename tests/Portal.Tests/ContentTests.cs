@@ -87,6 +87,23 @@ public class ContentTests
         var paged = await site.Admin.Post(await site.Admin.Get(add), Cp + "insert", (Cp + "title", "可评论新闻"), (Cp + "comment", "1"));
         paged = await site.Admin.PostBack(paged, Cp + "pagecount", "", (Cp + "pagecount", "1"), (Cp + "comment", "0"));
         Assert.Contains("<option selected=\"selected\" value=\"1\">允许</option>", paged.Html);
+        var chart = new System.Net.Sockets.TcpListener(IPAddress.Parse("127.0.0.2"), 0);
+        chart.Start();
+        _ = Task.Run(async () =>
+        {
+            using var c = await chart.AcceptTcpClientAsync();
+            await c.GetStream().ReadAsync(new byte[4096]);
+            await c.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: image/gif\r\nContent-Length: 3\r\n\r\nGIF"));
+        });
+        await site.Admin.Post(await site.Admin.Get(add), Cp + "submits", (Cp + "title", "<b>粗体</b>"), (Cp + "cb_autodownpic", "on"),
+            (Cp + "contents$content", $"<img src=\"http://127.0.0.2:{((IPEndPoint)chart.LocalEndpoint).Port}/chart.ashx\">"));
+        chart.Stop();
+        var bold = Regex.Match((await visitor.Get(front)).Html, "itemid=(\\d+)\">(<b>|&lt;b&gt;)粗体").Groups[1].Value;
+        var boldPage = await visitor.Get($"portal/news_detail.aspx?tabid={tab}&mid={mid}&newscatid={cat}&itemid={bold}");
+        Assert.Contains("<li>&lt;b&gt;粗体&lt;/b&gt;</li>", boldPage.Html);
+        Assert.Matches("src=\"/uploads/[\\d-]+/\\w+\\.jpg\"", boldPage.Html);
+        var noCat = await visitor.Get($"portal/news_detail.aspx?tabid={tab}&mid={mid}&newscatid=0&itemid={bold}");
+        Assert.Contains("<li>&lt;b&gt;粗体&lt;/b&gt;</li>", noCat.Html);
     }
 
     [Fact]

@@ -71,12 +71,12 @@ namespace Portal.Code
             string catName = "";
             if (ds.Tables[0].Rows.Count > 0)
             {
-                tabName = ds.Tables[0].Rows[0][0].ToString();
+                tabName = HttpUtility.HtmlEncode(ds.Tables[0].Rows[0][0].ToString());
             }
 
             if (ds.Tables[1].Rows.Count > 0)
             {
-                catName = ds.Tables[1].Rows[0][0].ToString();
+                catName = HttpUtility.HtmlEncode(ds.Tables[1].Rows[0][0].ToString());
             }
 
             string pagehead = " <li><a href=../>首页</a></li> <li><a href=default.aspx?tabid={0}>{1}</a></li> <li>{2}</li> ";
@@ -174,9 +174,15 @@ namespace Portal.Code
             string itemName = "";
             if (ds.Tables[0].Rows.Count > 0)
             {
-                tabName = ds.Tables[0].Rows[0]["tabname"].ToString();
-                catName = ds.Tables[1].Rows[0]["catname"].ToString();
-                itemName = ds.Tables[2].Rows[0]["title"].ToString();
+                tabName = HttpUtility.HtmlEncode(ds.Tables[0].Rows[0]["tabname"].ToString());
+            }
+            if (ds.Tables[1].Rows.Count > 0)
+            {
+                catName = HttpUtility.HtmlEncode(ds.Tables[1].Rows[0]["catname"].ToString());
+            }
+            if (ds.Tables[2].Rows.Count > 0)
+            {
+                itemName = HttpUtility.HtmlEncode(ds.Tables[2].Rows[0]["title"].ToString());
             }
 
 
