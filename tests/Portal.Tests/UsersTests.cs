@@ -119,6 +119,18 @@ public class UsersTests
         Assert.Contains("imp" + N, (await site.Admin.Get("admin/Users_Lists.aspx")).Html);
         var signedIn = await site.SignIn("imp" + N, "123456");
         Assert.Contains("导入" + N, (await signedIn.Get("MyProfile.aspx")).Html);
+
+        sheet = (book = new HSSFWorkbook()).CreateSheet("users");
+        rows[1][0] = "8" + N;
+        rows[1][1] = "gap" + N;
+        for (int r = 0; r < rows.Length; r++)
+            for (int c = 0; c < rows[r].Length; c++)
+                (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
+        sheet.GetRow(0).CreateCell(rows[0].Length + 1).SetCellValue("备注");
+        book.Write(xls = new MemoryStream());
+        page = await site.Admin.Upload(await site.Admin.Get(page.Url), "Button1", "FileUpload1", "users.xls", xls.ToArray());
+        Assert.Contains("操作成功", page.Html);
+        Assert.Contains("gap" + N, (await site.Admin.Get("admin/Users_Lists.aspx")).Html);
     }
 
     [Fact]

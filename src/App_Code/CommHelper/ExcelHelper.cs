@@ -74,8 +74,15 @@ using System.Web;
             FileStream fs = new FileStream(HttpContext.Current.Server.MapPath(filename), FileMode.Open);
             DataTable dt = new DataTable();
 
-            HSSFWorkbook fileBook = new HSSFWorkbook(fs);
-            fs.Close();
+            HSSFWorkbook fileBook;
+            try
+            {
+                fileBook = new HSSFWorkbook(fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
             ISheet sheet = fileBook.GetSheetAt(0);
             IRow firterow = sheet.GetRow(0);
             short cellCount = firterow.LastCellNum;//列数
@@ -83,7 +90,7 @@ using System.Web;
             for (int j = firterow.FirstCellNum; j < cellCount; j++)
             {
                 // column type string
-                DataColumn column = new DataColumn(firterow.GetCell(j).StringCellValue);
+                DataColumn column = new DataColumn(GetCellValue(firterow.GetCell(j)));
                 dt.Columns.Add(column);
             }
 
