@@ -119,11 +119,11 @@ public class PortalHelper
     }
 
     /// <summary>
-    /// 站点内相对地址转为完整地址（用于邮件）
+    /// 站点内相对地址转为完整地址（用于邮件），站点地址取 web.config 的 siteurl
     /// </summary>
     public static string GetFullUrl(string appRelativeUrl)
     {
-        return HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Authority) + AppHelper.GetAppPath() + appRelativeUrl.TrimStart('/');
+        return Helper.GetWebconfig("siteurl").TrimEnd('/') + AppHelper.GetAppPath() + appRelativeUrl.TrimStart('/');
     }
 
     /// <summary>

@@ -73,6 +73,7 @@ public class StartTests
             page = await client.Post(page, "btn_getpassword", ("myemail", "admin@localhost"));
             Assert.Contains("系统已经把账户发送到您的邮件里", page.Html);
             var link = await Poll(() => Regex.Matches(site.MailLog(), @"chagepwd\.aspx\?uid=\d+(&|&amp;)code=\w+").LastOrDefault()?.Value);
+            Assert.Contains("http://127.0.0.1:8080/" + link, site.MailLog());
             var change = await client.Get(link.Replace("&amp;", "&"));
             change = await client.Post(change, "btn_submit", ("pwd", to));
             Assert.Contains("修改成功", change.Html);
