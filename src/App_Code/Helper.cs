@@ -205,7 +205,11 @@ public class Helper
         {
             client.Credentials = new NetworkCredential(username, ReadConfigValue(dt, "password").ToString());
         }
-        client.Send(mail);
+        using (mail)
+        using (client)
+        {
+            client.Send(mail);
+        }
     }
 
     #endregion
