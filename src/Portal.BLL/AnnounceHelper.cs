@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -25,7 +26,9 @@ namespace Portal.BLL
         }
         private static string Cache_Announce_Category = "cache_announce_category_";
         private static string Cache_Announce_List = "cache_announce_list_";
+        [ThreadStatic]
         private static string cacheKey = "";
+        [ThreadStatic]
         private static string sql = "";
 
         public static DataSet GetAnnounceCategory(int moduleid, int uid)

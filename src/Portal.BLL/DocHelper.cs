@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -25,7 +26,9 @@ namespace Portal.BLL
         }
         private static string Cache_Doc_Category = "cache_doc_category_";
         private static string Cache_Doc_List = "cache_doc_list_";
+        [ThreadStatic]
         private static string cacheKey = "";
+        [ThreadStatic]
         private static string sql = "";
 
         public static DataSet GetDocCategory(int moduleid, int uid)

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
@@ -21,7 +22,9 @@ namespace Portal.BLL
             Helper.Refresh(Cache_Single_Category + "_moduleid_" + mid);
         }
 
+        [ThreadStatic]
         static string cacheKey = "";
+        [ThreadStatic]
         static string sql = "";
 
         /// <summary>
