@@ -23,7 +23,7 @@ namespace Portal.BLL
                 sql = "select   * from portal_rss where moduleid=" + moduleid + " and uid="+uid ;
             }
             
-            return Helper.GetCache("RssModule_" + moduleid, sql) as DataSet;
+            return Helper.GetCache("RssModule_" + moduleid + "_uid_" + uid, sql) as DataSet;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Portal.BLL
         public static void RssDelete(int moduleid)
         {
             DBHelper.Instance.ExeNonquery(" delete from portal_rss where moduleid=" + moduleid);
-            PortalHelper.RefreshModule("RssModule_", moduleid);
+            Helper.Refresh("RssModule_" + moduleid + "_uid_");
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ WHERE   ModuleID = @ModuleID
 ";
             DBHelper.Instance.ExeNonquery(sql, ps);
             //清除缓存
-            PortalHelper.RefreshModule("RssModule_",moduleid);
+            Helper.Refresh("RssModule_" + moduleid + "_uid_");
         }
     }
 } 

@@ -66,7 +66,7 @@ WHERE
 
             DBHelper.Instance.ExeNonquery(sql, para);
             //更新缓存
-            PortalHelper.RefreshModule("FrameModule_", moduleid);
+            Helper.Refresh("FrameModule_" + moduleid + "_uid_");
 
         }
 
@@ -84,7 +84,7 @@ WHERE
             {
                 sql = "select * from portal_iframe where moduleid=" + moduleid + " and uid=" + uid;
             }
-            return Helper.GetCache("FrameModule_"+moduleid, sql) as DataSet; 
+            return Helper.GetCache("FrameModule_"+moduleid + "_uid_" + uid, sql) as DataSet; 
         }
 
         public static void FrameDelete(int moduleid,int uid)
@@ -102,7 +102,7 @@ WHERE
 
             DBHelper.Instance.ExeNonquery(sql);
             //更新缓存
-            PortalHelper.RefreshModule("FrameModule_", moduleid);
+            Helper.Refresh("FrameModule_" + moduleid + "_uid_");
         }
     }
 }
