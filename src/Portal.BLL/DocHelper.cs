@@ -78,6 +78,7 @@ namespace Portal.BLL
             string sqlstr = @" insert into portal_documentscat (moduleid, catname, orderid,opusername) 
               values(@moduleid, @catname, @orderid,@opusername)";
             DBHelper.Instance.ExeNonquery(sqlstr, spam);
+            DocHelper.RefreshDocCat(moduleid);
 
         }
         public static void InsertDoc(int moduleid, int uid, string createdate, string docname, string contentsize, string ext, string intro, string path, string categoryname, int docorder, int click, string username, int catid)

@@ -137,13 +137,13 @@ namespace Portal.BLL
            
             if (!string.IsNullOrEmpty(contents))
             {
-                sql = @" insert into portal_singlepage(moduleid,uid,catname,contents,createdate,username)
-       values(@moduleid,@uid,@catname,@contents,@createdate,@username)";
+                sql = @" update portal_singlepage set moduleid=@moduleid,uid=@uid,catname=@catname,contents=@contents,createdate=@createdate,username=@username
+       where itemid=@itemid";
             }
             else
             {
-                sql = @" insert into portal_singlepage(moduleid,uid,catname,createdate,username)
-       values(@moduleid,@uid,@catname,@createdate,@username)";
+                sql = @" update portal_singlepage set moduleid=@moduleid,uid=@uid,catname=@catname,createdate=@createdate,username=@username
+       where itemid=@itemid";
             }
             DBHelper.Instance.ExeNonquery(sql, ps);
         }

@@ -362,8 +362,8 @@ namespace Portal.BLL
             int istop, string url, string target, string rewritename, string newtabid)
         {
             string sql = @"      
-      insert into portal_tabs (tabname,accessroles,taborder,istop,url,target,rewritename) 
-     values(@tabname,@accessroles,@taborder,@istop,@url,@target,@rewritename) 
+      insert into portal_tabs (tabname,accessroles,taborder,istop,url,target,rewritename,newtabid) 
+     values(@tabname,@accessroles,@taborder,@istop,@url,@target,@rewritename,@newtabid) 
     select scope_identity()
     ";
             SqlParameter[] ps =
