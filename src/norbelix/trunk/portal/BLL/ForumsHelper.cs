@@ -426,7 +426,7 @@ lastpost=@title,
 lastpostid=@postid
 where smallid=@smallid;
 update users_users set forumpostcount=forumpostcount+1 where uid=@senderid
-
+select @postid
 
 ";
             HttpContext.Current.Cache.Remove("forums_menu_");
@@ -444,9 +444,12 @@ update users_users set forumpostcount=forumpostcount+1 where uid=@senderid
 
             string sql = @"
  delete from portal_forums_post where id=@topicid and smallid=@smallid and senderid=@senderid
+ if @@rowcount>0
+ begin
  delete from portal_forums_reply where postid=@topicid
  update portal_forums_menusmall set totalsubject=totalsubject-1 where smallid=@smallid
 update users_users set forumpostcount=forumpostcount-1 where uid=@senderid
+ end
 
 ";
             SqlParameter[] para = new SqlParameter[] {
@@ -558,6 +561,10 @@ replycount=replycount+1 where id=@postid
                ds = DBHelper.Instance.ExeDataSet(sql);
 
                 HttpContext.Current.Session["currentpath_" + smallid] = ds;
+            }
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return;
             }
 
             hp_menubig.Text = ds.Tables[0].Rows[0]["bigname"].ToString();
