@@ -93,7 +93,7 @@ namespace Portal.Modules
             cmd = Helper.PrepareSql(cmd, currentpage, int.Parse(hf_pagesize.Value), ref x);
             ds = DBHelper.Instance.ExeDataSet(cmd);
                //统计分页
-            int cur = int.Parse(DBHelper.Instance.ExeScalar(" select count(*)  from portal_pageform where treeid=" + treeid + " and mid=" + _moduleid + " and isdelete=0  ").ToString());
+            int cur = x;
             lbl_pagesize.Text = Helper.Pagination(cur, int.Parse(hf_pagesize.Value), currentpage, "?treeid=" + treeid + "&types=" + HttpUtility.UrlEncode(Request.QueryString["types"]) + "&node=" + HttpUtility.UrlEncode(Request.QueryString["node"]) + "&tabid=" + HttpUtility.UrlEncode(Request.QueryString["tabid"]) + "&");
 
             if (PortalHelper.iseditmode)
