@@ -43,6 +43,10 @@ namespace Portal.Admin
             {
                 catid = int.Parse(Request.QueryString["doccat"]);
             }
+            if (this.Page.IsPostBack && itemId != 0 && !(maydesign || isadmin || ispoweruser) && DocHelper.GetDocByItemId(moduleId, itemId, userId).Count == 0)
+            {
+                Response.Redirect(PortalConst.DenyUrl);
+            }
 			// 在此处放置用户代码以初始化页面
 			if(!this.Page.IsPostBack)
 			{

@@ -29,6 +29,10 @@ namespace Portal.Admin
 
 		public void Page_Load(object sender, EventArgs e)
 		{
+			if (this.Page.IsPostBack && itemId != 0 && !(maydesign || isadmin || ispoweruser) && JobHelper.GetJobByItemId(moduleId, itemId, userId).Tables[0].Rows.Count == 0)
+			{
+				Response.Redirect(PortalConst.DenyUrl);
+			}
 			if (!this.Page.IsPostBack)
 			{
 				CheckRight();

@@ -27,6 +27,14 @@ namespace Portal.Admin
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
+			if (this.Page.IsPostBack && itemId != 0 && !(maydesign || isadmin || ispoweruser))
+			{
+				DataView own = LinkHelper.GetLinkByItemId(moduleId, itemId, -1);
+				if (own.Count == 0 || userId != int.Parse(own[0]["uid"].ToString()))
+				{
+					Response.Redirect(PortalConst.DenyUrl);
+				}
+			}
 			if (!this.Page.IsPostBack)
 			{
 						
