@@ -28,6 +28,14 @@ namespace Portal.Admin
         
 		protected void Page_Load(object sender, EventArgs e)
 		{
+            if (Page.IsPostBack && !(maydesign || isadmin || ispoweruser))
+            {
+                DataView own = RssHelper.GetRssByModuleId(moduleId, -1).Tables[0].DefaultView;
+                if (own.Count > 0 && userId != int.Parse(own[0]["uid"].ToString()))
+                {
+                    Response.Redirect(PortalConst.DenyUrl);
+                }
+            }
 			if (!Page.IsPostBack)
 			{
                 Reback();
@@ -81,7 +89,7 @@ namespace Portal.Admin
             int isuseproxy1 = isuseproxy.Checked ? 1 : 0;
             RssHelper.RssInsertUpdate(moduleId, src.Text, int.Parse(cachetime.Text), int.Parse(number.Text),
                 userId, showintro1, showdate1,
-                  System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), username, proxyusername.Text, proxypassword.Text, isuseproxy1, ip.Text, int.Parse(port.Text));
+                  System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), username, proxyusername.Text, proxypassword.Text, isuseproxy1, ip.Text, port.Text.Trim() == "" ? 0 : int.Parse(port.Text));
 
             Response.Redirect(this.ViewState["UrlReferrer"].ToString());
 		}
