@@ -28,9 +28,12 @@ public class UsersTests
         Assert.DoesNotContain(">admin<", list.Html);
         var edit = await site.Admin.Get("admin/Users_EditUser.aspx?id=" + uid);
         Assert.Contains("ResetImg('/uploads/o\\u0027neil.png','/uploads/o\\u0027neil.png')", edit.Html);
-        Assert.Contains("更新成功", (await site.Admin.Post(edit, P + "update", (P + "txt_displayname", "王工" + N))).Html);
+        Assert.Contains("更新成功", (await site.Admin.Post(edit, P + "update", (P + "txt_displayname", "王工" + N), (P + "cb_issec", "on"))).Html);
+        Assert.Matches("cb_issec\"[^>]*checked", (await site.Admin.Get("admin/Users_EditUser.aspx?id=" + uid)).Html);
         var older = await site.Admin.Get("admin/EditUser.aspx");
         Assert.Contains("添加成功", (await site.Admin.Post(older, "add", ("username", "zhao" + N), ("email", "zhao@localhost"))).Html);
+        await site.Admin.Post(await site.Admin.Get("admin/EditUser.aspx?id=" + uid), "update", ("cb_ismgr", "on"));
+        Assert.Matches("cb_ismgr\"[^>]*checked", (await site.Admin.Get("admin/EditUser.aspx?id=" + uid)).Html);
         var signedIn = await site.SignIn("wang" + N, "abc123");
         Assert.Contains("王工" + N, (await signedIn.Get("MyProfile.aspx")).Html);
         list = await site.Admin.PostBack(list, P + "btn_del", "", ("hf_ids", uid));

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -90,6 +91,8 @@ namespace Vote.Admin
         }
         protected void update_Click(object sender, EventArgs e)
         {
+            DBHelper.Instance.ExeNonquery("update users_users set isstaff=@isstaff,ismgr=@ismgr,issec=@issec where uid=@uid",
+                new SqlParameter[] { new SqlParameter("@isstaff", cb_isstaff.Checked ? "1" : "0"), new SqlParameter("@ismgr", cb_ismgr.Checked ? "1" : "0"), new SqlParameter("@issec", cb_issec.Checked ? "1" : "0"), new SqlParameter("@uid", uid) });
             if (Helper.IsUseAd)
             {
                 UsersHelper.UpdateUser(uid, username.Text, password.Text, email.Text, txt_department.Text, txt_displayname.Text, tel.Text, fax.Text, office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text);
