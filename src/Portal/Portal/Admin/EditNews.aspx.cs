@@ -101,7 +101,7 @@ namespace Portal.Admin
 
         public void InsertTag()
         {
-            string[] tag_array = _tags.Split(' ');
+            string[] tag_array = _tags.Split(',');
             foreach (string tag in tag_array)
             {
                 if (tag!= "")
