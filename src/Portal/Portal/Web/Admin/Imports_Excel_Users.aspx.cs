@@ -19,11 +19,6 @@ namespace Vote.Admin
         protected void btnUpload_Click(object sender, EventArgs e)
         {
              
-            if (cb_deletemember.Checked)
-            {
-                DBHelper.Instance.ExeNonquery(" delete from users_users where username<>@loginname", new SqlParameter[] { new SqlParameter("@loginname", UserHelper.GetLoginName + "") });
-            }
-
             if (string.IsNullOrEmpty(fudExcel.FileName))
             {
                 Helper.Result(this, "请选择上传文件！");
@@ -89,6 +84,10 @@ namespace Vote.Admin
             {
                 OleDbDataAdapter da = new OleDbDataAdapter("select * from [" + table + "]", connString);
                 da.Fill(dt);
+                if (cb_deletemember.Checked)
+                {
+                    DBHelper.Instance.ExeNonquery(" delete from users_users where username<>@loginname", new SqlParameter[] { new SqlParameter("@loginname", UserHelper.GetLoginName + "") });
+                }
                 foreach (DataRow dr in dt.Rows)
                 {
                     user_username = dr["登录名"].ToString().Trim();
