@@ -47,7 +47,12 @@ namespace Portal.Portal
             }
             SqlDataReader sdr = DBHelper.Instance.ExeDataReader(@" select * from portal_pagedoc where id="+int.Parse(id)+@" and guid='"+guid.Replace("'", "''")+@"' update portal_pagedoc set click=click+1 where id="+int.Parse(id));
          
-                sdr.Read();
+                if (!sdr.Read())
+                {
+                    sdr.Close();
+                    context.Response.StatusCode = 404;
+                    return;
+                }
 
                 string fileType = (sdr["contenttype"].ToString());
               
@@ -93,7 +98,12 @@ namespace Portal.Portal
                 sql = " select filename, imagedata as imagethumdata,contenttype,length from portal_pageimage where id=" + int.Parse(id);
             }
             SqlDataReader sdr = DBHelper.Instance.ExeDataReader(sql); 
-                sdr.Read();
+                if (!sdr.Read())
+                {
+                    sdr.Close();
+                    context.Response.StatusCode = 404;
+                    return;
+                }
                 context.Response.Charset = "utf-8";
 
 
