@@ -24,6 +24,8 @@ public class WidgetsTests
     {
         var mid = await AddModule("RSS", "订阅测试");
         var edit = await site.Admin.Get($"admin/EditRss.aspx?mid={mid}&tabid=1");
+        edit = await site.Admin.PostBack(edit, C + "isuseproxy", "", (C + "isuseproxy", "on"));
+        edit = await site.Admin.PostBack(edit, C + "isuseproxy", "", (C + "isuseproxy", null), (C + "port", ""));
         await site.Admin.Post(edit, C + "Button1", (C + "src", site.BaseUrl + "rss.xml"), (C + "number", "1"),
             (C + "showdate", "on"), (C + "showintro", "on"));
         var home = await site.NewClient().Get("portal/default.aspx?tabid=1");
