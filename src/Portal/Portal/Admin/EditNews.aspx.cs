@@ -64,6 +64,14 @@ namespace Portal.Admin
         #region "控件的初始化"
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Page.IsPostBack && itemId != 0 && !(maydesign || isadmin || ispoweruser))
+            {
+                DataTable own = NewsHelper.GetNews(itemId).Tables[0];
+                if (own.Rows.Count > 0 && userId != int.Parse(own.Rows[0]["uid"].ToString()))
+                {
+                    Response.Redirect(PortalConst.DenyUrl);
+                }
+            }
             if (!Page.IsPostBack)
             {
                 Reback();
