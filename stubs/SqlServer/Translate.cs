@@ -42,7 +42,11 @@ sealed partial class Exec
                 case K.Str: o = Lit(k.V); break;
                 case K.Num: o = k.V; break;
                 case K.Hex: o = "X'" + (k.V.Length % 2 == 1 ? "0" : "") + k.V + "'"; break;
-                case K.Var: o = "@" + k.V.ToLowerInvariant(); break;
+                case K.Var:
+                    o = "@" + k.V.ToLowerInvariant();
+                    // an int variable compares with text as a number, as SQL Server converts the text to int
+                    if (Vars.TryGetValue(k.V, out var iv) && TType.FromDecl(iv.Type)?.Kind == 'i') o = "CAST(" + o + " AS INTEGER)";
+                    break;
                 case K.Glob: o = Glob(k.V); break;
                 case K.Op:
                     switch (k.V)

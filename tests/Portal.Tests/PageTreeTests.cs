@@ -130,7 +130,7 @@ public class PageTreeTests
         Assert.Contains("<p>公司新介绍</p>", await Open("公司介绍"));
         Assert.Contains("年会合影", await Open("员工风采"));
         var folder = await site.Admin.Get("admin/pagetreeedit.aspx?treeid=3&mid=8&tabid=6");
-        Assert.Contains("操作成功", (await site.Admin.Post(folder, P + "add", (P + "cb_ispublic", null), (P + "ddl_parentname", "4"))).Html);
+        Assert.Contains("操作成功", (await site.Admin.Post(folder, P + "add", (P + "cb_ispublic", null), (P + "ddl_parentname", "0"))).Html);
         Assert.Contains("共0条", await Open("员工风采"));
         Assert.Contains("操作成功", (await site.Admin.Post(folder, P + "add", (P + "cb_ispublic", "on"), (P + "ddl_parentname", "0"))).Html);
         Assert.Contains("QJ0001", await Open("请假申请"));
