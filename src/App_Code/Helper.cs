@@ -148,6 +148,14 @@ public class Helper
         return "";
     }
 
+    /// <summary>
+    /// 扩展名（如 .txt）是否为列表（如 .doc.txt.jpg）中的一整项
+    /// </summary>
+    public static bool IsAllowedExt(string extList, string ext)
+    {
+        return ext != "" && Array.IndexOf(extList.ToLower().Split('.'), ext.ToLower().TrimStart('.')) >= 0;
+    }
+
     public static string GetWebconfig(string key)
     {
         return WebConfigurationManager.AppSettings[key] ?? "";

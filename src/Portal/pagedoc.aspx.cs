@@ -120,7 +120,7 @@ namespace Portal.Portal
             string contenttype = f.ContentType;
             string filename = System.IO.Path.GetFileName(f.FileName);
             string ext = System.IO.Path.GetExtension(f.FileName);
-            if (!lbl_allow.Text.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Contains(ext.ToLower().TrimStart('.')))
+            if (!Helper.IsAllowedExt(lbl_allow.Text, ext))
             {
                 Helper.Result(this, "禁止上传" + ext + "类型的文件");
                 return;
@@ -161,7 +161,7 @@ namespace Portal.Portal
             string contenttype = f.ContentType;
             string filename = System.IO.Path.GetFileName(f.FileName);
             string ext = System.IO.Path.GetExtension(f.FileName);
-            if (!".jpg.jpeg.gif.bmp.png".Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Contains(ext.ToLower().TrimStart('.')))
+            if (!Helper.IsAllowedExt(".jpg.jpeg.gif.bmp.png", ext))
             {
                 Helper.Result(this, "禁止上传" + ext + "类型的文件");
                 return;

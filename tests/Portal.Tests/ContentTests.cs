@@ -146,6 +146,8 @@ public class ContentTests
 
         var page = await site.Admin.Upload(await site.Admin.Get(url), Cp + "updateButton", Cp + "f", "bad.exe", new byte[] { 1 }, (Cp + "docname", "坏文件"));
         Assert.Contains("无法上传该类型文件", page.Html);
+        page = await site.Admin.Upload(await site.Admin.Get(url), Cp + "updateButton", Cp + "f", "notes.tx", new byte[] { 1 }, (Cp + "docname", "坏文件"));
+        Assert.Contains("无法上传该类型文件", page.Html);
         await site.Admin.Upload(await site.Admin.Get(url), Cp + "updateButton", Cp + "f", "plan.txt", Encoding.UTF8.GetBytes("version one"), (Cp + "docname", "年度计划"));
 
         var visitor = site.NewClient();

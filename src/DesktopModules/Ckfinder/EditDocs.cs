@@ -205,7 +205,7 @@ namespace Portal.Admin
 
                 string allow_ext = Helper.ReadConfigValue(Helper.ReadConfigXml("~/app_data/allow_ext.xml"), "allow_ext").ToString();
 
-                if (!allow_ext.Contains(ext.ToLower()))
+                if (!Helper.IsAllowedExt(allow_ext, ext))
                 {
 
                     Helper.Result(this, "无法上传该类型文件");

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 
@@ -22,7 +21,7 @@ namespace Portal
             }
             string ext = Path.GetExtension(f.PostedFile.FileName);
             string allow_ext = Helper.ReadConfigValue(Helper.ReadConfigXml("~/app_data/allow_ext.xml"), "allow_ext").ToString();
-            if (!allow_ext.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Contains(ext.ToLower().TrimStart('.')))
+            if (!Helper.IsAllowedExt(allow_ext, ext))
             {
                 Helper.Result(this, "无法上传该类型文件");
                 return;
