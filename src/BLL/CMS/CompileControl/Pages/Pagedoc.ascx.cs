@@ -36,7 +36,7 @@ namespace Portal.Modules
             uid = UserHelper.GetUserId;
             module = _moduleid;
             int currentpage = 1;
-            int x=0;
+            int recordCount=0;
             if (Request.QueryString["currentpage"] != null)
             {
                 currentpage = int.Parse(Request.QueryString["currentpage"]);
@@ -48,11 +48,11 @@ namespace Portal.Modules
             rpt_subfolder.DataBind();
 
             cmd = " select guid, ispass,murl, filename,ext,size,username,createdate,id, row_number() over (order by id desc) as rowindex from portal_pagedoc where treeid=" + treeid + " and mid=" + _moduleid + " and isdelete=0  ";
-            cmd = Helper.PrepareSql(cmd, currentpage, int.Parse(hf_pagesize.Value), ref x);
+            cmd = Helper.PrepareSql(cmd, currentpage, int.Parse(hf_pagesize.Value), ref recordCount);
             var ds = DBHelper.Instance.ExeDataSet(cmd);
                //统计分页
-            int cur = int.Parse(DBHelper.Instance.ExeScalar(" select count(*)  from portal_pagedoc where treeid=" + treeid + " and mid=" + _moduleid + " and isdelete=0  ").ToString());
-            lbl_pagesize.Text = Helper.Pagination(cur, int.Parse(hf_pagesize.Value), currentpage, "?treeid=" + treeid + "&types=" + HttpUtility.UrlEncode(Request.QueryString["types"]) + "&node=" + HttpUtility.UrlEncode(Request.QueryString["node"]) + "&tabid=" + HttpUtility.UrlEncode(Request.QueryString["tabid"]) + "&");
+            int total = int.Parse(DBHelper.Instance.ExeScalar(" select count(*)  from portal_pagedoc where treeid=" + treeid + " and mid=" + _moduleid + " and isdelete=0  ").ToString());
+            lbl_pagesize.Text = Helper.Pagination(total, int.Parse(hf_pagesize.Value), currentpage, "?treeid=" + treeid + "&types=" + HttpUtility.UrlEncode(Request.QueryString["types"]) + "&node=" + HttpUtility.UrlEncode(Request.QueryString["node"]) + "&tabid=" + HttpUtility.UrlEncode(Request.QueryString["tabid"]) + "&");
 
             rpt_list.DataSource = ds;
             rpt_list.DataBind();
@@ -73,12 +73,12 @@ namespace Portal.Modules
         {
             if (e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem)
             {
-                var ds2 = e.Item.DataItem as DataRowView;
+                var drv = e.Item.DataItem as DataRowView;
 
                 System.Web.UI.WebControls.Image imgurl = (Image)e.Item.FindControl("imgurl");
-                imgurl.ImageUrl = "~/images" + FileIcon.GetIcon("." + ds2["ext"].ToString());
+                imgurl.ImageUrl = "~/images" + FileIcon.GetIcon("." + drv["ext"].ToString());
                 Label lblSize = (Label)e.Item.FindControl("lblSize");
-                lblSize.Text = ds2["size"].ToString();
+                lblSize.Text = drv["size"].ToString();
                 Panel pnl_edit = e.Item.FindControl("pnl_edit") as Panel;
                 Panel pnl_audit = e.Item.FindControl("pnl_audit") as Panel;
                 if (PortalHelper.iseditmode)

@@ -37,7 +37,7 @@ namespace Portal.Modules
             uid = UserHelper.GetUserId;
             module = _moduleid;
             int currentpage = 1;
-            int x=0;
+            int recordCount=0;
             if (Request.QueryString["currentpage"] != null)
             {
                 currentpage = int.Parse(Request.QueryString["currentpage"]);
@@ -90,11 +90,10 @@ namespace Portal.Modules
                     }
                 }
             }
-            cmd = Helper.PrepareSql(cmd, currentpage, int.Parse(hf_pagesize.Value), ref x);
+            cmd = Helper.PrepareSql(cmd, currentpage, int.Parse(hf_pagesize.Value), ref recordCount);
             ds = DBHelper.Instance.ExeDataSet(cmd);
                //统计分页
-            int cur = x;
-            lbl_pagesize.Text = Helper.Pagination(cur, int.Parse(hf_pagesize.Value), currentpage, "?treeid=" + treeid + "&types=" + HttpUtility.UrlEncode(Request.QueryString["types"]) + "&node=" + HttpUtility.UrlEncode(Request.QueryString["node"]) + "&tabid=" + HttpUtility.UrlEncode(Request.QueryString["tabid"]) + "&");
+            lbl_pagesize.Text = Helper.Pagination(recordCount, int.Parse(hf_pagesize.Value), currentpage, "?treeid=" + treeid + "&types=" + HttpUtility.UrlEncode(Request.QueryString["types"]) + "&node=" + HttpUtility.UrlEncode(Request.QueryString["node"]) + "&tabid=" + HttpUtility.UrlEncode(Request.QueryString["tabid"]) + "&");
 
             if (PortalHelper.iseditmode)
             {
