@@ -84,13 +84,13 @@ using System.Web;
                 fs.Close();
             }
             ISheet sheet = fileBook.GetSheetAt(0);
-            IRow firterow = sheet.GetRow(0);
-            short cellCount = firterow.LastCellNum;//列数
+            IRow firstRow = sheet.GetRow(0);
+            short cellCount = firstRow.LastCellNum;//列数
             int rowCount = sheet.LastRowNum;//数据行数
-            for (int j = firterow.FirstCellNum; j < cellCount; j++)
+            for (int j = firstRow.FirstCellNum; j < cellCount; j++)
             {
                 // column type string
-                DataColumn column = new DataColumn(GetCellValue(firterow.GetCell(j)));
+                DataColumn column = new DataColumn(GetCellValue(firstRow.GetCell(j)));
                 dt.Columns.Add(column);
             }
 

@@ -30,16 +30,16 @@ namespace Portal.Modules
                     title.CssClass = "m_title";
                     title.Text = dr["title"].ToString();
 
-                    LiteralControl ltc_eidt = new LiteralControl();
+                    LiteralControl ltc_edit = new LiteralControl();
                     string url = this.Page.ResolveUrl("~/portal/pagecontents.aspx?id=" + HttpUtility.UrlEncode(dr["id"].ToString()))
                     + "&tabid=" + HttpUtility.UrlEncode(Request.QueryString["tabid"])
                      + "&treeid=" + HttpUtility.UrlEncode(Request.QueryString["treeid"])
                      ;
-                    ltc_eidt.Text = "<a href='#' onclick=\"ShowIframeNoScroll('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(url)) + "',850,610,'编辑HTML文本控件'); return false;\"   > <img class=m_edit src=" + this.Page.ResolveUrl("~/images/edit.png") + "></a>";
-                    ltc_eidt.Visible = false;
+                    ltc_edit.Text = "<a href='#' onclick=\"ShowIframeNoScroll('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(url)) + "',850,610,'编辑HTML文本控件'); return false;\"   > <img class=m_edit src=" + this.Page.ResolveUrl("~/images/edit.png") + "></a>";
+                    ltc_edit.Visible = false;
                     if (PortalHelper.iseditmode)
                     {
-                        ltc_eidt.Visible = canwrite;
+                        ltc_edit.Visible = canwrite;
                     }
                     title.Visible = dr["isshowtitle"].ToString() == "1";
                     Label contents = new Label();
@@ -47,7 +47,7 @@ namespace Portal.Modules
                     contents.CssClass = "m_contents";
 
                     pnl_holder.Controls.Add(title);
-                    pnl_holder.Controls.Add(ltc_eidt);
+                    pnl_holder.Controls.Add(ltc_edit);
                     pnl_holder.Controls.Add(contents);
                     pnl_holder.Controls.Add(new LiteralControl("<div class=p_sep></div>"));
                 }
