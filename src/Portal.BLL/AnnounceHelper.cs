@@ -67,13 +67,13 @@ namespace Portal.BLL
         }
         public static void AnnounceCategoryInsert(int moduleid, string categoryname, int docorder)
         {
-            string topjigouname = UserHelper.GetLoginName;
+            string opusername = UserHelper.GetLoginName;
             SqlParameter[] spam =
 				{
 					new SqlParameter("@moduleid", moduleid),
 					new SqlParameter("@catname", categoryname),
 					new SqlParameter("@orderid", docorder),
-                    new SqlParameter("@opusername",topjigouname)					};
+                    new SqlParameter("@opusername",opusername)					};
             string sqlstr = @" insert into Portal_Announcementscat (moduleid, catname, orderid,opusername) 
                         values(@moduleid, @catname, @orderid,@opusername)";
             DBHelper.Instance.ExeNonquery(sqlstr, spam);

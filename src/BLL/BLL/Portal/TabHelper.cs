@@ -157,7 +157,7 @@ namespace Portal.BLL
         public static string GetNav()
         {
             string tabid = "0";  //取当前标签
-            string cuUrls = "";  //当前地址
+            string currentUrl = "";  //当前地址
             if (HttpContext.Current != null)
             {
                 if (HttpContext.Current.Request.QueryString["tabid"] != null)
@@ -169,16 +169,16 @@ namespace Portal.BLL
                 }
 
                 //小写
-                cuUrls = HttpContext.Current.Request.CurrentExecutionFilePath.ToLower();
+                currentUrl = HttpContext.Current.Request.CurrentExecutionFilePath.ToLower();
             }
 
-            if (cuUrls.Contains("homepage"))
+            if (currentUrl.Contains("homepage"))
             {
-                cuUrls = "/portal";
+                currentUrl = "/portal";
             }
-            if (cuUrls.Contains("forums"))
+            if (currentUrl.Contains("forums"))
             {
-                cuUrls = "forums.aspx";
+                currentUrl = "forums.aspx";
             }
 
 
@@ -205,13 +205,13 @@ namespace Portal.BLL
                 string rewritename = drv["rewritename"].ToString();
                 string newtabid = drv["newtabid"].ToString();
 
-                if (cuUrls == url)
+                if (currentUrl == url)
                 {
-                    if (cuUrls == "/portal")
+                    if (currentUrl == "/portal")
                     {
                         indexpage = true;
                     }
-                    if (cuUrls == "forums.aspx")
+                    if (currentUrl == "forums.aspx")
                     {
                         forum = true;
                     }
