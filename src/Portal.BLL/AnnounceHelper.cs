@@ -43,9 +43,7 @@ namespace Portal.BLL
                 sql = " select * from Portal_Announcementscat where moduleid=" + moduleid + " and uid=" + uid + " order by orderid asc, catid asc  ";
             }
 
-            DataSet ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
         }
         public static DataSet GetAnnounceListByCatid(int catid, int uid)
         {
@@ -61,9 +59,7 @@ namespace Portal.BLL
             }
 
 
-            DataSet ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
         }
         public static void AnnounceCategoryInsert(int moduleid, string categoryname, int docorder)
         {

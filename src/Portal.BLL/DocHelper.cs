@@ -43,9 +43,7 @@ namespace Portal.BLL
                 sql = " select id,moduleid,catname from portal_documentscat where moduleid=" + moduleid + " and uid=" + uid + " order by orderid asc, id asc  ";
             }
 
-            DataSet ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
         }
         public static DataSet GetDocListByCatid(int catid, int uid)
         {
@@ -61,9 +59,7 @@ namespace Portal.BLL
             }
 
 
-            DataSet ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
         }
         public static void DocCategoryInsert(int moduleid, string categoryname, int docorder)
         {

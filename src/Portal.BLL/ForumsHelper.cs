@@ -186,8 +186,7 @@ namespace Portal.BLL
                 new SqlParameter("@intro",intro),
                 new SqlParameter("@orderid",orderid)
             };
-            object obj = DBHelper.Instance.ExeScalar(sql, para);
-            return obj;
+            return DBHelper.Instance.ExeScalar(sql, para);
         }
 
 

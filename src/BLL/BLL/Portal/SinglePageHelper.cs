@@ -34,7 +34,6 @@ namespace Portal.BLL
         /// <returns></returns>
         public static DataSet GetSingleCategory(int moduleid, int uid)
         {
-            DataSet singleCat;
             cacheKey = Cache_Single_Category + "_moduleid_" + moduleid + "_uid_" + uid;
             
             if (uid == -1)
@@ -45,10 +44,7 @@ namespace Portal.BLL
             {
                 sql = " select itemid as catid,moduleid,catname from portal_singlepage where moduleid=" + moduleid + " and uid=" + uid + " order by orderid asc, catid asc  ";
             }
-            singleCat = Helper.GetCache(cacheKey, sql) as DataSet;
-
-
-            return singleCat;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
         }
         /// <summary>
         /// 根据模块id和itemId返回这一行数据   

@@ -273,8 +273,7 @@ namespace Portal.BLL
         /// <returns></returns>
         public static string GetNavFromCache()
         {
-            string nav = GetNav();
-            return nav;
+            return GetNav();
         }
 
         /// <summary>
@@ -379,8 +378,7 @@ namespace Portal.BLL
 
             };
 
-            object obj = DBHelper.Instance.ExeScalar(sql, ps);
-            return obj;
+            return DBHelper.Instance.ExeScalar(sql, ps);
         }
 
         /// <summary>
