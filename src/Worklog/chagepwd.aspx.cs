@@ -20,27 +20,27 @@ namespace Worklog
         {
              string uid=Request.QueryString["uid"];
              string key=Request.QueryString["code"];
-             string intpwd = pwd.Text;
+             string newPassword = pwd.Text;
 
              if (Cache["chagepwd_c" + uid] != null)
              {
-                 int t = int.Parse(Cache["chagepwd_c" + uid].ToString());
-                 if (t > 5)
+                 int tries = int.Parse(Cache["chagepwd_c" + uid].ToString());
+                 if (tries > 5)
                  {
                      Helper.Result(this, "你多次修改失败，系统暂停修改密码");
                      return;
                  }
-                 t++;
-                 Cache.Insert("chagepwd_c" + uid, t, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(Session.Timeout));
+                 tries++;
+                 Cache.Insert("chagepwd_c" + uid, tries, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(Session.Timeout));
              }
              else
              {
                  Cache.Insert("chagepwd_c" + uid, 0, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(Session.Timeout));
              }
 
-             bool b = UsersHelper.GetPwd(int.Parse(uid), key, intpwd);
+             bool changed = UsersHelper.GetPwd(int.Parse(uid), key, newPassword);
 
-             if (b)
+             if (changed)
              {
                  Helper.Result(this, "修改成功");
              }
