@@ -31,7 +31,7 @@ namespace Portal.Admin
         protected void btn_del_Click(object sender, System.EventArgs e)
         {
 
-            string returnVal = "";
+            string sql = "";
             string itemids = Request["hf_ids"];
 
             if (itemids == "")
@@ -51,12 +51,12 @@ namespace Portal.Admin
                 }
                 if (ids.Count > 0)
                 {
-                    returnVal += " update portal_pagedoc set  isdelete=1  where id in (" + string.Join(",", ids) + ")  ";
+                    sql += " update portal_pagedoc set  isdelete=1  where id in (" + string.Join(",", ids) + ")  ";
                 }
 
-                if (returnVal != "")
+                if (sql != "")
                 {
-                    DBHelper.Instance.ExeNonquery(returnVal);
+                    DBHelper.Instance.ExeNonquery(sql);
                     lv_lists.DataBind();
                     Helper.Refresh("portal_docs_");
                     Helper.Result(this, "操作成功");

@@ -96,7 +96,7 @@ namespace Helpdesk.Admin
 
         public string GetTable()
         {
-         string txt= File.ReadAllText(Server.MapPath("~/app_data/keep_db.txt"));
+         string keepTables= File.ReadAllText(Server.MapPath("~/app_data/keep_db.txt"));
      
 
             string sql = "";
@@ -105,7 +105,7 @@ namespace Helpdesk.Admin
             while (sdr.Read())
             {
                 tablename = sdr["name"].ToString().ToLower() ;
-                if (txt.Contains(tablename))
+                if (keepTables.Contains(tablename))
                 {
                 }
                 else
@@ -129,8 +129,8 @@ namespace Helpdesk.Admin
             string bakfile = "../dbback/appform_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".bak";
 
             SqlConnection conn = new SqlConnection(Helper.GetCon());
-            string dbUrl = conn.Database;
-            string sql = " use " + dbUrl + "; backup database " + dbUrl + " to disk='" + Server.MapPath(bakfile) + "'";
+            string dbName = conn.Database;
+            string sql = " use " + dbName + "; backup database " + dbName + " to disk='" + Server.MapPath(bakfile) + "'";
             DBHelper.Instance.ExeNonquery(sql);
             Helper.Result(this, "操作成功,请保存数据库", bakfile);
         }
