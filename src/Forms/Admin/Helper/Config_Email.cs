@@ -30,7 +30,7 @@ namespace Helpdesk.Admin
             if (!Page.IsPostBack)
             {
 
-                cb_issendmail.Checked = (Helper.GetWebconfig("issendmail").ToString() == "1" ? true : false);
+                cb_issendmail.Checked = (Helper.GetWebconfig("issendmail") == "1" ? true : false);
                 Read();
             }
         }
