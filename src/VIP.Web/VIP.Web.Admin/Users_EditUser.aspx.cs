@@ -107,10 +107,10 @@ namespace Vote.Admin
         protected void add_Click(object sender, EventArgs e)
         {
 
-            int intVal = UsersHelper.AddUser(username.Text, password.Text, txt_displayname.Text, office.Text, fax.Text, tel.Text, email.Text, txt_department.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_title.Text, txt_staffcode.Text, txt_intro.Text);
+            int newUid = UsersHelper.AddUser(username.Text, password.Text, txt_displayname.Text, office.Text, fax.Text, tel.Text, email.Text, txt_department.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_title.Text, txt_staffcode.Text, txt_intro.Text);
 
 
-            if (intVal > 0)
+            if (newUid > 0)
             {
                 Helper.ResultRefresh(this, "添加成功");
             }

@@ -57,10 +57,10 @@ namespace Vote.Admin
                     string[] arrRights = UsersHelper.GetUserRolesString(uid).Split(new char[] { ';' });
 
                     string script = "<script>";
-                    foreach (string str in arrRights)
+                    foreach (string role in arrRights)
                     {
-                        script += "AddListItem( document.getElementById('" + ctlRoles.ClientID + "_rightlstbox') ,'" + str + "', '" + str + "');";
-                        arrLeft.Remove(str);
+                        script += "AddListItem( document.getElementById('" + ctlRoles.ClientID + "_rightlstbox') ,'" + role + "', '" + role + "');";
+                        arrLeft.Remove(role);
 
 
                     }
