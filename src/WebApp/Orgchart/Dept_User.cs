@@ -66,9 +66,9 @@ namespace Appform.Admin
 
         protected void btnFilter(Object sender, EventArgs e)
         {
-            string n = ((LinkButton)sender).CommandArgument;
+            string name = ((LinkButton)sender).CommandArgument;
             BindCat();
-            dv.RowFilter = "isnull(keys,'')='" + n.Replace("'", "''") + "'";
+            dv.RowFilter = "isnull(keys,'')='" + name.Replace("'", "''") + "'";
             rpt_lists.DataBind();
         }
 
