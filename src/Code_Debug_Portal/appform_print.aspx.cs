@@ -37,12 +37,12 @@ namespace Portal.Portal
                         Text = "  <td class=gwTdLabel  colspan=2> "
                     };
                     this.content.Controls.Add(ltItem);
-                    Label item = new Label {
+                    Label label = new Label {
                         ID = ctrlid,
                         Text = subjects,
                         CssClass = "votelabel"
                     };
-                    this.content.Controls.Add(item);
+                    this.content.Controls.Add(label);
                     ltItem = new Literal {
                         Text = "</td> "
                     };
@@ -58,10 +58,10 @@ namespace Portal.Portal
                         Text = "  <td class=tdLabel >" + subjects + "</td>  <td class=gwTdInput> "
                     };
                     this.content.Controls.Add(ltItem);
-                    Label item = new Label {
+                    Label label = new Label {
                         ID = ctrlid
                     };
-                    this.content.Controls.Add(item);
+                    this.content.Controls.Add(label);
                     ltItem = new Literal {
                         Text = "</td> "
                     };
@@ -75,11 +75,11 @@ namespace Portal.Portal
                         Text = "  <td class=tdLabel >" + subjects + "</td>  <td class=gwTdInput> "
                     };
                     this.content.Controls.Add(ltItem);
-                    Label item = new Label {
+                    Label label = new Label {
                         ID = ctrlid,
                         Text = subjects
                     };
-                    this.content.Controls.Add(item);
+                    this.content.Controls.Add(label);
                     ltItem = new Literal {
                         Text = "</td> "
                     };
@@ -93,7 +93,7 @@ namespace Portal.Portal
                         Text = "  <td class=tdLabel >" + subjects + "</td>  <td  class=tdValue> "
                     };
                     this.content.Controls.Add(ltItem);
-                    CheckBoxList list = new CheckBoxList {
+                    CheckBoxList checkBoxList = new CheckBoxList {
                         RepeatColumns = col,
                         CssClass = "votecheckboxlist",
                         RepeatDirection = RepeatDirection.Horizontal,
@@ -109,10 +109,10 @@ namespace Portal.Portal
                     while (reader.Read())
                     {
                         ListItem li = new ListItem(reader["item"].ToString());
-                        list.Items.Add(li);
+                        checkBoxList.Items.Add(li);
                     }
                     connection.Close();
-                    this.content.Controls.Add(list);
+                    this.content.Controls.Add(checkBoxList);
                     if (mustfilled)
                     {
                         CustomValidator validator = new CustomValidator {
@@ -137,7 +137,7 @@ namespace Portal.Portal
                         Text = "   <td class=tdLabel>" + subjects + "</td>  <td  class=tdValue> "
                     };
                     this.content.Controls.Add(ltItem);
-                    DropDownList list2 = new DropDownList {
+                    DropDownList dropDownList = new DropDownList {
                         CssClass = "votedowndownlist",
                         ID = ctrlid
                     };
@@ -150,10 +150,10 @@ namespace Portal.Portal
                     while (reader.Read())
                     {
                         ListItem li = new ListItem(reader["item"].ToString());
-                        list2.Items.Add(li);
+                        dropDownList.Items.Add(li);
                     }
                     connection.Close();
-                    this.content.Controls.Add(list2);
+                    this.content.Controls.Add(dropDownList);
                     ltItem = new Literal {
                         Text = "</td> "
                     };
@@ -167,7 +167,7 @@ namespace Portal.Portal
                         Text = " <td class=gwTdLabel >" + subjects + "</td>  <td  class=tdValue> "
                     };
                     this.content.Controls.Add(ltItem);
-                    RadioButtonList list3 = new RadioButtonList {
+                    RadioButtonList radioButtonList = new RadioButtonList {
                         ID = ctrlid,
                         RepeatColumns = col,
                         CssClass = "voteradiobuttonlist",
@@ -182,10 +182,10 @@ namespace Portal.Portal
                     while (reader.Read())
                     {
                         ListItem li = new ListItem(reader["item"].ToString());
-                        list3.Items.Add(li);
+                        radioButtonList.Items.Add(li);
                     }
                     connection.Close();
-                    this.content.Controls.Add(list3);
+                    this.content.Controls.Add(radioButtonList);
                     if (mustfilled)
                     {
                         RequiredFieldValidator validator = new RequiredFieldValidator {
@@ -216,12 +216,12 @@ namespace Portal.Portal
                         Text = "  <tr > <td class=tdLabel>&nbsp;</td>  <td  class=tdValue  colSpan=3> "
                     };
                     this.content.Controls.Add(ltItem);
-                    Label item = new Label {
+                    Label label = new Label {
                         ID = ctrlid,
                         Text = subjects,
                         CssClass = "votelabel"
                     };
-                    this.content.Controls.Add(item);
+                    this.content.Controls.Add(label);
                     ltItem = new Literal {
                         Text = "</td></tr> "
                     };
@@ -237,10 +237,10 @@ namespace Portal.Portal
                         Text = "  <tr> <td class=tdLabel>" + subjects + "</td>  <td class=tdValue colSpan=3> "
                     };
                     this.content.Controls.Add(ltItem);
-                    Label item = new Label {
+                    Label label = new Label {
                         ID = ctrlid
                     };
-                    this.content.Controls.Add(item);
+                    this.content.Controls.Add(label);
                     ltItem = new Literal {
                         Text = "</td></tr> "
                     };
@@ -254,10 +254,10 @@ namespace Portal.Portal
                         Text = "  <tr > <td class=tdLabel>" + subjects + "</td>  <td  class=tdValue  colSpan=3> "
                     };
                     this.content.Controls.Add(ltItem);
-                    Label item = new Label {
+                    Label label = new Label {
                         ID = ctrlid
                     };
-                    this.content.Controls.Add(item);
+                    this.content.Controls.Add(label);
                     ltItem = new Literal {
                         Text = "</td></tr> "
                     };
@@ -271,7 +271,7 @@ namespace Portal.Portal
                         Text = "  <tr> <td class=tdLabel>" + subjects + "</td>  <td  class=tdValue  colSpan=3> "
                     };
                     this.content.Controls.Add(ltItem);
-                    CheckBoxList list = new CheckBoxList {
+                    CheckBoxList checkBoxList = new CheckBoxList {
                         RepeatColumns = col,
                         CssClass = "votecheckboxlist",
                         RepeatDirection = RepeatDirection.Horizontal,
@@ -287,10 +287,10 @@ namespace Portal.Portal
                     while (reader.Read())
                     {
                         ListItem li = new ListItem(reader["item"].ToString());
-                        list.Items.Add(li);
+                        checkBoxList.Items.Add(li);
                     }
                     connection.Close();
-                    this.content.Controls.Add(list);
+                    this.content.Controls.Add(checkBoxList);
                     ltItem = new Literal {
                         Text = "</td></tr> "
                     };
@@ -304,7 +304,7 @@ namespace Portal.Portal
                         Text = "  <tr> <td class=tdLabel>" + subjects + "</td>  <td  class=tdValue  colSpan=3> "
                     };
                     this.content.Controls.Add(ltItem);
-                    DropDownList list2 = new DropDownList {
+                    DropDownList dropDownList = new DropDownList {
                         CssClass = "votedowndownlist",
                         ID = ctrlid
                     };
@@ -317,10 +317,10 @@ namespace Portal.Portal
                     while (reader.Read())
                     {
                         ListItem li = new ListItem(reader["item"].ToString());
-                        list2.Items.Add(li);
+                        dropDownList.Items.Add(li);
                     }
                     connection.Close();
-                    this.content.Controls.Add(list2);
+                    this.content.Controls.Add(dropDownList);
                     ltItem = new Literal {
                         Text = "</td></tr> "
                     };
@@ -334,7 +334,7 @@ namespace Portal.Portal
                         Text = "  <tr> <td class=tdLabel>" + subjects + "</td>  <td  class=tdValue   colSpan=3> "
                     };
                     this.content.Controls.Add(ltItem);
-                    RadioButtonList list3 = new RadioButtonList {
+                    RadioButtonList radioButtonList = new RadioButtonList {
                         ID = ctrlid,
                         RepeatColumns = col,
                         CssClass = "voteradiobuttonlist",
@@ -349,10 +349,10 @@ namespace Portal.Portal
                     while (reader.Read())
                     {
                         ListItem li = new ListItem(reader["item"].ToString());
-                        list3.Items.Add(li);
+                        radioButtonList.Items.Add(li);
                     }
                     connection.Close();
-                    this.content.Controls.Add(list3);
+                    this.content.Controls.Add(radioButtonList);
                     ltItem = new Literal {
                         Text = "   </td></tr> "
                     };
@@ -362,43 +362,43 @@ namespace Portal.Portal
 
                 case "GroupOption":
                 {
-                    string str = "";
-                    string str2 = "";
-                    string str3 = "";
-                    string str4 = "";
-                    int num = (coin + 1) / 2;
-                    str3 = str3 + "<tr>";
-                    str3 = str3 + "<th>&nbsp;</th>";
-                    str3 = str3 + "<th class=head1>&nbsp;</th>";
+                    string table = "";
+                    string trHtml = "";
+                    string thead = "";
+                    string trText = "";
+                    int half = (coin + 1) / 2;
+                    thead = thead + "<tr>";
+                    thead = thead + "<th>&nbsp;</th>";
+                    thead = thead + "<th class=head1>&nbsp;</th>";
                     for (int i = 1; i <= coin; i++)
                     {
                         if (i == 1)
                         {
-                            str3 = str3 + "<th>" + badword + "</th>";
+                            thead = thead + "<th>" + badword + "</th>";
                             continue;
                         }
-                        if (i == num)
+                        if (i == half)
                         {
-                            str3 = str3 + "<th>" + midword + "</th>";
+                            thead = thead + "<th>" + midword + "</th>";
                             continue;
                         }
                         if (i == coin)
                         {
-                            str3 = str3 + "<th>" + goodword + "</th>";
+                            thead = thead + "<th>" + goodword + "</th>";
                             continue;
                         }
-                        str3 = str3 + "<th>&nbsp;</th>";
+                        thead = thead + "<th>&nbsp;</th>";
                     }
-                    str3 = str3 + "</tr>";
-                    str4 = "<tr>";
-                    str4 = str4 + "<td>&nbsp;</td>";
-                    str4 = str4 + "<td class=cell1 >&nbsp;</td>";
+                    thead = thead + "</tr>";
+                    trText = "<tr>";
+                    trText = trText + "<td>&nbsp;</td>";
+                    trText = trText + "<td class=cell1 >&nbsp;</td>";
                     for (int i = 1; i <= coin; i++)
                     {
-                        str4 = str4 + "<td>" + i + "</td>";
+                        trText = trText + "<td>" + i + "</td>";
                     }
-                    str4 = str4 + "</tr>";
-                    str = "<table class='grouption'>" + str3 + str4;
+                    trText = trText + "</tr>";
+                    table = "<table class='grouption'>" + thead + trText;
                     System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand();
                     System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
                     command.Connection = connection;
@@ -407,27 +407,27 @@ namespace Portal.Portal
                     System.Data.SqlClient.SqlDataReader reader = command.ExecuteReader();
                     while (reader.Read())
                     {
-                        str2 = "";
-                        str2 = "<tr>";
-                        str2 = str2 + "<td>" + reader["item"] + "</td>";
-                        str2 = str2 + "<td class=cell1>&nbsp;</td>";
+                        trHtml = "";
+                        trHtml = "<tr>";
+                        trHtml = trHtml + "<td>" + reader["item"] + "</td>";
+                        trHtml = trHtml + "<td class=cell1>&nbsp;</td>";
                         for (int i = 1; i <= coin; i++)
                         {
-                            str2 = string.Concat(new object[] { str2, "<td> <input type=radio value=", i, "  name=groupoption", reader["itemid"].ToString(), " > </td>" });
+                            trHtml = trHtml + "<td> <input type=radio value=" + i + "  name=groupoption" + reader["itemid"].ToString() + " > </td>";
                         }
-                        str2 = str2 + "</tr>";
-                        str = str + str2;
+                        trHtml = trHtml + "</tr>";
+                        table = table + trHtml;
                     }
                     connection.Close();
-                    str = str + "</table>";
+                    table = table + "</table>";
                     Literal literal = new Literal {
                         Text = "  <tr> <td class=tdLabel>" + subjects + "</td>  <td  class=tdValue   colSpan=3> "
                     };
                     this.content.Controls.Add(literal);
-                    Literal literal2 = new Literal {
-                        Text = str
+                    Literal tableLiteral = new Literal {
+                        Text = table
                     };
-                    this.content.Controls.Add(literal2);
+                    this.content.Controls.Add(tableLiteral);
                     literal = new Literal {
                         Text = "   </td></tr> "
                     };
@@ -447,35 +447,35 @@ namespace Portal.Portal
             if (base.Request.QueryString["treeid"] != null)
             {
                 this.treeid = int.Parse(base.Request.QueryString["treeid"]).ToString();
-                DataSet set = DBHelper.Instance.ExeDataSet(" select * from survery_defineactive where treeid=" + this.treeid);
-                this.activeid = set.Tables[0].Rows[0]["id"].ToString();
-                set.Tables[0].Rows[0]["clientfun"].ToString();
-                set.Tables[0].Rows[0]["serverfun"].ToString();
+                DataSet activeData = DBHelper.Instance.ExeDataSet(" select * from survery_defineactive where treeid=" + this.treeid);
+                this.activeid = activeData.Tables[0].Rows[0]["id"].ToString();
+                activeData.Tables[0].Rows[0]["clientfun"].ToString();
+                activeData.Tables[0].Rows[0]["serverfun"].ToString();
             }
-            System.Data.SqlClient.SqlDataReader reader1 = DBHelper.Instance.ExeDataReader(" select * from survery_defineactive where id=" + this.activeid);
-            reader1.Read();
-            if (!reader1.HasRows)
+            System.Data.SqlClient.SqlDataReader activeReader = DBHelper.Instance.ExeDataReader(" select * from survery_defineactive where id=" + this.activeid);
+            activeReader.Read();
+            if (!activeReader.HasRows)
             {
-                reader1.Close();
+                activeReader.Close();
             }
             else
             {
-                this.lbl_title.Text = reader1["title"].ToString();
-                this.Header.Title = reader1["title"].ToString();
-                this.lbl_intro.Text = reader1["intro"].ToString();
-                DateTime.Parse(reader1["begintime"].ToString());
-                DateTime.Parse(reader1["endtime"].ToString());
-                bool isPublic = reader1["ispublic"].ToString() == "1";
-                bool allowMultiVote = reader1["allowmultivote"].ToString() == "1";
-                reader1.Close();
+                this.lbl_title.Text = activeReader["title"].ToString();
+                this.Header.Title = activeReader["title"].ToString();
+                this.lbl_intro.Text = activeReader["intro"].ToString();
+                DateTime.Parse(activeReader["begintime"].ToString());
+                DateTime.Parse(activeReader["endtime"].ToString());
+                bool isPublic = activeReader["ispublic"].ToString() == "1";
+                bool allowMultiVote = activeReader["allowmultivote"].ToString() == "1";
+                activeReader.Close();
                 string cmdText = "SELECT  \r\n             distinct  \r\n             id,  col, mustfilled,\r\n            types,  isSingleRow,\r\n            subject , bad,[mid],good,coin FROM       \r\n            survery_subjects  \r\n            where activeid=" + this.activeid;
-                DataSet set2 = DBHelper.Instance.ExeDataSet(cmdText);
-                int num = 0;
-                int count = set2.Tables[0].Rows.Count;
+                DataSet subjectData = DBHelper.Instance.ExeDataSet(cmdText);
+                int nextIndex = 0;
+                int count = subjectData.Tables[0].Rows.Count;
                 for (int i = 0; i < count; i++)
                 {
-                    num = i + 1;
-                    DataRow row = set2.Tables[0].Rows[i];
+                    nextIndex = i + 1;
+                    DataRow row = subjectData.Tables[0].Rows[i];
                     string types = row["types"].ToString();
                     int col = int.Parse(row["col"].ToString());
                     string subjects = row["subject"].ToString();
@@ -493,17 +493,17 @@ namespace Portal.Portal
                     }
                     else
                     {
-                        if (num <= (count - 1))
+                        if (nextIndex <= (count - 1))
                         {
-                            DataRow row2 = set2.Tables[0].Rows[num];
-                            if (row2["IsSingleRow"].ToString() == "0")
+                            DataRow nextRow = subjectData.Tables[0].Rows[nextIndex];
+                            if (nextRow["IsSingleRow"].ToString() == "0")
                             {
                                 Literal literal = new Literal {
                                     Text = "<tr> "
                                 };
                                 this.content.Controls.Add(literal);
                                 this.AddCell(id, types, subjects, ctrlid, mustfilled, col);
-                                this.AddCell(row2["id"].ToString(), row2["types"].ToString(), row2["subject"].ToString(), "ctrl" + row2["id"].ToString(), row2["mustfilled"].ToString() == "1", int.Parse(row2["col"].ToString()));
+                                this.AddCell(nextRow["id"].ToString(), nextRow["types"].ToString(), nextRow["subject"].ToString(), "ctrl" + nextRow["id"].ToString(), nextRow["mustfilled"].ToString() == "1", int.Parse(nextRow["col"].ToString()));
                                 literal = new Literal {
                                     Text = "</tr> "
                                 };
@@ -520,19 +520,19 @@ namespace Portal.Portal
                                     Text = " <td>&nbsp;</td><td>&nbsp;</td></tr> "
                                 };
                                 this.content.Controls.Add(literal);
-                                this.AddSingleLine(row2["id"].ToString(), row2["types"].ToString(), row2["subject"].ToString(), "ctrl" + row2["id"].ToString(), row2["mustfilled"].ToString() == "1", int.Parse(row2["col"].ToString()), row2["bad"].ToString(), row2["mid"].ToString(), row2["good"].ToString(), int.Parse(row2["coin"].ToString()));
+                                this.AddSingleLine(nextRow["id"].ToString(), nextRow["types"].ToString(), nextRow["subject"].ToString(), "ctrl" + nextRow["id"].ToString(), nextRow["mustfilled"].ToString() == "1", int.Parse(nextRow["col"].ToString()), nextRow["bad"].ToString(), nextRow["mid"].ToString(), nextRow["good"].ToString(), int.Parse(nextRow["coin"].ToString()));
                             }
                         }
-                        else if (num == count)
+                        else if (nextIndex == count)
                         {
-                            DataRow row3 = set2.Tables[0].Rows[num - 1];
-                            if (row3["IsSingleRow"].ToString() == "0")
+                            DataRow lastRow = subjectData.Tables[0].Rows[nextIndex - 1];
+                            if (lastRow["IsSingleRow"].ToString() == "0")
                             {
                                 Literal literal = new Literal {
                                     Text = "<tr> "
                                 };
                                 this.content.Controls.Add(literal);
-                                this.AddCell(row3["id"].ToString(), row3["types"].ToString(), row3["subject"].ToString(), "ctrl" + row3["id"].ToString(), row3["mustfilled"].ToString() == "1", int.Parse(row3["col"].ToString()));
+                                this.AddCell(lastRow["id"].ToString(), lastRow["types"].ToString(), lastRow["subject"].ToString(), "ctrl" + lastRow["id"].ToString(), lastRow["mustfilled"].ToString() == "1", int.Parse(lastRow["col"].ToString()));
                                 literal = new Literal {
                                     Text = " <td>&nbsp;</td><td>&nbsp;</td></tr> "
                                 };
@@ -540,22 +540,22 @@ namespace Portal.Portal
                             }
                             else
                             {
-                                this.AddSingleLine(row3["id"].ToString(), row3["types"].ToString(), row3["subject"].ToString(), "ctrl" + row3["id"].ToString(), row3["mustfilled"].ToString() == "1", int.Parse(row3["col"].ToString()), badword, midword, goodword, coin);
+                                this.AddSingleLine(lastRow["id"].ToString(), lastRow["types"].ToString(), lastRow["subject"].ToString(), "ctrl" + lastRow["id"].ToString(), lastRow["mustfilled"].ToString() == "1", int.Parse(lastRow["col"].ToString()), badword, midword, goodword, coin);
                             }
                         }
                         i++;
                     }
                 }
-                DataSet set3 = DBHelper.Instance.ExeDataSet("select * from dbo.survery_lists where id=" + int.Parse(this.Request.QueryString["id"]));
-                DataRow row4 = set3.Tables[0].Rows[0];
-                this.truename.Text = System.Web.HttpUtility.HtmlEncode(row4["username"].ToString());
-                this.dept.Text = System.Web.HttpUtility.HtmlEncode(row4["dept"].ToString());
-                this.mobile.Text = System.Web.HttpUtility.HtmlEncode(row4["mobile"].ToString());
-                this.email.Text = System.Web.HttpUtility.HtmlEncode(row4["email"].ToString());
-                this.lbl_orderno.Text = row4["orderno"].ToString();
-                this.lbl_id.Text = row4["id"].ToString();
-                this.lbl_dt.Text = row4["createdate"].ToString();
-                for (int i = 1; i < 0x1f; i++)
+                DataSet listData = DBHelper.Instance.ExeDataSet("select * from dbo.survery_lists where id=" + int.Parse(this.Request.QueryString["id"]));
+                DataRow entry = listData.Tables[0].Rows[0];
+                this.truename.Text = System.Web.HttpUtility.HtmlEncode(entry["username"].ToString());
+                this.dept.Text = System.Web.HttpUtility.HtmlEncode(entry["dept"].ToString());
+                this.mobile.Text = System.Web.HttpUtility.HtmlEncode(entry["mobile"].ToString());
+                this.email.Text = System.Web.HttpUtility.HtmlEncode(entry["email"].ToString());
+                this.lbl_orderno.Text = entry["orderno"].ToString();
+                this.lbl_id.Text = entry["id"].ToString();
+                this.lbl_dt.Text = entry["createdate"].ToString();
+                for (int i = 1; i < 31; i++)
                 {
                     System.Web.UI.Control control = this.content.FindControl("ctrl" + i);
                     if (control == null)
@@ -566,18 +566,18 @@ namespace Portal.Portal
                     {
                         if (control is Label)
                         {
-                            ((Label) control).Text = row4["ctrl" + i].ToString();
+                            ((Label) control).Text = entry["ctrl" + i].ToString();
                         }
                         else if (control is TextBox)
                         {
-                            ((TextBox) control).Text = row4["ctrl" + i].ToString();
+                            ((TextBox) control).Text = entry["ctrl" + i].ToString();
                         }
                         else if (control is DropDownList)
                         {
                             try
                             {
-                                DropDownList list = (DropDownList) control;
-                                list.Items.FindByText(row4["ctrl" + i].ToString()).Selected = true;
+                                DropDownList dropDownList = (DropDownList) control;
+                                dropDownList.Items.FindByText(entry["ctrl" + i].ToString()).Selected = true;
                             }
                             catch
                             {
@@ -587,8 +587,8 @@ namespace Portal.Portal
                         {
                             try
                             {
-                                RadioButtonList list2 = (RadioButtonList) control;
-                                list2.Items.FindByText(row4["ctrl" + i].ToString()).Selected = true;
+                                RadioButtonList radioButtonList = (RadioButtonList) control;
+                                radioButtonList.Items.FindByText(entry["ctrl" + i].ToString()).Selected = true;
                             }
                             catch
                             {
@@ -598,8 +598,8 @@ namespace Portal.Portal
                         {
                             try
                             {
-                                CheckBoxList set4 = (CheckBoxList) control;
-                                Helper.SetCheckBoxListText(row4["ctrl" + i].ToString(), set4);
+                                CheckBoxList checkBoxList = (CheckBoxList) control;
+                                Helper.SetCheckBoxListText(entry["ctrl" + i].ToString(), checkBoxList);
                             }
                             catch
                             {
@@ -609,33 +609,30 @@ namespace Portal.Portal
                 }
                 if (int.Parse(DBHelper.Instance.ExeScalar(" select count(*) from survery_subjects where activeid=" + this.activeid + " and types='GroupOption'").ToString()) > 0)
                 {
-                    string str3 = "\r\n\r\n  \r\n  select  itemid  from dbo.survery_options where activeid=" + this.activeid + " and id in\r\n  ( \r\n  SELECT  id\r\n  FROM   [survery_subjects] where activeid=" + this.activeid + " and types='GroupOption'\r\n  )\r\n\r\n";
-                    DataSet set7 = DBHelper.Instance.ExeDataSet(str3);
-                    string str4 = "\r\n\r\n   SELECT  id\r\n  FROM  [survery_subjects] where activeid=" + this.activeid + " and types='GroupOption'\r\n";
-                    string str5 = " select ";
-                    DataSet set8 = DBHelper.Instance.ExeDataSet(str4);
-                    foreach (object obj2 in set8.Tables[0].Rows)
+                    string itemsSql = "\r\n\r\n  \r\n  select  itemid  from dbo.survery_options where activeid=" + this.activeid + " and id in\r\n  ( \r\n  SELECT  id\r\n  FROM   [survery_subjects] where activeid=" + this.activeid + " and types='GroupOption'\r\n  )\r\n\r\n";
+                    DataSet groupItems = DBHelper.Instance.ExeDataSet(itemsSql);
+                    string subjectsSql = "\r\n\r\n   SELECT  id\r\n  FROM  [survery_subjects] where activeid=" + this.activeid + " and types='GroupOption'\r\n";
+                    string scoresSql = " select ";
+                    DataSet groupSubjects = DBHelper.Instance.ExeDataSet(subjectsSql);
+                    foreach (DataRow subjectRow in groupSubjects.Tables[0].Rows)
                     {
-                        DataRow row7 = (DataRow) obj2;
-                        object obj3 = str5;
-                        str5 = string.Concat(new object[] { obj3, " ctrl", row7["id"], "+" });
+                        scoresSql = scoresSql + " ctrl" + subjectRow["id"] + "+";
                     }
-                    if (str5.EndsWith("+"))
+                    if (scoresSql.EndsWith("+"))
                     {
-                        str5 = str5.Substring(0, str5.Length - 1);
+                        scoresSql = scoresSql.Substring(0, scoresSql.Length - 1);
                     }
-                    str5 = str5 + " from survery_lists where  id=" + int.Parse(this.Request.QueryString["id"]);
-                    object obj4 = DBHelper.Instance.ExeScalar(str5);
-                    string str6 = "";
-                    string[] strArray = obj4.ToString().Split(new char[] { ';' });
-                    int num5 = set7.Tables[0].Rows.Count;
-                    for (int i = 0; i < num5; i++)
+                    scoresSql = scoresSql + " from survery_lists where  id=" + int.Parse(this.Request.QueryString["id"]);
+                    object scoreText = DBHelper.Instance.ExeScalar(scoresSql);
+                    string script = "";
+                    string[] scores = scoreText.ToString().Split(new char[] { ';' });
+                    int itemCount = groupItems.Tables[0].Rows.Count;
+                    for (int i = 0; i < itemCount; i++)
                     {
-                        DataRow row8 = set7.Tables[0].Rows[i];
-                        object obj5 = str6;
-                        str6 = string.Concat(new object[] { obj5, "$('input[type=radio][name=groupoption", row8["itemid"], "][value=", System.Web.HttpUtility.JavaScriptStringEncode(strArray[i]), "]').attr('checked', true);" });
+                        DataRow itemRow = groupItems.Tables[0].Rows[i];
+                        script = script + "$('input[type=radio][name=groupoption" + itemRow["itemid"] + "][value=" + System.Web.HttpUtility.JavaScriptStringEncode(scores[i]) + "]').attr('checked', true);";
                     }
-                    this.Page.RegisterStartupScript("ok", "<script>" + str6 + "</script>");
+                    this.Page.RegisterStartupScript("ok", "<script>" + script + "</script>");
                 }
             }
         }
