@@ -20,20 +20,20 @@ namespace Zalvatro.Web.Portal
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            string text = this.txt_contents.Text;
-            string str2 = base.Request.QueryString["itemid"];
-            SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", text), new SqlParameter("@pid", str2), new SqlParameter("@username", this.username ?? string.Empty) };
+            string contents = this.txt_contents.Text;
+            string itemid = base.Request.QueryString["itemid"];
+            SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", contents), new SqlParameter("@pid", itemid), new SqlParameter("@username", this.username ?? string.Empty) };
             DBHelper.Instance.ExeNonquery(" insert into portal_messages (pid,username,replydate,contents) values(@pid,@username,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',@contents )", parameters);
             Helper.Result(this, "操作成功");
         }
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            string text = this.txt_contents.Text;
-            string str2 = base.Request.QueryString["itemid"];
-            SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", text ?? string.Empty), new SqlParameter("@pid", str2), new SqlParameter("@username", this.username ?? string.Empty) };
+            string contents = this.txt_contents.Text;
+            string itemid = base.Request.QueryString["itemid"];
+            SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", contents ?? string.Empty), new SqlParameter("@pid", itemid), new SqlParameter("@username", this.username ?? string.Empty) };
             DBHelper.Instance.ExeNonquery(" insert into portal_messages (pid,username,replydate,contents) values(@pid,@username,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',@contents)", parameters);
-            DBHelper.Instance.ExeNonquery(" update portal_messages set ispass=1 where itemid=@itemid", new SqlParameter[] { new SqlParameter("@itemid", str2) });
+            DBHelper.Instance.ExeNonquery(" update portal_messages set ispass=1 where itemid=@itemid", new SqlParameter[] { new SqlParameter("@itemid", itemid) });
             Helper.Result(this, "操作成功");
         }
     }
