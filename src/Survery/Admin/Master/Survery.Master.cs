@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace Helpdesk.Helpdesk
 {
-    public partial class Survery1 : System.Web.UI.MasterPage
+    public partial class SurveryMaster : System.Web.UI.MasterPage
     {
 
         protected void Page_Load(object sender, EventArgs e)

@@ -1,6 +1,6 @@
 namespace Helpdesk.Helpdesk
 {
-    public partial class Survery1
+    public partial class SurveryMaster
     {
         protected global::System.Web.UI.WebControls.ContentPlaceHolder head;
         protected global::System.Web.UI.HtmlControls.HtmlForm form1;
