@@ -717,7 +717,7 @@ namespace Portal.Survery
                         DataSet dv = DBHelper.Instance.ExeDataSet(" SELECT mustfilled, subject  FROM survery_subjects where id=" + id + " and activeid=" + activeid);
                         string mustfilled = dv.Tables[0].Rows[0]["mustfilled"].ToString();
                         string subject = dv.Tables[0].Rows[0]["subject"].ToString();
-                        if (mustfilled.ToString() == "1")
+                        if (mustfilled == "1")
                         {
                             if (!itemvalue.ToLower().Contains("<a"))
                             {

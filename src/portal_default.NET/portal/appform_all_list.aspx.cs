@@ -34,7 +34,7 @@ namespace Portal.Portal
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            string auditstatus = ((Button)sender).CommandArgument.ToString();
+            string auditstatus = ((Button)sender).CommandArgument;
 
             string ids = this.Request["hf_ids"];
 

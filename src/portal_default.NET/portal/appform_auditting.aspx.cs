@@ -104,7 +104,7 @@ namespace Portal.Portal.audit
 
 
 
-            if (((Button)sender).CommandArgument.ToString() == "finished")
+            if (((Button)sender).CommandArgument == "finished")
             {
                 isfinished = true;
             }
