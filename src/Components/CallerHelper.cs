@@ -138,9 +138,9 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, title,moduleid ,tabid,catid from  v_Announcements  order by  istop desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, title,moduleid ,tabid,catid from  v_Announcements  order by  istop desc ");
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["title"].ToString();
             sb.Append("<li><a href=announce_detail.aspx?itemid=" + dr["itemid"].ToString() + "&mid=" + dr["moduleid"].ToString() + "&tabid=" + dr["tabid"].ToString() + "&announcecatid=" + dr["catid"].ToString() + " target=_blank>" + title + "</a></li>");
@@ -156,10 +156,10 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_Announcements  order by " + SafeOrderBy(types) + " desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_Announcements  order by " + SafeOrderBy(types) + " desc ");
         int i = 1;
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["title"].ToString();
             sb.Append("<li><EM class=t-" + i + ">" + i + "</EM> <a href='searchannounce.aspx'  target=_blank>" + title + "</a></li>");
@@ -176,9 +176,9 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT * from  v_announcedept  ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT * from  v_announcedept  ");
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["releasedepartment"].ToString();
             sb.Append("<a href='searchannounce.aspx'  target=_blank>" + title + "</a>");
@@ -487,10 +487,10 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_documents  order by  docorder desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_documents  order by  docorder desc ");
         int i = 1;
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["docname"].ToString();
 
@@ -504,9 +504,9 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT distinct(categoryname) from  v_documents  ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT distinct(categoryname) from  v_documents  ");
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["categoryname"].ToString();
             sb.Append("<a href='searchdoc.aspx'  target=_blank>" + title + "</a>");
@@ -523,9 +523,9 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, docname,moduleid from  v_documents  order by  docorder desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, docname,moduleid from  v_documents  order by  docorder desc ");
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["docname"].ToString();
             sb.Append("<li><a href='searchnews.aspx'  target=_blank>" + title + "</a></li>");
@@ -545,17 +545,17 @@ public class CallerHelper
     {
         StringBuilder sb = new StringBuilder();
         string title = "文档中心";
-        DataSet set;
+        DataSet ds;
         if (moduleids == "0")
         {
-            set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, categoryname,moduleid,docname,catname,path,click,ext,contentsize  FROM v_documents    order by " + SafeOrderBy(orderby) + " desc ");
+            ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " itemid, categoryname,moduleid,docname,catname,path,click,ext,contentsize  FROM v_documents    order by " + SafeOrderBy(orderby) + " desc ");
         }
         else
         {
-            set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + "  itemid, categoryname,moduleid,docname, catname,path,click,ext,contentsize  FROM v_documents  WHERE   moduleid IN (" + SafeIdList(moduleids) + ")  order by " + SafeOrderBy(orderby) + " desc ");
+            ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + "  itemid, categoryname,moduleid,docname, catname,path,click,ext,contentsize  FROM v_documents  WHERE   moduleid IN (" + SafeIdList(moduleids) + ")  order by " + SafeOrderBy(orderby) + " desc ");
         }
 
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             sb.Append(" \r\n    <li>          <a class=\"link12ls\" href=#>【" + dr["catname"] + "】</a>\r\n                  <a class=\"link12ls\" href=\"" + dr["path"].ToString() + "\" target=_blank>" + dr["docname"]);
             sb.Append("</a></li>");
@@ -571,9 +571,9 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " *  FROM  v_forumsshort   order by  lastreplydate  desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " *  FROM  v_forumsshort   order by  lastreplydate  desc ");
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["title"].ToString();
             sb.Append("<li><a href='forumdetail.aspx'  target=_blank>" + title + "</a></li>");
@@ -590,10 +590,10 @@ public class CallerHelper
     {
 
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_forumsshort  order by click desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_forumsshort  order by click desc ");
         int i = 1;
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["title"].ToString();
 
@@ -610,10 +610,10 @@ public class CallerHelper
         StringBuilder sb = new StringBuilder();
         string title = "最新主题";
         sb.Append(" <ul class=\"leastdownload-list\">");
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " *  FROM  v_forumsshort   order by  id  desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " *  FROM  v_forumsshort   order by  id  desc ");
         DateTime dt;
         bool isnew;
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             dt = DateTime.Parse(dr["createdate"].ToString());
             isnew = false;
@@ -660,10 +660,10 @@ public class CallerHelper
     public static string GetRemarkRankNews(int count)
     {
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " catid,moduleid,catname,littletitle from  v_news  order by remarkcounts desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " catid,moduleid,catname,littletitle from  v_news  order by remarkcounts desc ");
         int i = 1;
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["littletitle"].ToString();
 
@@ -681,10 +681,10 @@ public class CallerHelper
     public static string GetRankNews(int count)
     {
         StringBuilder sb = new StringBuilder();
-        DataSet set = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_news  order by click desc ");
+        DataSet ds = DBHelper.Instance.ExeDataSet(" SELECT  top " + count + " * from  v_news  order by click desc ");
         int i = 1;
         string title = "";
-        foreach (DataRow dr in set.Tables[0].Rows)
+        foreach (DataRow dr in ds.Tables[0].Rows)
         {
             title = dr["title"].ToString();
 
