@@ -17,10 +17,10 @@ namespace Survery.admin
         {
             if (!Page.IsPostBack)
             {
-                var s = DBHelper.Instance.ExeScalar(@"   select treeid from survery_defineactive where  id=" + int.Parse(Request.QueryString["activeid"]));
-                if (s != null)
+                var treeid = DBHelper.Instance.ExeScalar(@"   select treeid from survery_defineactive where  id=" + int.Parse(Request.QueryString["activeid"]));
+                if (treeid != null)
                 {
-                    this.lt_preview.Text = " <a target=_blank class='preview' href=../portal/appform.aspx?treeid=" + s + ">预览表单</a>";
+                    this.lt_preview.Text = " <a target=_blank class='preview' href=../portal/appform.aspx?treeid=" + treeid + ">预览表单</a>";
                 }
                 if (Request.QueryString["op"] == "edit")
                 {
@@ -121,8 +121,8 @@ namespace Survery.admin
   ";
 
             SqlParameter[] ps = new SqlParameter[] { new SqlParameter("@issinglerow", cb_issinglerow.Checked ? 1 : 0), new SqlParameter("@mustfilled", cb_mustfilled.Checked ? 1 : 0),new SqlParameter("@typesname", itemtype.SelectedItem.Text), new SqlParameter("@col", txt_col.Text),new SqlParameter("@bad", bad.Text),new SqlParameter("@mid", mid.Text),new SqlParameter("@good", good.Text), new SqlParameter("@types", itemtype.SelectedItem.Value), new SqlParameter("@coin", coin.SelectedItem.Text), new SqlParameter("@activeid", Request.QueryString["activeid"]), new SqlParameter("@subject", subjectTextBox.Text) };
-            var s = DBHelper.Instance.ExeScalar(sql, ps);
-            if (int.Parse(s.ToString()) == -1)
+            var result = DBHelper.Instance.ExeScalar(sql, ps);
+            if (int.Parse(result.ToString()) == -1)
             {
                 Helper.Result(this, "ID不能够超过30");
             }

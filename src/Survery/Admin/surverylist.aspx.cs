@@ -33,10 +33,10 @@ namespace Voting.Admin
                 DataRowView drv = e.Row.DataItem as DataRowView;
                 string ispublicresult = drv["ispublicresult"].ToString();
                 string id = drv["id"].ToString();
-                DateTime y1 = DateTime.Parse(drv["begintime"].ToString());
-                DateTime y2 = DateTime.Parse(drv["endtime"].ToString());
+                DateTime begintime = DateTime.Parse(drv["begintime"].ToString());
+                DateTime endtime = DateTime.Parse(drv["endtime"].ToString());
                 TableCell cell = new TableCell();
-                cell.Text = FormatStatus(y1, y2);
+                cell.Text = FormatStatus(begintime, endtime);
                 e.Row.Cells.AddAt(3, cell);
                 TableCell cell2 = new TableCell();
                 cell2.Text = GetOp(id, ispublicresult);
@@ -60,13 +60,13 @@ namespace Voting.Admin
         }
         public string GetOp(string id, string ispubresult)
         {
-            string text = "";
-            text += "<a href='pages.aspx?activeid=" + id + "' target=_blank>投票</a> ";
+            string links = "";
+            links += "<a href='pages.aspx?activeid=" + id + "' target=_blank>投票</a> ";
             if (ispubresult == "1")
             {
-                text += "<a href='voteresult.aspx?activeid=" + id + "' target=_blank  >结果</a>";
+                links += "<a href='voteresult.aspx?activeid=" + id + "' target=_blank  >结果</a>";
             }
-            return text;
+            return links;
         }
     }
 }

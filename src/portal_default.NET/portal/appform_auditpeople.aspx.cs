@@ -40,8 +40,8 @@ namespace Portal.Portal
 
          
             string voteTitle =DBHelper.Instance.ExeScalar(" update survery_lists set process=1 where id="+itemid+";  select title from survery_defineactive where treeid="+treeid).ToString();
-            string[] array = usernames.Split(new char[] {';'});
-            foreach (string username in array)
+            string[] usernameList = usernames.Split(new char[] {';'});
+            foreach (string username in usernameList)
             {
                 if (username != "")
                 {

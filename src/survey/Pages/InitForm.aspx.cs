@@ -33,12 +33,12 @@ namespace Portal.Survery
                     sql = " select clientfun from survery_defineactive where id=" + int.Parse(Request.QueryString["activeid"]);
                 }
 
-                var s = DBHelper.Instance.ExeScalar(sql);
+                var code = DBHelper.Instance.ExeScalar(sql);
 
 
 
 
-                txt_clientsfun.Text = s.ToString();
+                txt_clientsfun.Text = code.ToString();
 
 
             }
