@@ -58,7 +58,7 @@ namespace Portal.Survery
 
             }
 
-            var s = DBHelper.Instance.ExeScalar(sql, ps);
+            DBHelper.Instance.ExeScalar(sql, ps);
 
 
         }
