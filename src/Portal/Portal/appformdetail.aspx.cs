@@ -237,8 +237,8 @@ namespace Portal.Portal
                     {
                         try
                         {
-                            CheckBoxList ra = (CheckBoxList)mycontrol;
-                            Helper.SetCheckBoxListText(drINfo["ctrl" + k].ToString(), (CheckBoxList)ra);
+                            CheckBoxList cbl = (CheckBoxList)mycontrol;
+                            Helper.SetCheckBoxListText(drINfo["ctrl" + k].ToString(), cbl);
                         }
                         catch { };
 
