@@ -43,12 +43,12 @@ namespace Portal
         /// </summary>
         protected void Button1_Click(object sender, System.EventArgs e)
         {
-            int s = UsersHelper.Login(txt_username.Text, txt_pwd.Text);
-            if (s > 0)
+            int uid = UsersHelper.Login(txt_username.Text, txt_pwd.Text);
+            if (uid > 0)
             {
                 Session.Clear();
                 
-                this.Response.Redirect(System.Web.Security.FormsAuthentication.GetRedirectUrl(s.ToString(), true));
+                this.Response.Redirect(System.Web.Security.FormsAuthentication.GetRedirectUrl(uid.ToString(), true));
             }
             else
             {

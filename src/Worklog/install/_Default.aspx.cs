@@ -45,8 +45,8 @@ namespace Helpdesk.Install
                 Helper.Result(this, "参数无法为空");
                 return;
             }
-            bool b = File.Exists(Server.MapPath("lock.txt"));
-            if (b)
+            bool locked = File.Exists(Server.MapPath("lock.txt"));
+            if (locked)
             {
 
                 Helper.Result(this, "请先删除install下的lock.txt文件");
@@ -149,7 +149,7 @@ namespace Helpdesk.Install
         {
             try
             {
-                bool flat = false;
+                bool changed = false;
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
                 xmlDoc.Load(FileName);//载入web.config文件
@@ -161,7 +161,7 @@ namespace Helpdesk.Install
                         if (node.Attributes["name"].Value.ToLower() == "connectionstring")
                         {
                             node.Attributes["connectionString"].Value = conn;
-                            flat = true;
+                            changed = true;
                             break;
                         }
                     }
@@ -176,7 +176,7 @@ namespace Helpdesk.Install
                         if (node.Attributes["key"].Value.ToLower() == "apppath")
                         {
                             node.Attributes["value"].Value = appname;
-                            flat = true;
+                            changed = true;
                             break;
                         }
                     }
@@ -184,7 +184,7 @@ namespace Helpdesk.Install
                 }
                 xmlDoc.Save(FileName);
 
-                return flat;
+                return changed;
 
             }
             catch (Exception)
