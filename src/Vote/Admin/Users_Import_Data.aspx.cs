@@ -67,7 +67,7 @@ namespace helpdesk.helpdesk
             {
                 DBHelper.Instance.ExeNonquery(" truncate table  " + tablename);
             }
-            BuckCopy(tablename, dt);
+            BulkCopy(tablename, dt);
 
             string sql = " update users_users set password='CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C' where password is null ";
             DBHelper.Instance.ExeNonquery(sql);
@@ -77,7 +77,7 @@ namespace helpdesk.helpdesk
 
         }
 
-        public void BuckCopy(string strTableName, DataTable dtData)
+        public void BulkCopy(string strTableName, DataTable dtData)
         {
             string conn = Helper.GetCon("connectionString");
 
