@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace Portal.Admin
 {
-    public partial class S : System.Web.UI.MasterPage
+    public partial class AdminMaster : System.Web.UI.MasterPage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

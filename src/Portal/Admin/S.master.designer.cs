@@ -1,6 +1,6 @@
 namespace Portal.Admin
 {
-    public partial class S
+    public partial class AdminMaster
     {
         protected global::System.Web.UI.WebControls.ContentPlaceHolder head;
         protected global::System.Web.UI.HtmlControls.HtmlForm form1;
