@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Portal.Admin.EditForums_memuBig" MasterPageFile="~/admin/S.master" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Portal.Admin.EditForums_MenuBig" MasterPageFile="~/admin/S.master" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3>论坛分区</h3>
     <div>名称 <asp:TextBox ID="menuname" runat="server" /></div>

@@ -8,9 +8,9 @@ using Portal.BLL;
 namespace Portal.Admin
 {
 	/// <summary>
-    ///		EditForums_memuBig 的摘要说明。
+    ///		EditForums_MenuBig 的摘要说明。
 	/// </summary>
-    public class EditForums_memuBig : AdminPoweruserPage
+    public class EditForums_MenuBig : AdminPoweruserPage
 	{
         protected System.Web.UI.WebControls.TextBox menuname;
         protected System.Web.UI.WebControls.TextBox intro;
