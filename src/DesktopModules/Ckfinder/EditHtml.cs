@@ -52,7 +52,7 @@ namespace Portal.Admin
 					isservercode.SelectedIndex=0;
 				}
 
-				InItPage();
+				InitPage();
 			}
 		}
 
@@ -82,10 +82,10 @@ namespace Portal.Admin
 
 		protected void isservercode_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			InItPage();
+			InitPage();
 		}
 
-		public void InItPage()
+		public void InitPage()
 		{
 			if(isservercode.SelectedItem.Value=="1")
 			{
