@@ -58,14 +58,12 @@ namespace Portal.Portal
            
 
 
-            int _prevNewsId = this._announcecatid;
-            int _current_newsId = this._itemid;
             int _classid = 0;
             int _nextid = 0;
 
             string _idlist = @"
-        select Max(itemid) as next from Portal_Announcements where catid=" + this._announcecatid + @" and itemid<" + _current_newsId + @" 
-        select MIN(itemid) as prev  from Portal_Announcements where catid=" + _prevNewsId + " and itemid>" + _current_newsId + @"";
+        select Max(itemid) as next from Portal_Announcements where catid=" + this._announcecatid + @" and itemid<" + _itemid + @" 
+        select MIN(itemid) as prev  from Portal_Announcements where catid=" + _announcecatid + " and itemid>" + _itemid + @"";
 
             DataSet _dsid = DBHelper.Instance.ExeDataSet(_idlist);
 
@@ -93,7 +91,7 @@ namespace Portal.Portal
             if (_classid > 0)
             {
                 this.hl_next.CssClass = "btn   btn-default";
-                this.hl_next.NavigateUrl = "announce_detail.aspx?itemid=" + _classid + "&announcecatid=" + _prevNewsId + "&mid=" + _mid + "&tabid=" + _tabid + "";
+                this.hl_next.NavigateUrl = "announce_detail.aspx?itemid=" + _classid + "&announcecatid=" + _announcecatid + "&mid=" + _mid + "&tabid=" + _tabid + "";
 
             }
             else
@@ -106,7 +104,7 @@ namespace Portal.Portal
             if (_nextid > 0)
             {
                 this.hl_prev.CssClass = "btn   btn-default";
-                this.hl_prev.NavigateUrl = "announce_detail.aspx?itemid=" + _nextid + "&announcecatid=" + _prevNewsId + "&mid=" + _mid + "&tabid=" + _tabid + "";
+                this.hl_prev.NavigateUrl = "announce_detail.aspx?itemid=" + _nextid + "&announcecatid=" + _announcecatid + "&mid=" + _mid + "&tabid=" + _tabid + "";
             }
             else
             {
