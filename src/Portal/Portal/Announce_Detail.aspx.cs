@@ -58,8 +58,8 @@ namespace Portal.Portal
            
 
 
-            int _classid = 0;
             int _nextid = 0;
+            int _previd = 0;
 
             string _idlist = @"
         select Max(itemid) as next from Portal_Announcements where catid=" + this._announcecatid + @" and itemid<" + _itemid + @" 
@@ -71,27 +71,27 @@ namespace Portal.Portal
 
             if (_dsid.Tables[0].Rows[0][0].ToString() == "")
             {
-                _classid = 0;
+                _nextid = 0;
             }
             else
             {
-                _classid = int.Parse(_dsid.Tables[0].Rows[0][0].ToString());
+                _nextid = int.Parse(_dsid.Tables[0].Rows[0][0].ToString());
             }
 
 
             if (_dsid.Tables[1].Rows[0][0].ToString() == "")
             {
-                _nextid = 0;
+                _previd = 0;
             }
             else
             {
-                _nextid = int.Parse(_dsid.Tables[1].Rows[0][0].ToString());
+                _previd = int.Parse(_dsid.Tables[1].Rows[0][0].ToString());
             }
 
-            if (_classid > 0)
+            if (_nextid > 0)
             {
                 this.hl_next.CssClass = "btn   btn-default";
-                this.hl_next.NavigateUrl = "announce_detail.aspx?itemid=" + _classid + "&announcecatid=" + _announcecatid + "&mid=" + _mid + "&tabid=" + _tabid + "";
+                this.hl_next.NavigateUrl = "announce_detail.aspx?itemid=" + _nextid + "&announcecatid=" + _announcecatid + "&mid=" + _mid + "&tabid=" + _tabid + "";
 
             }
             else
@@ -101,10 +101,10 @@ namespace Portal.Portal
                 this.hl_next.Enabled = false;
             }
 
-            if (_nextid > 0)
+            if (_previd > 0)
             {
                 this.hl_prev.CssClass = "btn   btn-default";
-                this.hl_prev.NavigateUrl = "announce_detail.aspx?itemid=" + _nextid + "&announcecatid=" + _announcecatid + "&mid=" + _mid + "&tabid=" + _tabid + "";
+                this.hl_prev.NavigateUrl = "announce_detail.aspx?itemid=" + _previd + "&announcecatid=" + _announcecatid + "&mid=" + _mid + "&tabid=" + _tabid + "";
             }
             else
             {
