@@ -265,11 +265,11 @@ end
         /// </summary>
         public void RestoreData()
         {
-            String mid = "0";
+            String newsid = "0";
             String paged = "1";
             if (this.ViewState["newsid"] != null)
             {
-                mid = this.ViewState["newsid"].ToString();
+                newsid = this.ViewState["newsid"].ToString();
             }
             paged = pagecount.SelectedItem.Value;
             SqlParameter[] param;
@@ -277,9 +277,9 @@ end
             if (pagecount.SelectedItem.Value == "1")
             {
                 param = new SqlParameter[]{
-                        new SqlParameter("@id",mid)
+                        new SqlParameter("@id",newsid)
                     };
-                dt = NewsHelper.GetNews(int.Parse(mid)).Tables[0];
+                dt = NewsHelper.GetNews(int.Parse(newsid)).Tables[0];
                 if (dt.Rows.Count > 0)
                 {
                     title.Text = dt.Rows[0]["title"].ToString();
@@ -323,7 +323,7 @@ end
             }
             else
             {
-                dt = NewsHelper.GetNewsPaged(int.Parse(mid), int.Parse(paged)).Tables[0];
+                dt = NewsHelper.GetNewsPaged(int.Parse(newsid), int.Parse(paged)).Tables[0];
                 if (dt.Rows.Count > 0)
                 {
                     title.Text = dt.Rows[0]["pagetitle"].ToString();
