@@ -142,9 +142,9 @@ namespace Portal.Admin
 			// 新加贴子
 			if(!isedit)
 			{
-                object i = ForumsHelper.InsertSmallMenu(image, title, descript, "", bnames, int.Parse(myorderid),isshow, bigid, style);
-                this.AddEditBoard(int.Parse(i.ToString()), bnames);
-                this.AddRole(i);
+                object forumid = ForumsHelper.InsertSmallMenu(image, title, descript, "", bnames, int.Parse(myorderid),isshow, bigid, style);
+                this.AddEditBoard(int.Parse(forumid.ToString()), bnames);
+                this.AddRole(forumid);
             }
 			// 编辑
 			else
@@ -204,9 +204,9 @@ namespace Portal.Admin
         /// <summary>
         /// 设置用户获得了什么权限.什么操作，查看，编辑 管理。 增加角色，增加用户。 直接插入第一个
         /// </summary>
-        /// <param name="i">版块编号</param>
+        /// <param name="forumid">版块编号</param>
 
-        public void AddRole(object i)
+        public void AddRole(object forumid)
         {
 
 
@@ -219,7 +219,7 @@ namespace Portal.Admin
                     if(li.Selected)
                     {
 
-                        sql += " insert into portal_tabsecurity(tabid,attribute,name,sectype,roletype) values(" + i + ",'group','" + li.Text.Replace("'", "''") + "','forum',0 ) ;  ";
+                        sql += " insert into portal_tabsecurity(tabid,attribute,name,sectype,roletype) values(" + forumid + ",'group','" + li.Text.Replace("'", "''") + "','forum',0 ) ;  ";
                     }
                 }
 
