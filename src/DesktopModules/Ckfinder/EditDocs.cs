@@ -104,7 +104,7 @@ namespace Portal.Admin
 		public void UpdateBtn_Click(Object sender, EventArgs e)
 		{
             string length = hf_length.Value;
-            string ext = hf_ext.Value.ToString();
+            string ext = hf_ext.Value;
             string path = txt_url.Text;
 
 			if (itemId <= 0)

@@ -99,7 +99,7 @@ namespace Portal.Admin
 			try
 			{
 
-				ddlBigId.Items.FindByValue(bigid.ToString()).Selected = true;
+				ddlBigId.Items.FindByValue(bigid).Selected = true;
 
                 NewsHelper.RestoreFontStyle(bold, italic, underline, color, size, drv["style"].ToString());
 

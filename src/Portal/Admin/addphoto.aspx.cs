@@ -41,7 +41,7 @@ namespace Portal.Admin
             string filename = "";
 
             System.Web.HttpFileCollection attachments = System.Web.HttpContext.Current.Request.Files;
-            string stamp = System.DateTime.Now.ToString("yyyyMMddHHmmss").ToString();
+            string stamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
 
 
             for (int i = 0; i < attachments.Count; i++)

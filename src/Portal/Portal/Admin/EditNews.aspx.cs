@@ -92,7 +92,7 @@ namespace Portal.Admin
                         pagecount.Items.Add(i.ToString());
                     }
                     pagecount.SelectedIndex = 0;
-                    this.ViewState["newsid"] = Request.QueryString["itemid"] as String;
+                    this.ViewState["newsid"] = Request.QueryString["itemid"];
                     this.ViewState["selectpage"] = "1";
                     RestoreData();
                 }
