@@ -11,11 +11,11 @@ namespace Portal.Admin
 {
 	public partial class recycledetail : System.Web.UI.Page
 	{
-		private string t = "";
+		private string type = "";
 		protected void Page_Load(object sender, EventArgs e)
 		{
 
-			t = Request.QueryString["t"];
+			type = Request.QueryString["t"];
 
 
 			if (!Page.IsPostBack)
@@ -30,7 +30,6 @@ namespace Portal.Admin
 		{
 
 			string sql = "";
-			string type = t;
 			switch (type)
 			{
 				case "doc":
@@ -68,7 +67,6 @@ namespace Portal.Admin
 
 			string sql = "";
 			string ids = FilterIds(Request["hf_ids"]);
-			string type = t;
 			switch (type)
 			{
 				case "doc":
@@ -94,7 +92,6 @@ namespace Portal.Admin
 
 			string sql = "";
 			string ids = FilterIds(Request["hf_ids"]);
-			string type = t;
 			switch (type)
 			{
 				case "doc":
