@@ -192,14 +192,14 @@ end
                 if (int.Parse(result.ToString()) > 0)
                 {
 
-                    string orgpath2 = parentpath + this.treeid + ".";
+                    string newpath = parentpath + this.treeid + ".";
                     string sql2 = " update portal_pages set   path=replace(path,@orgpath,@newpath)";
-                    SqlParameter[] prams2 = { new SqlParameter("@orgpath", orgpath), new SqlParameter("@newpath", orgpath2) };
+                    SqlParameter[] prams2 = { new SqlParameter("@orgpath", orgpath), new SqlParameter("@newpath", newpath) };
 
                     DBHelper.Instance.ExeNonquery(sql2, prams2);
 
                     string sql3 = " update portal_pages set path=@newpath where id=@currentid";
-                    SqlParameter[] prams3 = { new SqlParameter("@newpath", orgpath2), new SqlParameter("@currentid", treeid) };
+                    SqlParameter[] prams3 = { new SqlParameter("@newpath", newpath), new SqlParameter("@currentid", treeid) };
                     DBHelper.Instance.ExeNonquery(sql3, prams3);
 
                     Helper.Result(this, "操作成功","../portal/default.aspx?treeid=" + treeid + "&tabid=" + tabid);
