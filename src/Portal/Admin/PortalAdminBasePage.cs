@@ -19,7 +19,7 @@ public class PortalAdminBasePage : System.Web.UI.Page
             {
                 if (!UserHelper.IsInAnyRoles(PortalConst.Administrators))
                 {
-                    HttpContext.Current.Response.Redirect(PortalConst.AccessDenty);
+                    HttpContext.Current.Response.Redirect(PortalConst.AccessDeny);
                 }
             }
 

@@ -34,7 +34,7 @@ using System.Web.UI.HtmlControls;
 
         public static string PowerUsers = "administrators;audit;poweruser";
          
-        public static string AccessDenty = AppHelper.GetAppPath() + "accessdeny.aspx";
+        public static string AccessDeny = AppHelper.GetAppPath() + "accessdeny.aspx";
        
         public static string DenyUrl = AppHelper.GetAppPath() + "accessdeny.aspx";
         public static string DenyText = "无权访问";
