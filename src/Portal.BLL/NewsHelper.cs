@@ -32,7 +32,6 @@ namespace Portal.BLL
         }
         public static DataSet GetNewsCategory(int moduleid, int uid)
         {
-            DataSet ds;
             cacheKey = Cache_News_Category + "_moduleid_" + moduleid+"_uid_"+uid;
             if (uid == -1)
             {
@@ -43,15 +42,12 @@ namespace Portal.BLL
                 sql = " select * from portal_newscategory where moduleid=" + moduleid + " and uid=" + uid + @" order by orderid asc, catid asc  ";
             }
          
-            ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
 
         }
 
         public static DataSet GetNewsListByCatid(int catid, int uid)
         {
-            DataSet ds;
             cacheKey = Cache_News_List + "_catid_" + catid + "_uid_" + uid;
             if (uid == -1)
             {
@@ -61,15 +57,12 @@ namespace Portal.BLL
             {
                 sql = @"select itemid,moduleid,intro,click,source,sourcelink,adddate,littletitle,title,url ,tabid from v_news where catid=" + catid + " and uid=" + uid + @" and isdeleted=0 order by itemid desc";
             }
-           ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
         }
 
         public static DataSet GetNewsByItemId(int moduleid, int itemId, int uid)
         {
             string sql = "";
-            DataSet ds = new DataSet();
             if (uid == -1)
             {
                 sql = "select  title,moduleid,intro,uid,username,titleimg,adddate from portal_news where moduleid="
@@ -80,8 +73,7 @@ namespace Portal.BLL
                 sql = "select  title,moduleid,intro,uid,username,titleimg,adddate from portal_news where  moduleid=" + moduleid
                       + " and uid=" + uid + @"  and itemid=" + itemId + "  order by itemid desc";
             }
-            ds = DBHelper.Instance.ExeDataSet(sql);
-            return ds;
+            return DBHelper.Instance.ExeDataSet(sql);
         }
         public static void DeleteNewsByItemId(int itemId, int uid)
         {
@@ -252,10 +244,7 @@ where itemid=@itemid
             select @id
             end
             ";
-            object _itemid = DBHelper.Instance.ExeScalar(sql,parlist);
-           
-
-            return _itemid;
+            return DBHelper.Instance.ExeScalar(sql,parlist);
         }
 
         public static void InsertTag(string _tags)
@@ -385,9 +374,7 @@ end
         {
             string sql = @"    select count(*) from portal_newspages where newsid=" + id;
 
-            object obj = DBHelper.Instance.ExeScalar(sql);
-
-            int count = int.Parse(obj.ToString());
+            int count = int.Parse(DBHelper.Instance.ExeScalar(sql).ToString());
 
 
             return count + 1;

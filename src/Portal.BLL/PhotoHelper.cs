@@ -33,7 +33,6 @@ namespace Portal.BLL
         }
         public static DataSet GetPhotoCategory(int moduleid, int uid)
         {
-            DataSet ds;
             cacheKey = Cache_Photo_Category + "_moduleid_" + moduleid + "_uid_" + uid;
 
             if (uid == -1)
@@ -45,15 +44,12 @@ namespace Portal.BLL
                 sql = " select * from portal_photocategory where moduleid=" + moduleid + " and uid=" + uid + @" order by orderid asc, catid asc  ";
             }
 
-            ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
 
         }
 
         public static DataSet GetPhotoListByCatid(int catid, int uid)
         {
-            DataSet ds;
 
             cacheKey = Cache_Photo_List + "_catid_" + catid + "_uid_" + uid;
             if (uid == -1)
@@ -65,9 +61,7 @@ namespace Portal.BLL
                 sql = @"select groupid,itemid,title,createdate,thumpath,username,catid,ispass,istop from portal_photoes where istop=1 and ispass=1 and   catid=" + catid + @"  and uid=" + uid + @"  order by itemid desc";
             }
 
-            ds = Helper.GetCache(cacheKey, sql) as DataSet;
-
-            return ds;
+            return Helper.GetCache(cacheKey, sql) as DataSet;
 
         }
 
@@ -147,7 +141,6 @@ namespace Portal.BLL
         public static DataSet GetPhotoByItemId(int moduleid, int itemId, int uid)
         {
             string sql = "";
-            DataSet ds = new DataSet();
             if (uid == -1)
             {
                 sql = "select * from portal_photoes where moduleid="
@@ -158,13 +151,11 @@ namespace Portal.BLL
                 sql = "select  * from portal_photoes where  moduleid=" + moduleid
                       + " and uid=" + uid + @"  and itemid=" + itemId + "  order by itemid desc";
             }
-            ds = DBHelper.Instance.ExeDataSet(sql);
-            return ds;
+            return DBHelper.Instance.ExeDataSet(sql);
         }
 
         public static DataSet GetPhotoByModuleId(int moduleid, int uid)
         {
-            DataSet ds = new DataSet();
             string sql = "";
             if (uid == -1)
             {
@@ -176,13 +167,11 @@ namespace Portal.BLL
                 sql = "select  * from portal_photoes where  moduleid=" + moduleid
                       + " and uid=" + uid + @"  order by itemid desc";
             }
-            ds = DBHelper.Instance.ExeDataSet(sql);
-            return ds;
+            return DBHelper.Instance.ExeDataSet(sql);
         }
 
         public static DataSet GetPhotoByCatid(string catid, int uid)
         {
-            DataSet ds = new DataSet();
             string sql = "";
             int catidValue;
             int.TryParse(catid, out catidValue);
@@ -195,8 +184,7 @@ namespace Portal.BLL
                 sql = @" select * from  v_photoes  where  catid=" + catidValue 
                       + " and uid=" + uid + @"  and istop=1 and ispass=1 order by  itemid desc";
             }
-            ds = DBHelper.Instance.ExeDataSet(sql);
-            return ds;
+            return DBHelper.Instance.ExeDataSet(sql);
         }
 
         public static void InsertPhotoCategory(int moduleid, string catname, int uid, string username,string orderid)

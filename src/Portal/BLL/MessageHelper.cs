@@ -15,7 +15,6 @@ namespace Portal.BLL
 
         static string Cache_Msg_Category = "cache_msg_category_";
         static string Cache_Msg_List = "cache_msg_list_";
-        static string cacheKey = "";
 
 
 
@@ -27,10 +26,8 @@ namespace Portal.BLL
 
         public static DataSet GetMsgCategory()
         {
-            cacheKey = Cache_Msg_Category;
             string sql = @" select id, catname from portal_messagecat     order by orderid asc, id asc    ";
-            DataSet ds = Helper.GetCache(cacheKey, sql) as DataSet;
-            return ds;
+            return Helper.GetCache(Cache_Msg_Category, sql) as DataSet;
         }
 
         public static void RefreshMsgCagegory(Boolean removeAllList)
