@@ -65,7 +65,6 @@ namespace Zalvatro.Web.Portal
                 int minitemid = 0;
                 string catid = "0";
                 string url = "";
-                int catitemid=_itemid;
                 DataSet ds_news = new DataSet();
                 DataRow dr=ds.Tables[0].Rows[0];
                     catid = dr["catid"].ToString();
@@ -82,9 +81,9 @@ namespace Zalvatro.Web.Portal
                 Page.Title = lbl_title.Text = dr["title"].ToString();
 
                 string sql = @"
-        select Max(itemid) as next from v_news where catid=" + catid + " and itemid<" + catitemid +
+        select Max(itemid) as next from v_news where catid=" + catid + " and itemid<" + _itemid +
                    @" 
-        select MIN(itemid) as prev  from v_news where catid=" + catid + " and itemid>" + catitemid;
+        select MIN(itemid) as prev  from v_news where catid=" + catid + " and itemid>" + _itemid;
                 ds_news = DBHelper.Instance.ExeDataSet(sql);
 
 

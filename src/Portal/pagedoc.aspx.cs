@@ -236,9 +236,7 @@ namespace Portal.Portal
             string realurl = url + name + ".html";
 
             string exe = Helper.GetWebconfig("ptcmd");
-            string filename = pdffilename;
-            string outdir = name_publish;
-            string args = "-f\"" + filename + "\" -o\"" + outdir + "\" -n\"" + name + "\"  ";
+            string args = "-f\"" + pdffilename + "\" -o\"" + name_publish + "\" -n\"" + name + "\"  ";
 
 
             // 运行PDF转换程序

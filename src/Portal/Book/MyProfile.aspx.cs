@@ -86,14 +86,6 @@ namespace Book
 
         protected void submit_Click(object sender, EventArgs e)
         {
-            string _isstaff = "1";
-            string _ismrg = "0";
-            string _issec = "0";
-
-            _isstaff = cb_isstaff.Checked ? "1" : "0";
-            _ismrg = cb_ismgr.Checked ? "1" : "0";
-            _issec = cb_issec.Checked ? "1" : "0";
-
             if (Helper.IsUseAd)
             {
                 Helper.Result(this, "AD模式下，请联系管理员到Windows Server上修改");

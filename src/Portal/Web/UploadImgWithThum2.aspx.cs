@@ -45,11 +45,6 @@ namespace Portal
                 Bitmap bm2 = new Bitmap(x2 - x, y2 - y);
 
 
-                Bitmap mybm3 = new Bitmap(
-                       flashwidth,
-                       flashheight);
-
-
                 for (int i = 0; i < x2 - x; i++)
                 {
                     for (int k = 0; k < y2 - y; k++)
@@ -60,7 +55,6 @@ namespace Portal
                 bm2.Save(Server.MapPath(finalFilePath), ImageFormat.Bmp);
                 bm1.Dispose();
                 bm2.Dispose();
-                mybm3.Dispose();
 
                 ImgHelper.MakeHighPicture(Server.MapPath( finalFilePath),Server.MapPath( thumbnailPath1),flashwidth,flashheight,100);
  
