@@ -86,7 +86,7 @@ namespace Portal.Portal
 
              string sql_item = "";
              string sql = "";
-             string contents = "";
+             string sql_reply = "";
             if ((needaudit=="1")&& (!ismsgadmin))
             {
                // 先要判定网站后台是否需要审核
@@ -98,7 +98,7 @@ select  *  from portal_messages where pid=0 and ispass=1  and itemid=" + _itemid
         select Max(itemid) as next from portal_messages where catid=" + _msgcatid + " and  pid=0 and ispass=1  and itemid<" + _itemid +
         @" 
         select MIN(itemid) as prev  from portal_messages where catid=" + _msgcatid + " and pid=0 and ispass=1  and itemid>" + _itemid;
-               contents = "   select contents, replydate from portal_messages where pid=" + _itemid + " order by itemid asc  ";
+               sql_reply = "   select contents, replydate from portal_messages where pid=" + _itemid + " order by itemid asc  ";
             }
             else
             {
@@ -110,7 +110,7 @@ select  *  from portal_messages where pid=0    and itemid=" + _itemid
         select Max(itemid) as next from portal_messages where catid=" + _msgcatid + " and  pid=0    and itemid<" + _itemid +
         @" 
         select MIN(itemid) as prev  from portal_messages where catid=" + _msgcatid + " and pid=0   and itemid>" + _itemid;
-                 contents = "   select contents,replydate from portal_messages where pid=" + _itemid + " order by itemid asc  ";
+                 sql_reply = "   select contents,replydate from portal_messages where pid=" + _itemid + " order by itemid asc  ";
             }
             DataSet msg = DBHelper.Instance.ExeDataSet(sql_item);
             DataTable dt=msg.Tables[0];
@@ -122,7 +122,7 @@ select  *  from portal_messages where pid=0    and itemid=" + _itemid
                 lbl_adddate.Text=dr_msg["adddate"].ToString();
             }
            
-            DataSet ds_contents = DBHelper.Instance.ExeDataSet(contents);
+            DataSet ds_contents = DBHelper.Instance.ExeDataSet(sql_reply);
 
             rpt_reply.DataSource =ds_contents;
             rpt_reply.DataBind();

@@ -25,8 +25,8 @@ namespace Portal
         {
             if (f.HasFile)
             {
-                string fs = Path.GetExtension(f.PostedFile.FileName);
-                if (fs.ToLower() != ".jpg" && fs.ToLower() != ".png")
+                string ext = Path.GetExtension(f.PostedFile.FileName);
+                if (ext.ToLower() != ".jpg" && ext.ToLower() != ".png")
                 {
 
                     Helper.Result(this, "仅支持jpg或者png格式");

@@ -38,28 +38,28 @@ namespace Portal
             else
             {
                 string appPath = AppHelper.GetFileSavePath();
-                string tempPath = DateTime.Now.ToString("yyyyMMddHHmmss");
-                string finalFilePath = AppHelper.GetAppPath() + "temp/T" + tempPath + ".jpg";
-                string thumbnailPath1 =  appPath + "S" + tempPath + ".jpg";
-                Bitmap bm1 = new Bitmap(Server.MapPath(Session["orginFile"].ToString()));
-                Bitmap bm2 = new Bitmap(x2 - x, y2 - y);
+                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+                string finalFilePath = AppHelper.GetAppPath() + "temp/T" + timestamp + ".jpg";
+                string thumbnailPath =  appPath + "S" + timestamp + ".jpg";
+                Bitmap original = new Bitmap(Server.MapPath(Session["orginFile"].ToString()));
+                Bitmap cropped = new Bitmap(x2 - x, y2 - y);
 
 
                 for (int i = 0; i < x2 - x; i++)
                 {
                     for (int k = 0; k < y2 - y; k++)
                     {
-                        bm2.SetPixel(i, k, bm1.GetPixel(x + i, y + k));
+                        cropped.SetPixel(i, k, original.GetPixel(x + i, y + k));
                     }
                 }
-                bm2.Save(Server.MapPath(finalFilePath), ImageFormat.Bmp);
-                bm1.Dispose();
-                bm2.Dispose();
+                cropped.Save(Server.MapPath(finalFilePath), ImageFormat.Bmp);
+                original.Dispose();
+                cropped.Dispose();
 
-                ImgHelper.MakeHighPicture(Server.MapPath( finalFilePath),Server.MapPath( thumbnailPath1),flashwidth,flashheight,100);
+                ImgHelper.MakeHighPicture(Server.MapPath( finalFilePath),Server.MapPath( thumbnailPath),flashwidth,flashheight,100);
  
     
-                Session["thumpath"] = thumbnailPath1;
+                Session["thumpath"] = thumbnailPath;
                 Response.Redirect("UploadImgWithThum3.aspx");
             }
 
