@@ -5,12 +5,12 @@ namespace Portal.BLL
 {
     public class JobHelper
     {
-        public static void JobCategoryInsert(int moduleid, string categoryname, int docorder)
+        public static void JobCategoryInsert(int moduleid, string categoryname, int orderid)
         {
             SqlParameter[] parms = {
                                         new SqlParameter("@moduleid",moduleid),
                                           new SqlParameter("@catname",categoryname),
-                                            new SqlParameter("@orderid",docorder)
+                                            new SqlParameter("@orderid",orderid)
                                    };
             string sql = " insert into portal_jobcat (moduleid, catname, orderid) values(@moduleid, @catname, @orderid)";
             DBHelper.Instance.ExeNonquery(sql, parms);
