@@ -19,7 +19,7 @@ namespace Portal.BLL
 
 
 
-        public static void RefreshMsgCagegory()
+        public static void RefreshMsgCategory()
         {
             Helper.Refresh(Cache_Msg_Category);
         }
@@ -30,7 +30,7 @@ namespace Portal.BLL
             return Helper.GetCache(Cache_Msg_Category, sql) as DataSet;
         }
 
-        public static void RefreshMsgCagegory(Boolean removeAllList)
+        public static void RefreshMsgCategory(Boolean removeAllList)
         {
             HttpContext.Current.Cache.Remove(Cache_Msg_Category);
             if (removeAllList)

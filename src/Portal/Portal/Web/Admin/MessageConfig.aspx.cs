@@ -21,7 +21,7 @@ namespace Portal.Admin
             }
             else
             {
-                MessageHelper.RefreshMsgCagegory();
+                MessageHelper.RefreshMsgCategory();
             }
         }
         protected void Button2_Click(object sender, EventArgs e)
