@@ -20,7 +20,7 @@ namespace Zalvatro.Web.Modules
         protected System.Web.UI.WebControls.Label Label1;
         protected System.Web.UI.WebControls.Repeater rpt_single_nav;
         protected System.Web.UI.WebControls.Literal lt_bc;
-        protected System.Web.UI.WebControls.Label contnets;
+        protected System.Web.UI.WebControls.Label contents;
 
         public string _singlecatid = "0";
         public string _tabid = "0";
@@ -63,7 +63,7 @@ namespace Zalvatro.Web.Modules
               {
                   int _catid;
                   if (int.TryParse(_singlecatid, out _catid))
-                      this.contnets.Text = DBHelper.Instance.ExeScalar(" select contents from portal_singlepage where itemid=" + _catid).ToString();
+                      this.contents.Text = DBHelper.Instance.ExeScalar(" select contents from portal_singlepage where itemid=" + _catid).ToString();
               }
               catch { }
             }

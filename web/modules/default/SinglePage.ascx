@@ -8,5 +8,5 @@
     <div class="catnav">
         <asp:Repeater ID="rpt_single_nav" runat="server"><ItemTemplate><a href="default.aspx?tabid=<%# _tabid %>&singlecatid=<%# Eval("catid") %>"><%# Eval("catname") %></a> </ItemTemplate></asp:Repeater>
     </div>
-    <asp:Label ID="contnets" runat="server" />
+    <asp:Label ID="contents" runat="server" />
 </div>
