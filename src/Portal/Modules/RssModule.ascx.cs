@@ -19,7 +19,7 @@ namespace Zalvatro.Web.Modules
    public bool isshowintro=false  ;
    public bool isshowdate=false;
 
-   public bool userproxy=false ;
+   public bool useproxy=false ;
    public string  proxyusername="" ;
    public string proxypassword="";
 
@@ -49,7 +49,7 @@ namespace Zalvatro.Web.Modules
                     isshowdate = ((drv["showdate"].ToString() == "1") ? true : false);
                     isshowintro = ((drv["showintro"].ToString() == "1") ? true : false);
 
-                    userproxy = ((drv["isuseproxy"].ToString() == "1") ? true : false);
+                    useproxy = ((drv["isuseproxy"].ToString() == "1") ? true : false);
                     IEnumerable items = Helper.GetCache("portal_rss_" + rssurl) as IEnumerable;
                     if (items == null)
                     {
