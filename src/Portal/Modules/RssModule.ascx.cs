@@ -40,11 +40,11 @@ namespace Zalvatro.Web.Modules
                 {
                     DataRowView drv = dv[0];
                     rssurl = drv["rssurl"].ToString();
-                    cachetime=drv["cachetime"].ToString(); ;
-                    number=drv["number"].ToString(); ;
-                    proxyusername=drv["proxyusername"].ToString(); ;
-                    proxypassword=drv["proxypassword"].ToString(); ;
-                    ip=drv["ip"].ToString(); ;
+                    cachetime=drv["cachetime"].ToString();
+                    number=drv["number"].ToString();
+                    proxyusername=drv["proxyusername"].ToString();
+                    proxypassword=drv["proxypassword"].ToString();
+                    ip=drv["ip"].ToString();
                     port=drv["port"].ToString();
                     isshowdate = ((drv["showdate"].ToString() == "1") ? true : false);
                     isshowintro = ((drv["showintro"].ToString() == "1") ? true : false);
