@@ -12,7 +12,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Portal.Code;
 using System.Diagnostics;
-using System.Data.SqlClient;
 
 namespace Portal.Portal
 {
