@@ -151,8 +151,7 @@ orderid=@orderid where catid=@catid
             int uid, string username, string titleimg, string adddate,
             string pagestyle, string littletitle, string url, int catid)
 		{
-			string sql = "";
-			 sql = @" insert into portal_news(title,moduleid,intro,contents,uid,username,titleimg,adddate,pagestyle,littletitle,url,catid)
+			string sql = @" insert into portal_news(title,moduleid,intro,contents,uid,username,titleimg,adddate,pagestyle,littletitle,url,catid)
       values(@title,@moduleid,@intro,@contents,@uid,@username,@titleimg,@adddate,@pagestyle,@littletitle,@url,@catid)";
 			SqlParameter[]	sp =   
 				{  new SqlParameter("@title",title),
@@ -179,8 +178,7 @@ orderid=@orderid where catid=@catid
             int uid, string username, string titleimg,  string pagestyle, string littletitle, 
             string url, int catid)
         {
-            string sql = "";
-            sql = @" update  portal_news set title=@title,moduleid=@moduleid,intro=@intro,
+            string sql = @" update  portal_news set title=@title,moduleid=@moduleid,intro=@intro,
 contents=@contents,uid=@uid,username=@username,titleimg=@titleimg,
 pagestyle=@pagestyle,littletitle=@littletitle,url=@url,catid=@catid
 

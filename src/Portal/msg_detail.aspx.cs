@@ -52,8 +52,7 @@ namespace Portal.Portal
             ismsgadmin = PortalHelper.ismsgadmin;
             ph_reply.Visible = ismsgadmin;
 
-            DataSet ds;
-            ds = TabHelper.GetAllModules();
+            DataSet ds = TabHelper.GetAllModules();
             DataView dv = new DataView(ds.Tables[0]);
             dv.RowFilter = "tabid=" + _tabid;
             lbl_pagetitle.Text = dv.Count > 0 ? dv[0]["modulename"].ToString() : "";
