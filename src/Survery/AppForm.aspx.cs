@@ -382,7 +382,6 @@ namespace Portal.Survery
                     break;
                 case "GroupOption":
                     string v1 = "";
-                    string t1 = "";
                     string v2 = "";
                     string v3 = "";
 
@@ -785,35 +784,34 @@ namespace Portal.Survery
 
             conn.Open();
             myCommand.CommandText += "   ; select SCOPE_IDENTITY() ";
-            object i1 = myCommand.ExecuteScalar();
+            object newid = myCommand.ExecuteScalar();
             conn.Close();
             Button1.Enabled = false;
 
 
             // OrderNo 的的生成
-            bool ifallowmultiple = false;
 
-            object i2 = DBHelper.Instance.ExeScalar(" SELECT  COUNT(*)  FROM  [survery_lists] where   DateDiff(dd,createdate,getdate())=0 ");
-            int weituwordstartno = int.Parse(i2.ToString());
+            object todayCount = DBHelper.Instance.ExeScalar(" SELECT  COUNT(*)  FROM  [survery_lists] where   DateDiff(dd,createdate,getdate())=0 ");
+            int dayno = int.Parse(todayCount.ToString());
             string orderno = "";
-            weituwordstartno++;
-            if (weituwordstartno < 10)
-                orderno = "00" + weituwordstartno.ToString();
+            dayno++;
+            if (dayno < 10)
+                orderno = "00" + dayno.ToString();
             else
-                if (weituwordstartno >= 10 && weituwordstartno < 100)
-                orderno = "0" + weituwordstartno.ToString();
+                if (dayno >= 10 && dayno < 100)
+                orderno = "0" + dayno.ToString();
             else
-                orderno = weituwordstartno.ToString();
+                orderno = dayno.ToString();
 
             SqlCommand orderCommand = new SqlCommand("update survery_lists set  orderno=@orderno where id=@id", conn);
             orderCommand.Parameters.AddWithValue("orderno", prefix + DateTime.Today.ToString("yyyyMMdd") + orderno);
-            orderCommand.Parameters.AddWithValue("id", i1);
+            orderCommand.Parameters.AddWithValue("id", newid);
             conn.Open();
             orderCommand.ExecuteNonQuery();
             conn.Close();
 
 
-            Page.RegisterClientScriptBlock("close", "<script>alert('操作成功');  window.location='appform_print.aspx?id=" + i1 + "&treeid=" + treeid + "&activeid=" + activeid + "'; </script>");
+            Page.RegisterClientScriptBlock("close", "<script>alert('操作成功');  window.location='appform_print.aspx?id=" + newid + "&treeid=" + treeid + "&activeid=" + activeid + "'; </script>");
 
 
         }

@@ -528,7 +528,6 @@ namespace Portal.Portal
                 case "GroupOption":
                     string thead = "";
                     string trText = "";
-                    string tr = "";
 
                     string table = "";
 

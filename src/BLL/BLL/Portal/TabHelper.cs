@@ -189,7 +189,6 @@ namespace Portal.BLL
             StringBuilder sb = new StringBuilder();
             DataView dv = GetTopTabs();
 
-            int currentTabIndex = 0;
 
 
 

@@ -32,7 +32,6 @@ namespace Portal.Admin
         {
             int width = 290;
             int height = 230;
-            string fileurl = "";
             string sql = "";
             string ids = Request["hf_ids"];
             if (ids == "")
